@@ -1,0 +1,28 @@
+/*
+ * Compares LikeWord entries by their Word text alone, so Distinct and hash-based sets treat two
+ * entries with the same word as one, even when their other data differs.
+ */
+using ZaldaRo.Data.Models;
+using System.Collections.Generic;
+using QuadeTia.Blogger.Models;
+
+namespace ZaldaRo.ML.Data
+{
+    public class LikeWordComparer : IEqualityComparer<LikeWord>
+    {
+        public static LikeWordComparer ToInstance()
+        {
+            return new LikeWordComparer();
+        }
+
+        public bool Equals(LikeWord x, LikeWord y)
+        {
+            return x.Word == y.Word;
+        }
+
+        public int GetHashCode(LikeWord obj)
+        {
+            return obj.Word.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZaldaRo.WindowsKeyMapper.Controller
+{
+    public enum ContextWindowState
+    {
+        None,
+        Switched,
+        Registered,
+        Activated
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZaldaRo.WindowsKeyMapper.Controller
+{
+    public class TopWindow
+    {
+        public WindowContext Context { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZaldaRo.WindowsKeyMapper.Interfaces
+{
+    public enum KeySourceProvider
+    {
+        None,
+        UI,
+        Keyboard,
+        Online
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZaldaRo.WindowsKeyMapper.Translator 
+{
+
+    public class AvroKeyboardLayout : KeyboardLayout
+    {
+        public AvroKeyboardLayout()
+        {
+            Name = "AVRO";
+        }
+    }
+}

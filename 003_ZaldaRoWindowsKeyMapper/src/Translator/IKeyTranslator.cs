@@ -1,0 +1,10 @@
+namespace ZaldaRo.WindowsKeyMapper.Translator
+{
+    using ZaldaRo.WindowsKeyMapper.Models;
+
+    public interface IKeyTranslator
+    {
+        bool ClearOutput();
+        TranslatedKey Translate(VirtualKeyArgs ev);
+    }
+}

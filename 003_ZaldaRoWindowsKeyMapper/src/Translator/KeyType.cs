@@ -1,0 +1,15 @@
+namespace ZaldaRo.WindowsKeyMapper.Translator
+{
+ 
+
+    public enum KeyType
+    {
+        None,
+        Control,
+        Alpha,
+        Function,
+        Symbol,
+        Printed,
+        Numeric
+    }
+}

@@ -1,0 +1,8 @@
+using ZaldaRo.WindowsKeyMapper.Interfaces;
+using ZaldaRo.WindowsKeyMapper.IO;
+using ZaldaRo.WindowsKeyMapper.Models;
+using System.Windows.Forms;
+
+namespace ZaldaRo.WindowsKeyMapper.Translator
+{
+}

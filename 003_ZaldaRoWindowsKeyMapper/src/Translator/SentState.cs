@@ -1,0 +1,14 @@
+namespace ZaldaRo.WindowsKeyMapper.Translator
+{
+  
+    public enum SentState
+    {
+        None,
+        Queued,
+        Translated,
+        Enqueued,
+        Sent,
+        Reverted,
+        Clear = 100
+    }
+}

@@ -1,0 +1,90 @@
+using ZaldaRo.Sitegrabber.Helpers;
+using ZaldaRo.Word.Spider.Model;
+using ZaldaRo.Word.Tools.Helper;
+using ZaldaRo.Word.Web;
+using ZaldaRo.Word.Config;
+using ZaldaRo.Word.IO;
+using ZaldaRo.Word.Model;
+using System.Collections.Generic;
+using System.Linq;
+using QuadeTia.Blogger.Models;
+
+namespace ZaldaRo.Word.Spider
+{
+    public class DictionaryCrawler : SiteCrawler
+    {
+        Dictionary<string, WordModel> words = new Dictionary<string, WordModel>();
+
+        public DictionaryCrawler(CrawlDocument document) : base(document)
+        {
+        }
+
+        public Dictionary<string, WordModel> Words { get => words; set => words = value; }
+
+        protected override FetchModel BeforeActionToExecute(CrawlContext context, FetchModel model)
+        {
+            model.Url = context.CurrentScanModel.DomainStartPrefix + "/bntobn/index/" + model.FileName;
+            return model;
+        }
+
+        protected override int SaveLinksForFutureBatch(CrawlContext context, DownloadedStatusArgs args)
+        {
+            try
+            {
+                foreach (var word in args.Words)
+                {
+                    if (!Words.ContainsKey(word))
+                    {
+                        Words[word] = new WordModel(word);
+                    }
+                }
+                
+                if (Words.Count % 10 == 0)
+                {
+                    DiskDb.
+                        DocumentRepository.Serialize("_dictionaryWord.txt", Words);
+                }
+                if (context.Args.Blog.Posts.Any())
+                {
+                    var fileName = context.Args.Model.FileName;
+                    var model = new WordModel(fileName);
+                    foreach (var post in context.Args.Blog.Posts)
+                    {
+                        model.Meaning = post.content;
+                        model.POS = post.title;
+                        Words[fileName] = model;
+                    }
+                }
+            }
+            catch { }
+
+            int kount = 0;
+            foreach (var word in context.Args.Words)
+            {
+                var newModel = new FetchModel(word);
+                newModel = Validate(context, newModel);
+                if (newModel != null)
+                {
+                    newModel.Url = context.CurrentScanModel.DomainStartPrefix + "/bntobn/index/" + newModel.FileName;
+                    var code = State.AddNewLink(newModel);
+                    if (code > 0)
+                    {
+                        EventBus.Emit(newModel, $"New word :{word}", ExecutionSatus.NewLink);
+                        kount++;
+                    }
+                }
+            }
+
+            return kount;
+        }
+
+        public override FetchModel Validate(CrawlContext context, FetchModel model)
+        {
+            var exits = State.ExistsLink(model.FileName);
+            if (!exits)
+                return model;
+            return null;
+        }
+
+    }
+}

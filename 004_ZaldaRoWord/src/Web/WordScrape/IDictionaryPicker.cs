@@ -1,0 +1,19 @@
+using HtmlAgilityPack;
+using XZen.Blogger.Models;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace ZaldaRo.Word.Web.WordScrape
+{
+    public interface IDictionaryPicker
+    {
+        string Fetch(string url);
+        HtmlDocument Document { get; set; }
+        HtmlDocument LoadUrl(string url);
+        HtmlDocument LoadHtml(string html);
+        List<string> GetLines();
+        List<string> GetWords(List<string> lines = null);
+        List<string> GetLinks(string baseurl);
+    }
+
+}

@@ -1,0 +1,87 @@
+using Dorrira.AI.Auto.Writer.Contract;
+using Dorrira.AI.Auto.Writer.Models;
+using Dorrira.AI.EF.Models;
+using Microsoft.Extensions.AI;
+using System;
+using System.Collections.Specialized;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Dorrira.AI.Auto.Writer.Reader
+{
+    public class PoetryTemplateReader : TemplateReader
+    {
+        public PoetryTemplateReader(BookGenerationConfig config) : base(TemplateConstant.Poetry)
+        {
+            TemplateFile = TemplateConstant.Poetry;
+            genaiConfiguration = config;
+        }
+        public override async Task<ChapterModel> WriteChapterAsync(BookModel book, ChapterModel chapter, int chapterIndex = 0, int maxTokens = 4000, int para = 20)
+        {
+            string masterChapterFile = "Poetry_StartPrompt.txt";
+
+            int trycount = 0;
+            while (trycount < 3)
+            {
+                try
+                {
+                    var collection = new NameValueCollection();
+                    collection.Add("BOOKTITLE", book.Title);
+                    collection.Add("BOOKSUMMARY", book.Description);
+                    collection.Add("PARACOUNT", para.ToString());
+                    collection.Add("WORDCOUNT", maxTokens.ToString());
+                    collection.Add("PROMPTTEXT", chapter.Title);
+
+                    var chapterMasterPrompt = ReadTemplate(collection, masterChapterFile);
+
+                    chapter.PromptText = chapterMasterPrompt;
+
+                    List<ChatMessage> history = [
+                        new ChatMessage()
+                        {
+                            Role = ChatRole.System,
+                            Text = chapterMasterPrompt
+                        },
+                    ];
+                    RaiseEvent(this, new DataMessageArgument("GenAI starting writing chapter: " + chapter.Title) { EventName = "LogAdded" });
+                    chapter.PromptText = "Please write the content of chapter with chapter title is: " + chapter.Title + " \n\r Here is provided the outline of the chapter : \n\r " + chapter.Summary + " \n\r";
+                    if (chapterIndex == 0)
+                        chapter.PromptText += "This is the first chapter, so please include introduction to the topic. ";
+                    else if (chapterIndex >= book.Chapters.Count - 1)
+                        chapter.PromptText += "This is the last chapter, so please include conclusions of the book to the topic. ";
+                    else
+                        chapter.PromptText += string.Format("This is the chapter number {0}, so please continue to write the content with relevance to the subject line. ", chapterIndex);
+
+                    if (chapter.Language == "Bengali")
+                        chapter.PromptText += "\nWrite the poetry in Bengali Script.";
+
+                    RaiseEvent(chapter, new DataMessageArgument(chapter.PromptText) { EventName = "PromptGenerated", EventTarget = EventTargetType.Action });
+
+                    ChatMessage chapterPromptMessage = new ChatMessage()
+                    {
+                        Role = ChatRole.User,
+                        Text = chapter.PromptText
+                    };
+                    history.Add(chapterPromptMessage);
+                    OllamaTextController ollamaController = new OllamaTextController(genaiConfiguration.LLM);
+                    var response = await ollamaController.CompleteAsync(history, new ChatOptions() { MaxOutputTokens = maxTokens }
+                    );
+
+                    string textbody = response.Message.Text;
+
+                    chapter.GeneratedText = textbody;
+                    RaiseEvent(chapter, new DataMessageArgument(textbody) { EventName = "TextGenerated", EventTarget = EventTargetType.Action });
+                    chapter.UpdatedTime = DateTime.Now;
+                    RaiseEvent(chapter, new DataMessageArgument(textbody) { EventName = "Done" });
+                    trycount = 100;
+                }
+                catch (Exception ex)
+                {
+                    RaiseEvent(this, new DataMessageArgument(string.Format("GenAI retrying the task : {0}", trycount)) { EventName = "LogAdded" });
+                }
+                trycount += 1;
+            }
+            return chapter;
+        }
+    }
+}
