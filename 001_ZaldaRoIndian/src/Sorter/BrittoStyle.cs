@@ -111,6 +111,7 @@ namespace ZaldaRo.Indian.Sorter
                     continue;
                 }
 
+                queue.Enqueue(ch);
                 IncrementIndex();
                 continue;
             }
@@ -230,7 +231,7 @@ namespace ZaldaRo.Indian.Sorter
                 queue.Enqueue(ch);
                 consonant_added++;
             }
-            if (consonant_added == 0)
+            else if (consonant_added == 0)
             {
                 queue.Enqueue(ch);
                 consonant_added++;

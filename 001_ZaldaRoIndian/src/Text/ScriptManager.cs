@@ -902,7 +902,7 @@ namespace ZaldaRo.Indian.Text
         public double PositionalValue(int[] sequence) {            
             double val = 0;
             for (int i = (sequence.Length - 1); i >= 0; i--) {
-                double p = sequence[i] * Math.Pow(10, (sequence.Length - i - 1));
+                double p = sequence[i] * Math.Pow(100, -(i + 1));
                 val += p;
             }
             return val;

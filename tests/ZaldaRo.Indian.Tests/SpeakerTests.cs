@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+using ZaldaRo.Indian;
+using ZaldaRo.Indian.POS;
+using ZaldaRo.Indian.Sorter;
+
+namespace ZaldaRo.Indian.Tests
+{
+    public class SpeakerTests
+    {
+        [Fact]
+        public void CountsAksharsAndSyllables()
+        {
+            Assert.Equal(3, Speaker.Bengali.GetAksharCount("কলম"));
+            Assert.Equal(3, Speaker.Bengali.GetSyllableCount("কবিতা"));
+            Assert.Equal(0, Speaker.Bengali.GetAksharCount(" "));
+        }
+
+        [Theory]
+        [InlineData("কলম", "কল|ম")]
+        [InlineData("ক", "ক")]
+        [InlineData("আকাশ", "আ|কাশ")]
+        [InlineData("বাংলা", "বাং|লা")]
+        [InlineData("কবিতা", "ক|বি|তা")]
+        public void SplitsWordIntoSyllables(string word, string expected)
+        {
+            Assert.Equal(expected, string.Join("|", Speaker.Bengali.GetSyllable(word)));
+        }
+
+        [Fact]
+        public void RanksRhymes()
+        {
+            Assert.True(Speaker.Bengali.GetRhymingRank("কলম", "বলম") > 0);
+            Assert.Equal(-1, Speaker.Bengali.GetRhymingRank("কলম", "আকাশ"));
+            Assert.Equal(-1, Speaker.Bengali.GetRhymingRank("কলম", ""));
+        }
+
+        [Fact]
+        public void WritesDateInBengali()
+        {
+            Assert.Equal("০৫-মার্চ-২০২৪", Speaker.Bengali.ToSafeDateString(new DateTime(2024, 3, 5)));
+        }
+
+        [Fact]
+        public void SortsLetterByLetter()
+        {
+            var words = new List<string> { "অ", "ক", "খ", "অআ", "কলম", "আমার" };
+            words.Sort(new ScriptComparer());
+            Assert.Equal(new[] { "অ", "অআ", "আমার", "ক", "কলম", "খ" }, words);
+        }
+
+        [Theory]
+        [InlineData("আমি", POSType.Pronoun, TenseType.Unknown)]
+        [InlineData("বইটা", POSType.Noun, TenseType.Unknown)]
+        [InlineData("করছি", POSType.Verb, TenseType.PresentContinuous)]
+        [InlineData("করলাম", POSType.Verb, TenseType.PastIndefinit)]
+        [InlineData("করব", POSType.Verb, TenseType.FutureIndefinit)]
+        public void DetectsPartOfSpeechAndTense(string word, POSType pos, TenseType tense)
+        {
+            var metric = new SpeechDetetor().DetectWord(word);
+            Assert.Equal(pos, metric.POS);
+            Assert.Equal(tense, metric.Tense);
+        }
+    }
+}
