@@ -1,5 +1,6 @@
 using Microsoft.Extensions.AI;
 using Newtonsoft.Json;
+using OllamaSharp;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
@@ -117,12 +118,12 @@ namespace Dorrira.AI.Auto
         {
             if (!OllamaModel.SmallModels.Any()) throw new Exception("No model selected");
             SLM = OllamaModel.SmallModels.LastOrDefault();
-            chat = new OllamaChatClient(OllamaModel.Settings.OllamBaseAddress, SLM);
+            chat = new OllamaApiClient(new Uri(OllamaModel.Settings.OllamBaseAddress), SLM);
         }
         public OllamaTextController(string  model= "ollama3.2")
         {
             SLM = model;
-            chat = new OllamaChatClient(OllamaModel.Settings.OllamBaseAddress, model);
+            chat = new OllamaApiClient(new Uri(OllamaModel.Settings.OllamBaseAddress), model);
         }
       
         public async Task<ProcessInvoker> LoadTranslationAsync()
@@ -227,17 +228,13 @@ namespace Dorrira.AI.Auto
             try
             {
                 List<ChatMessage> history = new List<ChatMessage>();
-                ChatMessage chatMessage1 = new ChatMessage();
-                chatMessage1.Role = Microsoft.Extensions.AI.ChatRole.System;
-                chatMessage1.Text = "You are an author. Write the content as instructed.";
+                ChatMessage chatMessage1 = new ChatMessage(Microsoft.Extensions.AI.ChatRole.System, "You are an author. Write the content as instructed.");
                 history.Add(chatMessage1);
-                ChatMessage chapterPromptMessage = new ChatMessage();
-                chapterPromptMessage.Role = ChatRole.User;
-                chapterPromptMessage.Text = question;
+                ChatMessage chapterPromptMessage = new ChatMessage(ChatRole.User, question);
                 history.Add(chapterPromptMessage);
                 Debug.WriteLine($"\nThe prompt at {DateTime.Now} \nis: {question}");
-                ChatCompletion response = await this.CompleteAsync(history, new ChatOptions { MaxOutputTokens = maxTokens });
-                string textbody = response.Message.Text;
+                ChatResponse response = await this.CompleteAsync(history, new ChatOptions { MaxOutputTokens = maxTokens });
+                string textbody = response.Text;
                 Debug.WriteLine($"\nThe text generated at {DateTime.Now} \nis: {textbody}");
                 return textbody;
             }
@@ -339,9 +336,9 @@ namespace Dorrira.AI.Auto
             OnTextCallProgress?.Invoke(this, argument);
         }
 
-        public async Task<ChatCompletion> CompleteAsync(IList<ChatMessage> chatMessages, ChatOptions options = null, CancellationToken cancellationToken = default)
+        public async Task<ChatResponse> CompleteAsync(IList<ChatMessage> chatMessages, ChatOptions options = null, CancellationToken cancellationToken = default)
         {
-            return await this.chat.CompleteAsync(chatMessages, options, cancellationToken);
+            return await this.chat.GetResponseAsync(chatMessages, options, cancellationToken);
         }
     }
 

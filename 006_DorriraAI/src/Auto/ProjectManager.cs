@@ -20,6 +20,7 @@ namespace Dorrira.AI.Auto
                 Read(LocationPath);
             }
             else {
+                Directory.CreateDirectory(Path.GetDirectoryName(LocationPath));
                 Write(LocationPath, Project);
             }
         }

@@ -11,7 +11,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
 {
     public class FeatureTemplateReader : TemplateReader
     {
-        public FeatureTemplateReader(BookGenerationConfig config) : base(TemplateConstant.Poetry)
+        public FeatureTemplateReader(BookGenerationConfig config) : base(TemplateConstant.FeatureBook)
         {
             this.genaiConfiguration = config;
         }
@@ -38,17 +38,13 @@ namespace Dorrira.AI.Auto.Writer.Reader
                     string chapterMasterPrompt = ReadTemplate(collection, masterChapterFile);
                     var history = new List<ChatMessage>()
                     {
-                       new ChatMessage()
-                        {
-                            Role = ChatRole.System,
-                         Text = chapterMasterPrompt
-                     }
+                       new ChatMessage(ChatRole.System, chapterMasterPrompt)
                     };
                     if (chapter.Language == "Bengali")
                     {
                         chapterMasterPrompt += $"\nWrite the chapter in Bengali Script.";
                     }
-                    RaiseEvent(this, new DataMessageArgument($"GenAI starting writing chapter: " + chapter.Title) { EventName = "AddConsoleLog" });
+                    RaiseEvent(this, new DataMessageArgument($"GenAI starting writing chapter: " + chapter.Title) { EventName = "LogAdded" });
 
                     chapter.PromptText = "Please write the content of chapter with chapter title is: " + chapter.Title + " \n\r Here is provided the outline of the chapter : \n\r " + chapter.Summary + " \n\r";
                     if (chapterIndex == 0)
@@ -64,15 +60,11 @@ namespace Dorrira.AI.Auto.Writer.Reader
                         chapter.PromptText += $"This is the chapter number {chapterIndex}, so please continue to write the content with relevance to the subject line. ";
                     }
 
-                    RaiseEvent(chapter, new DataMessageArgument(chapter.PromptText) { EventName = "txtPrompt.Text", EventTarget = EventTargetType.Action });
+                    RaiseEvent(chapter, new DataMessageArgument(chapter.PromptText) { EventName = "PromptGenerated", EventTarget = EventTargetType.Action });
 
                     chapter.PromptText += chapterMasterPrompt;
 
-                    var chapterPromptMessage = new ChatMessage()
-                    {
-                        Role = ChatRole.User,
-                        Text = chapter.PromptText
-                    };
+                    var chapterPromptMessage = new ChatMessage(ChatRole.User, chapter.PromptText);
 
                     history.Add(chapterPromptMessage);
 
@@ -80,7 +72,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
 
                     var response = await ollamaController.CompleteAsync(history, new ChatOptions() { MaxOutputTokens = maxTokens });
 
-                    string textbody = response.Message.Text;
+                    string textbody = response.Text;
 
                     chapter.GeneratedText = textbody;
 

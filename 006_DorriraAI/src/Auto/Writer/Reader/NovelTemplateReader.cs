@@ -12,11 +12,10 @@ namespace Dorrira.AI.Auto.Writer.Reader
     public class NovelTemplateReader : TemplateReader
     {
         BookModel cbook;
-        BookGenerationConfig configuration;
-        public NovelTemplateReader(BookGenerationConfig config) : base(TemplateConstant.Poetry)
+        public NovelTemplateReader(BookGenerationConfig config) : base(TemplateConstant.Novel)
         {
-            this.configuration = config;
-            this.TemplateFile = TemplateConstant.Poetry;
+            this.genaiConfiguration = config;
+            this.TemplateFile = TemplateConstant.Novel;
 
         }
         private void FeatureTemplateReader_OnEvent(object? sender, DataMessageArgument e)
@@ -46,13 +45,9 @@ namespace Dorrira.AI.Auto.Writer.Reader
 
                     var history = new List<ChatMessage>()
                     {
-                       new ChatMessage()
-                        {
-                            Role = ChatRole.System,
-                         Text = chapterMasterPrompt
-                     }
+                       new ChatMessage(ChatRole.System, chapterMasterPrompt)
                     };
-                    RaiseEvent(this, new DataMessageArgument($"GenAI starting writing chapter: " + chapter.Title) { EventName = "AddConsoleLog" });
+                    RaiseEvent(this, new DataMessageArgument($"GenAI starting writing chapter: " + chapter.Title) { EventName = "LogAdded" });
 
                     chapter.PromptText = "Please write the content of chapter with chapter title is: " + chapter.Title + " \n\r Here is provided the outline of the chapter : \n\r " + chapter.Summary + " \n\r";
                     if (chapterIndex == 0)
@@ -68,13 +63,9 @@ namespace Dorrira.AI.Auto.Writer.Reader
                         chapter.PromptText += $"This is the chapter number {chapterIndex}, so please continue to write the content with relevance to the subject line. ";
                     }
 
-                    RaiseEvent(chapter, new DataMessageArgument(chapter.PromptText) { EventName = "txtPrompt.Text", EventTarget = EventTargetType.Action });
+                    RaiseEvent(chapter, new DataMessageArgument(chapter.PromptText) { EventName = "PromptGenerated", EventTarget = EventTargetType.Action });
 
-                    var chapterPromptMessage = new ChatMessage()
-                    {
-                        Role = ChatRole.User,
-                        Text = chapter.PromptText
-                    };
+                    var chapterPromptMessage = new ChatMessage(ChatRole.User, chapter.PromptText);
 
                     history.Add(chapterPromptMessage);
 
@@ -83,7 +74,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
 
                     var response = await ollamaController.CompleteAsync(history, new ChatOptions() { MaxOutputTokens = maxTokens });
 
-                    string textbody = response.Message.Text;
+                    string textbody = response.Text;
 
                     chapter.GeneratedText = textbody;
 

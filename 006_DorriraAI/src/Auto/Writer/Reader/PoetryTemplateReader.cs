@@ -37,11 +37,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
                     chapter.PromptText = chapterMasterPrompt;
 
                     List<ChatMessage> history = [
-                        new ChatMessage()
-                        {
-                            Role = ChatRole.System,
-                            Text = chapterMasterPrompt
-                        },
+                        new ChatMessage(ChatRole.System, chapterMasterPrompt),
                     ];
                     RaiseEvent(this, new DataMessageArgument("GenAI starting writing chapter: " + chapter.Title) { EventName = "LogAdded" });
                     chapter.PromptText = "Please write the content of chapter with chapter title is: " + chapter.Title + " \n\r Here is provided the outline of the chapter : \n\r " + chapter.Summary + " \n\r";
@@ -57,17 +53,13 @@ namespace Dorrira.AI.Auto.Writer.Reader
 
                     RaiseEvent(chapter, new DataMessageArgument(chapter.PromptText) { EventName = "PromptGenerated", EventTarget = EventTargetType.Action });
 
-                    ChatMessage chapterPromptMessage = new ChatMessage()
-                    {
-                        Role = ChatRole.User,
-                        Text = chapter.PromptText
-                    };
+                    ChatMessage chapterPromptMessage = new ChatMessage(ChatRole.User, chapter.PromptText);
                     history.Add(chapterPromptMessage);
                     OllamaTextController ollamaController = new OllamaTextController(genaiConfiguration.LLM);
                     var response = await ollamaController.CompleteAsync(history, new ChatOptions() { MaxOutputTokens = maxTokens }
                     );
 
-                    string textbody = response.Message.Text;
+                    string textbody = response.Text;
 
                     chapter.GeneratedText = textbody;
                     RaiseEvent(chapter, new DataMessageArgument(textbody) { EventName = "TextGenerated", EventTarget = EventTargetType.Action });

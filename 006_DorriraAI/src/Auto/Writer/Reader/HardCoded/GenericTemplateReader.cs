@@ -113,11 +113,7 @@ namespace Dorrira.AI.Auto.Writer.Reader.HardCoded
             try
             {
                 List<ChatMessage> history = [
-                        new ChatMessage()
-                    {
-                        Role = ChatRole.System,
-                        Text = chapterMasterPrompt
-                    },
+                        new ChatMessage(ChatRole.System, chapterMasterPrompt),
                     ];
 
                 RaiseEvent(this, new DataMessageArgument("GenAI starting writing prompt: " + chapterMasterPrompt) { EventName = "LogAdded" });
@@ -127,11 +123,7 @@ namespace Dorrira.AI.Auto.Writer.Reader.HardCoded
 
                 RaiseEvent(this, new DataMessageArgument(chapterMasterPrompt) { EventName = "PromptGenerated", EventTarget = EventTargetType.Action });
 
-                ChatMessage chapterPromptMessage = new ChatMessage()
-                {
-                    Role = ChatRole.User,
-                    Text = chapterMasterPrompt
-                };
+                ChatMessage chapterPromptMessage = new ChatMessage(ChatRole.User, chapterMasterPrompt);
                 history.Add(chapterPromptMessage);
 
                 OllamaTextController ollamaController = new OllamaTextController(genaiConfiguration.LLM);
@@ -140,7 +132,7 @@ namespace Dorrira.AI.Auto.Writer.Reader.HardCoded
                 );
 
 
-                string textbody = response.Message.Text;
+                string textbody = response.Text;
 
                 RaiseEvent(this, new DataMessageArgument(textbody) { EventName = "TextGenerated", EventTarget = EventTargetType.Action });
                 return textbody;
