@@ -8,7 +8,7 @@
  */
 using System.Collections.Generic;
 using System.Linq;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 using System.Diagnostics;
 using ZaldaRo.ML.Data;
 

@@ -9,7 +9,7 @@ using ZaldaRo.ML.Data;
 using ZaldaRo.ML.Poetry;
 using System.Collections.Generic;
 using System.Linq;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace ZaldaRo.ML.Builder
 {

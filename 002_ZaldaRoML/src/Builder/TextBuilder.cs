@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace ZaldaRo.ML.Builder
 {

@@ -3,7 +3,7 @@ using ZaldaRo.Word.IO;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace ZaldaRo.ML.Data
 {

@@ -4,7 +4,7 @@
  */
 using ZaldaRo.Data.Models;
 using System.Collections.Generic;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace ZaldaRo.ML.Data
 {

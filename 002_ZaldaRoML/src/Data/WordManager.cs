@@ -19,7 +19,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 
 namespace ZaldaRo.ML.Data

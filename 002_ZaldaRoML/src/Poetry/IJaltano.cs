@@ -2,7 +2,7 @@ using ZaldaRo.ML.Apply;
 using ZaldaRo.ML.Builder;
 using ZaldaRo.ML.Data;
 using System.Threading.Tasks;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace ZaldaRo.ML.Poetry
 {

@@ -6,7 +6,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
-using XZen.Contract.Model.Collection;
+using Dorrira.AI.Configuration;
 
 namespace ZaldaRo.Word.Config
 {

@@ -1,6 +1,6 @@
 using ZaldaRo.Word.IO;
 using ZaldaRo.Word.Model;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 using ZaldaRo.Word.Web.HtmlScrape;
 using HtmlAgilityPack;
 using System;

@@ -1,17 +1,13 @@
 using ZaldaRo.Indian.Text;
 using ZaldaRo.Word.IO;
 using ZaldaRo.Word.Model;
-using QuadeTia.Blogger.Models;
-using ZaldaRo.Sitegrabber.Model;
+using XZen.Blogger.Models;
 using HtmlAgilityPack;
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using ZaldaRo.Word.Tools.Helper;
 using ZaldaRo.Word.Web;
-using ZaldaRo.Sitegrabber.Helpers;
 using System.Threading.Tasks;
-using ZaldaRo.Word.Spider.Model;
 using ZaldaRo.Indian;
 
 namespace ZaldaRo.Word.Spider
@@ -116,7 +112,7 @@ namespace ZaldaRo.Word.Spider
                 catch (Exception ex)
                 {
                     Debug.WriteLine("Found error in rerty : " + ex.Message);
-                    Task.Delay(1000 * (max - 1));
+                    Task.Delay(1000 * max);
                 }
             }
             return max;
@@ -137,7 +133,7 @@ namespace ZaldaRo.Word.Spider
                     catch (Exception ex)
                     {
                         Debug.WriteLine("Error in retry :" + ex.Message);
-                        Task.Delay(1000 * (max - 1));
+                        Task.Delay(1000 * max);
                     }
                 }
             });

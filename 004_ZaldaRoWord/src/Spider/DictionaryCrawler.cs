@@ -1,13 +1,10 @@
-using ZaldaRo.Sitegrabber.Helpers;
-using ZaldaRo.Word.Spider.Model;
-using ZaldaRo.Word.Tools.Helper;
 using ZaldaRo.Word.Web;
 using ZaldaRo.Word.Config;
 using ZaldaRo.Word.IO;
 using ZaldaRo.Word.Model;
 using System.Collections.Generic;
 using System.Linq;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace ZaldaRo.Word.Spider
 {

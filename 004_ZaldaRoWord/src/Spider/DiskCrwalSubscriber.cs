@@ -1,9 +1,7 @@
-using ZaldaRo.Sitegrabber.Helpers;
 using ZaldaRo.Word.IO;
 using ZaldaRo.Word.Model;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 using ZaldaRo.Word.Web.HtmlScrape;
-using ZaldaRo.Word.Spider.Model;
 using HtmlAgilityPack;
 using ZaldaRo.Indian.Text;
 using ZaldaRo.Indian;
@@ -46,7 +44,7 @@ namespace ZaldaRo.Word.Spider
                     {
                         blog = blogs[sargs.Blog.url];
                         blog.Posts.AddRange(sargs.Blog.Posts);
-                        blogs[sargs.Blog.url] = sargs.Blog;
+                        blogs[sargs.Blog.url] = blog;
                     } else
                     {                        
                         blogs[sargs.Blog.url] = sargs.Blog;
@@ -57,7 +55,7 @@ namespace ZaldaRo.Word.Spider
                     var queryRepo = new TextRepositoryModel(Db.CrawlRepository, args.Model);
                     if (!queryRepo.DbRepository.FileExist(blogName))
                     {
-                        queryRepo.DbRepository.Serialize(blogName, sargs.Blog);
+                        queryRepo.DbRepository.Serialize(blogName, blog);
                     }
                     if (!queryRepo.QueryRepository.FileExist(HtmlNameTemplate))
                     {

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Text;
 using ExcelDataReader;
 
 namespace ZaldaRo.Word.Config.Reader
@@ -13,6 +14,7 @@ namespace ZaldaRo.Word.Config.Reader
         public ExcelReader(string file)
         {
             excelfile =  file;
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         }
 
         public DataSet ReadDataSet()

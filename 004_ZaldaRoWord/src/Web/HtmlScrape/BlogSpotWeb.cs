@@ -10,10 +10,10 @@ namespace ZaldaRo.Word.Web.HtmlScrape
         }
         public void InitClass(PickWebScrap web)
         {
-            web.Site.Includes.Articles = new Selector { Names = "post", Type = "class", NthChild = 0 };
-            web.Site.Includes.Title = new Selector { Names = "post-title entry-title", Type = "class", NthChild = 0 };
-            web.Site.Includes.Author = new Selector { Names = "post-header", Type = "class", NthChild = 0 };
-            web.Site.Includes.Content = new Selector { Names = "post-body entry-content", Type = "class", NthChild = 0 };
+            web.Site.Includes.Articles = new Selector { Names = "post", Type = "css", NthChild = 0 };
+            web.Site.Includes.Title = new Selector { Names = "post-title entry-title", Type = "css", NthChild = 0 };
+            web.Site.Includes.Author = new Selector { Names = "post-header", Type = "css", NthChild = 0 };
+            web.Site.Includes.Content = new Selector { Names = "post-body entry-content", Type = "css", NthChild = 0 };
         }
     }
 }

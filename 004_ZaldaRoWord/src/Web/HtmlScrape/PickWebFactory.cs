@@ -13,6 +13,10 @@ namespace ZaldaRo.Word.Web.HtmlScrape
             {
                 web = new BlogSpotWeb();
             }
+            else if (patternName.IndexOf("gan") > -1)
+            {
+                web = new GanPickWeb();
+            }
             
             else
             {

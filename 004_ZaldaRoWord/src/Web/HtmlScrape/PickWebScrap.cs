@@ -5,7 +5,7 @@ using HtmlAgilityPack;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 using ZaldaRo.Indian;
 
 namespace ZaldaRo.Word.Web.HtmlScrape
@@ -131,7 +131,8 @@ namespace ZaldaRo.Word.Web.HtmlScrape
             var body = GetNode(post, Site.Includes.Content);
             if(body!=null)
             {
-                body = ExcludeNode(body, Site.Excludes.Content);
+                if (!string.IsNullOrEmpty(Site.Excludes.Content?.Type))
+                    body = ExcludeNode(body, Site.Excludes.Content);
                 return Extractor.GetText(body);
             }
             return Extractor.GetText(post);

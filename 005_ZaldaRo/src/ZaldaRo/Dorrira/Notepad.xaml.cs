@@ -15,7 +15,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Interop;
 
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 using Window = System.Windows.Window;
 using MessageBox = System.Windows.MessageBox;
 using Timers = System.Timers;

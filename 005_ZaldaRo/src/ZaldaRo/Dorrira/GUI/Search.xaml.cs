@@ -8,7 +8,7 @@ using Dorrira.NET48.Keyboard.Config.UIExtn;
 using ZaldaRo.Data;
 using ZaldaRo.ML.Builder;
 using ZaldaRo.ML.Data;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace ZaldaRo.Dorrira.GUI
 {

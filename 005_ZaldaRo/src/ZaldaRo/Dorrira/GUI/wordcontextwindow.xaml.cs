@@ -5,7 +5,7 @@ using System.Windows.Input;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
 using ZaldaRo.Data;
 using ZaldaRo.ML.Data;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 using QuadeTia.Core.Diagnostic;
 using Console = QuadeTia.Core.Diagnostic.Console;
 

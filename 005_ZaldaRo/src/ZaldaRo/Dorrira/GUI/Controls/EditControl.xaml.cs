@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
 using ZaldaRo.Dorrira.Config;
 using ZaldaRo.Dorrira.GUI.Controls;
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace ZaldaRo.Dorrira.GUI.Controls
 {

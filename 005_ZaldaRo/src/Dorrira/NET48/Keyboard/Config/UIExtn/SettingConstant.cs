@@ -1,4 +1,4 @@
-using QuadeTia.Blogger.Models;
+using XZen.Blogger.Models;
 
 namespace Dorrira.NET48.Keyboard.Config.UIExtn
 {
