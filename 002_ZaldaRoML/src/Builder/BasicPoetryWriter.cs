@@ -25,7 +25,7 @@ namespace ZaldaRo.ML.Builder
         protected PoetryBuildConfig config;
         protected IWordManager wordManager;
         /// <summary>
-        /// Retry counter that subclasses compare against MAX_TRY; nothing in this class changes it.
+        /// Counts failed tries; a writer gives up once it passes MAX_TRY.
         /// </summary>
         protected int loopcounter = 0;
         public int MAX_TRY = 10;
@@ -143,14 +143,17 @@ namespace ZaldaRo.ML.Builder
                     if (!textline.IsEmpty())
                     {
                         // Only a non-empty line not already in the poem advances ii. Otherwise the
-                        // same index is built again until LineCount distinct lines exist.
+                        // same index is built again, until MAX_TRY tries have failed.
                         if (!poem.Contains(newline))
                         {
                             ii++;
                             poem.Lines.Push(textline);
                             textBuilder.AddLineToConext(textline);
+                            continue;
                         }
                     }
+                    if (++loopcounter > MAX_TRY)
+                        break;
                 }
             });
             return poem;

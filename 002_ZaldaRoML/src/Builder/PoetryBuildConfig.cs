@@ -73,9 +73,9 @@ namespace ZaldaRo.ML.Builder
 
         public bool IsRhyming()
         {
-            // The comparison is case-sensitive against the enum names. An empty value also counts
-            // as not rhyming.
-            if (RhymeSheme == RhymeScheme.None.ToString() || RhymeSheme == RhymeScheme.Prose.ToString() || String.IsNullOrEmpty(RhymeSheme))
+            // The comparison ignores case, so the stored "prose" is prose too. An empty value also
+            // counts as not rhyming.
+            if (String.Equals(RhymeSheme, RhymeScheme.None.ToString(), StringComparison.OrdinalIgnoreCase) || String.Equals(RhymeSheme, RhymeScheme.Prose.ToString(), StringComparison.OrdinalIgnoreCase) || String.IsNullOrEmpty(RhymeSheme))
             {
                 return false;
             }

@@ -84,6 +84,8 @@ namespace ZaldaRo.ML.Builder
                         {
                             enteredAsLine = false;
                             Debug.WriteLine("Duplicate line.. should not be added. Loop it through");
+                            if (++loopcounter > MAX_TRY)
+                                break;
                             // A repeat of any earlier line is dropped and the same line number is
                             // tried again. Refrain copies skip this check.
                             continue;
@@ -105,6 +107,8 @@ namespace ZaldaRo.ML.Builder
                         Debug.WriteLine(newline);
                         textBuilder.AddLineToConext(tempTextline);
                     }
+                    else if (++loopcounter > MAX_TRY)
+                        break;
                 }
             });
 

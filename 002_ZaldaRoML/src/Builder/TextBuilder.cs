@@ -185,7 +185,7 @@ namespace ZaldaRo.ML.Builder
             var rline = GetLastLine();
             if (rline == null)
             {
-                List<string> lines = config.GetLines().Randomize();
+                List<string> lines = config.GetLines().Randomize().ToList();
                 line = lines.LastOrDefault();
             }
             else

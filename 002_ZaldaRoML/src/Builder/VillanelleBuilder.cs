@@ -168,7 +168,7 @@ namespace ZaldaRo.ML.Builder
             subpattern.Add(16, new RhymeReplace(16) { ToRhymeLine = true, RhymeLine = 1 });
             subpattern.Add(17, new RhymeReplace(17) { ToRhymeLine = true, RhymeLine = 2 });
             subpattern.Add(18, new RhymeReplace(18) { ToRhymeLine = false, ReplaceLine = 1 });
-            subpattern.Add(19, new RhymeReplace(19) { ToRhymeLine = false, ReplaceLine = 2 });// no string.. only resting
+            subpattern.Add(19, new RhymeReplace(19) { ToRhymeLine = false, ReplaceLine = 3 });// no string.. only resting
             return subpattern;
         }
     }

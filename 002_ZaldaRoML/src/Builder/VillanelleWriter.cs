@@ -77,6 +77,8 @@ namespace ZaldaRo.ML.Builder
                         {
                             enteredAsLine = false;
                             Debug.WriteLine("Duplicate line.. should not be added. Loop it through");
+                            if (++loopcounter > MAX_TRY)
+                                break;
                             // A duplicate is discarded and the loop retries without advancing
                             // currentline; copied refrains are never checked this way.
                             continue;
@@ -98,6 +100,8 @@ namespace ZaldaRo.ML.Builder
                         Debug.WriteLine(newline);
                         textBuilder.AddLineToConext(tempTextline);
                     }
+                    else if (++loopcounter > MAX_TRY)
+                        break;
                 }
             });
 

@@ -72,9 +72,9 @@ namespace ZaldaRo.ML.Data
         LikeWord GetRhymingRankBySuffix(string word);
 
 
-        List<LikeWord> GetRhymingWords(string word, int[] sizes);
+        List<LikeWord> GetRhymingWords(string word, params int[] sizes);
 
-        List<LikeWord> GetRhymingWordsFromContext(List<LikeWord> context, string word, int[] sizes);
+        List<LikeWord> GetRhymingWordsFromContext(List<LikeWord> context, string word, params int[] sizes);
 
         List<LikeWord> GetRhymingWordsWithAccuracy(string word, int[] sizes, int[] accuracy);
 

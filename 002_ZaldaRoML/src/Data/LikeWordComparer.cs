@@ -2,7 +2,6 @@
  * Compares LikeWord entries by their Word text alone, so Distinct and hash-based sets treat two
  * entries with the same word as one, even when their other data differs.
  */
-using ZaldaRo.Data.Models;
 using System.Collections.Generic;
 using XZen.Blogger.Models;
 

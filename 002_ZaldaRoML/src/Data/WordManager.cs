@@ -41,8 +41,6 @@ namespace ZaldaRo.ML.Data
             get; set;
         }       
 
-        CompleteWordDictionary staticDictionary;
-
         public static IWordManager LastInstance
         {
             get; set;
@@ -396,7 +394,6 @@ namespace ZaldaRo.ML.Data
                 if (sizes.Contains(size))
                 {
                     int rank = GetRhymingRank(word, w.Word);
-                    if (rank >= 1)
                     {
                         LikeWord lw = new LikeWord(w.Word);
                         lw.Rank = rank;
@@ -865,12 +862,13 @@ namespace ZaldaRo.ML.Data
                             ignoreViramaCandrabindu.Add(ch);
                         }
 
-                        if (nch == Speaker.Bengali.Model.SEMI_VIRAMA || nch == Speaker.Bengali.Model.SEMI_CANDRABINDU)
+                        else if (nch == Speaker.Bengali.Model.SEMI_VIRAMA || nch == Speaker.Bengali.Model.SEMI_CANDRABINDU)
                         {
                             spell.Add(ch);
                         }
                         else
                         {
+                            spell.Add(ch);
                             ignoreViramaCandrabinduBroken.Add(Speaker.Bengali.Model.SEMI_CANDRABINDU);
                             ignoreViramaCandrabindu.Add(ch);
                         }
@@ -1040,7 +1038,7 @@ namespace ZaldaRo.ML.Data
 
         }
         // needs to be fast
-        public List<LikeWord> GetRhymingWords(string word, int[] sizes)
+        public List<LikeWord> GetRhymingWords(string word, params int[] sizes)
         {
             var words1 = GetAllWords().ToList();
 
@@ -1103,7 +1101,7 @@ namespace ZaldaRo.ML.Data
             return wrds1;
         }
         // needs to be fast
-        public List<LikeWord> GetRhymingWordsFromContext(List<LikeWord> context, string word, int[] sizes)
+        public List<LikeWord> GetRhymingWordsFromContext(List<LikeWord> context, string word, params int[] sizes)
         {
             List<LikeWord> matches = new List<LikeWord>();
 

@@ -101,4 +101,21 @@ namespace XZen.Blogger.Models
         public string Word { get; set; }
         public List<WordModel> Words { get; set; } = new List<WordModel>();
     }
+
+    /// <summary>A word with its rank, size (akshar count), part of speech and source.</summary>
+    public class LikeWord
+    {
+        public int ID { get; set; }
+        public string Word { get; set; }
+        public int Rank { get; set; }
+        public int Size { get; set; }
+        public DateTime On { get; set; } = DateTime.Now;
+        public string POS { get; set; }
+        public string Source { get; set; }
+
+        public LikeWord(string word)
+        {
+            Word = word;
+        }
+    }
 }

@@ -1,22 +1,51 @@
 /*
  * Corrects a misspelt word by generating every string one or two single-letter edits away, keeping
  * those present in a word-count table, and returning the one with the highest count. Good fills
- * the table from a word list and must run before any lookup, since the table starts null.
+ * the table from a word list and must run before any lookup, since the table starts null. The
+ * edits use the letters of the trained words, so that any script can be corrected.
  */
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using ZaldaRo.ML.Data.Utils;
 
 namespace ZaldaRo.ML.Data
 {
     /// <summary>
     /// Finding the distance  between words will fasten the similarity match to find words
     /// </summary>
-    internal class DistanceMapping
+    public class TweakedPeterNorvigSpellChecker
     {
 
         private static Dictionary<string, int> WORDS;
+        private static string Letters = "abcdefghijklmnopqrstuvwxyz";
+
+        public Language CurrentLang { get; set; }
+
+        public TweakedPeterNorvigSpellChecker(Language language)
+        {
+            CurrentLang = language;
+        }
+
+        public void trainFromWordListWordManager(Language language, List<string> wordList)
+        {
+            CurrentLang = language;
+            Letters = new string(wordList.SelectMany(word => word).Distinct().ToArray());
+            Good(wordList);
+        }
+
+        /// <summary>The word itself when it is known, else the known words one or two edits away, most frequent first.</summary>
+        public List<string> correct(string word, out bool isCorrect)
+        {
+            isCorrect = WORDS.ContainsKey(word);
+            return isCorrect ? new List<string> { word } : Known(Edits1(word).Union(Edits2(word))).OrderByDescending(P).ToList();
+        }
+
+        public static string wordListToString(List<string> words)
+        {
+            return string.Join(", ", words);
+        }
         private static void Good(List<string> wordList)
         {
             // Repeated entries become counts: a list holding the word the three times gives the an
@@ -60,13 +89,13 @@ namespace ZaldaRo.ML.Data
 
         /// <summary>
         /// For a word of length n this yields n deletes, n-1 transposes, 26n replaces and 26(n+1)
-        /// inserts before duplicates are removed, using lowercase ASCII letters only; for ab that
-        /// is 2, 1, 52 and 78.
+        /// inserts before duplicates are removed, using the trained words' letters (lowercase ASCII
+        /// letters before training); for ab that is 2, 1, 52 and 78.
         /// </summary>
         static IEnumerable<string> Edits1(string word)
         {
 
-            var letters = "abcdefghijklmnopqrstuvwxyz";
+            var letters = Letters;
 
             var splits = from i in Enumerable.Range(0, word.Length + 1)
                          select new { L = word.Substring(0, i), R = word.Substring(i) };
@@ -98,5 +127,15 @@ namespace ZaldaRo.ML.Data
                    select e2;
         }
 
+    }
+}
+
+namespace ZaldaRo.ML.Data.Utils
+{
+    public enum Language
+    {
+        English,
+        Bengali,
+        Hindi
     }
 }

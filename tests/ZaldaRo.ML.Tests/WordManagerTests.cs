@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+using ZaldaRo.ML.Builder;
+using ZaldaRo.ML.Data;
+using ZaldaRo.ML.Data.Utils;
+using ZaldaRo.ML.Poetry;
+
+namespace ZaldaRo.ML.Tests
+{
+    public class WordManagerTests
+    {
+        private static readonly IWordManager Manager = new NativeFactoryManager().CreateWordManager(Path.Combine(AppContext.BaseDirectory, "corpus"), "default");
+
+        private static string[] Words(System.Collections.Generic.IEnumerable<XZen.Blogger.Models.LikeWord> words) => words.Select(w => w.Word).ToArray();
+
+        [Fact]
+        public void LoadsManagerAndSpeller()
+        {
+            Assert.True(Manager.GetAllWords().Count > 300);
+            var manager = (WordManager)Manager;
+            Assert.True(manager.ReadSpeller() > 100);
+            Assert.Contains("আকাশ", manager.AkadamyWordDictionary.Keys);
+            Assert.DoesNotContain("জমেছে", manager.AkadamyWordDictionary.Keys);
+        }
+
+        [Fact]
+        public void FindsWordsAndSpellings()
+        {
+            Assert.Contains("আকাশ", Words(Manager.GetWordByPrefix("আকা")));
+            Assert.All(Manager.GetWordBySuffix("ায়"), w => Assert.EndsWith("ায়", w.Word));
+            Assert.Equal("নদী", Manager.GetWord("নদী").Word);
+            Assert.Equal(new[] { "abc" }, Words(Manager.GetWordByPrefix("abc")));
+            Assert.Contains("আকাশে", Words(Manager.GetWordSuggestion("আকা")));
+            Assert.Contains("আকাশ", Words(Manager.GetSpellSuggestion("আকা")));
+
+            var variants = ((WordManager)Manager).GetSpellCombinationWords("কাক").Keys;
+            Assert.Contains("কাক", variants);
+            Assert.DoesNotContain(variants, v => v.StartsWith("া"));
+
+            var checker = new TweakedPeterNorvigSpellChecker(Language.Bengali);
+            checker.trainFromWordListWordManager(Language.Bengali, ((WordManager)Manager).AkadamyWordDictionary.Keys.ToList());
+            Assert.Equal("আকাশ", checker.correct("আকাষ", out bool correct).First());
+            Assert.False(correct);
+            checker.correct("আকাশ", out correct);
+            Assert.True(correct);
+        }
+
+        [Fact]
+        public async Task FollowsNextAndPreviousWords()
+        {
+            Assert.Contains("ধারে", Words(Manager.NextWord("নদীর")));
+            Assert.Contains("নদীর", Words(Manager.PreviousWord("ধারে")));
+            var tree = await Manager.GetWordTree("নদীর", 1, 5);
+            Assert.Equal("নদীর", tree.Word.Word);
+            Assert.NotEmpty(tree.NextWords);
+            Assert.Null((await Manager.GetWordTree("অজানা")).Word);
+        }
+
+        [Fact]
+        public void FindsRhymesAndCountsAkshars()
+        {
+            var rhymes = Manager.GetRhymingWords("যায়", 1, 2, 3);
+            Assert.Contains("গায়", Words(rhymes));
+            Assert.DoesNotContain("যায়", Words(rhymes));
+            Assert.True(Manager.TestRhymingWords("যায়", "গায়") > 0);
+            Assert.Equal(-1, Manager.TestRhymingWords("যায়", "নদী"));
+            Assert.Equal(3, Manager.GetAksharCount("কবিতা"));
+            Assert.Equal(new[] { "ক", "বি", "তা" }, Manager.GetSyllable("কবিতা"));
+        }
+
+        [Fact]
+        public async Task SearchesByPrefixSuffixAndSize()
+        {
+            var plain = await Manager.SearchWordsByPrefixSuffixSize("", "আ", "", new[] { 2, 3 });
+            Assert.NotEmpty(plain);
+            Assert.All(plain, w => Assert.StartsWith("আ", w.Word));
+            Assert.All(plain, w => Assert.Contains(Manager.GetAksharCount(w.Word), new[] { 2, 3 }));
+
+            var rhyming = await Manager.SearchWordsByPrefixSuffixSizeRhyme("যায়", "", "ায়", new[] { 1, 2, 3 });
+            Assert.Contains("গায়", Words(rhyming));
+            Assert.All(rhyming, w => Assert.True(w.Rank >= 1));
+            Assert.Equal(Manager.GetAllWords().Count, Manager.GetAllWords().Select(w => w.Word).Distinct().Count());
+        }
+
+        [Fact]
+        public async Task WritesPoems()
+        {
+            var jaltano = new WordJaltano(Manager);
+            Assert.NotEmpty((await jaltano.WriteSonnet("আকাশে মেঘ জমেছে")).Lines);
+
+            var rhyming = PoetryBuildConfig.GetSonnectConfig();
+            rhyming.RhymeSheme = RhymeScheme.Alternate.ToString();
+            rhyming.LineCount = 4;
+            rhyming.SeedText = "নদীর ধারে ছোট একটি গ্রাম আছে";
+            Assert.True(rhyming.IsRhyming());
+            Assert.NotEmpty((await jaltano.WritePoem(rhyming)).Lines);
+
+            var prose = PoetryBuildConfig.GetSonnectConfig();
+            prose.LineCount = 4;
+            Assert.False(prose.IsRhyming());
+            Assert.NotEmpty((await jaltano.WritePoem(prose)).Lines);
+            Assert.Single((await jaltano.WriteNextSonnetLine(prose, "নদীর ধারে ছোট একটি গ্রাম আছে")).Lines);
+            Assert.Single((await jaltano.WriteNextLine(prose, "নদীর ধারে ছোট একটি গ্রাম আছে")).Lines);
+            Assert.Equal(2, (await jaltano.WriteTwoLiner()).Lines.Count);
+            Assert.Equal(6, (await jaltano.WriteRubix()).Lines.Count);
+        }
+
+        [Fact]
+        public async Task WritesVillanelleWithRefrains()
+        {
+            var jaltano = new WordJaltano(Manager);
+            Poem poem = null;
+            for (int i = 0; i < 10 && (poem == null || poem.Lines.Count < 19); i++)
+                poem = await jaltano.WriteVillanelle("মেঘ");
+            var lines = poem.Lines.Reverse().Select(l => l.ToLine()).ToArray();
+            Assert.Equal(19, lines.Length);
+            foreach (int refrain in new[] { 6, 12, 18 })
+                Assert.Equal(lines[0], lines[refrain - 1]);
+            foreach (int refrain in new[] { 9, 15, 19 })
+                Assert.Equal(lines[2], lines[refrain - 1]);
+        }
+    }
+}
