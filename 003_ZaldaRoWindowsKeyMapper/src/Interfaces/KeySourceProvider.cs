@@ -5,6 +5,8 @@ namespace ZaldaRo.WindowsKeyMapper.Interfaces
         None,
         UI,
         Keyboard,
-        Online
+        Online,
+        Native = Keyboard,
+        OnScreen = UI
     }
 }

@@ -26,10 +26,12 @@ namespace ZaldaRo.WindowsKeyMapper.Models
         /// </summary>
         public bool Handled { get; set; } = false;
 
+        private char? character;
         public char Character
         {
             get
             {
+                if (character.HasValue) return character.Value;
                 char letter = (char)Key;
                 if (Shift == true || Caps == true)
                 {
@@ -40,7 +42,7 @@ namespace ZaldaRo.WindowsKeyMapper.Models
                     return char.ToLower(letter);
                 }
             }
-            set { }
+            set { character = value; }
         }
 
         public bool IsSynchronous()

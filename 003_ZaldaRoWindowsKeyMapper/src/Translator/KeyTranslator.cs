@@ -90,7 +90,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
                     }
                 }
             }
-            return string.Join("", keys.ToArray());
+            return string.Join("", keys.Reverse().ToArray());
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
         Function,
         Symbol,
         Printed,
-        Numeric
+        Numeric,
+        Command = Control
     }
 }

@@ -1,5 +1,4 @@
 using ZaldaRo.WindowsKeyMapper.Interfaces;
-using ZaldaRo.WindowsKeyMapper.IO;
 using ZaldaRo.WindowsKeyMapper.Models;
 using System.Windows.Forms;
 

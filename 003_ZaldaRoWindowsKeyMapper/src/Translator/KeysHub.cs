@@ -51,7 +51,6 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
         /// <returns></returns>
         public string ConsumeSpace()
         {
-            _lineConsumer.ConsumeText(" ");
             _translator.ConsumeSpace();
             return GetPreviousLine();
         }
@@ -66,8 +65,12 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
         }
 
         Queue<VirtualKeyArgs> _queueKeyPressedWaitingActions;
-        public IKeyPatternMatch MatchMaker { get; set; } =
-            new StringKeyPatternMatch("abcdefghijklmnopqrstuvwxyz0987654321");
+        private IKeyPatternMatch matchMaker = new StringKeyPatternMatch("abcdefghijklmnopqrstuvwxyz0987654321");
+        public IKeyPatternMatch MatchMaker
+        {
+            get => matchMaker;
+            set { matchMaker = value; if (_translator != null) _translator.MatchMaker = value; }
+        }
 
         /// <summary>
         /// Consumers of the translated keys.
@@ -267,7 +270,6 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
                     {
                         XZen.Core.Diagnostic.Console.Log(ex.ToString(), System.Diagnostics.EventLogEntryType.Error);
                     }
-                    handled = false;
                 }
                 else
                 {
@@ -285,7 +287,6 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
             {
                 consumer.ConsumeText(wordOrSentence, targetWindowHandle);
             }
-            _lineConsumer.ConsumeText(wordOrSentence);
             return true;
         }
 
@@ -352,7 +353,6 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
             {
                 await consumer.ConsumeTextAsync(text, window);
             }
-            _lineConsumer.ConsumeText(text);
             return true;
         }
         public bool IsConfiguredKey(VirtualKeyArgs key)

@@ -28,7 +28,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
 
         public event EventHandler<string> OutputChanged;
 
-        public bool ConsumeText(string englishText, uint f6Window)
+        public bool ConsumeText(string englishText, uint f6Window = 0)
         {
             currentLine.Append(englishText);
 
