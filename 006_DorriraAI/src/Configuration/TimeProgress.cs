@@ -15,7 +15,7 @@ namespace Dorrira.AI.Configuration
         public TimeProgress() 
         { 
         }
-        public TimeProgress(string name,int interval, int slots = 1000)
+        public TimeProgress(string name,int interval = 100, int slots = 1000)
         {
             this.Name = name;
             this.IntervalInMilliSeconds = interval;

@@ -12,10 +12,10 @@ using XZen.Core;
 using Keys = System.Windows.Forms.Keys;
 using MessageBox = System.Windows.MessageBox;
 
+using Diagnostic = XZen.Core.Diagnostic;
 namespace Keyboard.GUI
 {
     using ZaldaRo.Dorrira.Models;
-    using ZaldaRo.WindowsKeyMapper.Constants;
     using System;
     using System.Windows.Controls;
     using System.Windows.Input;

@@ -4,12 +4,6 @@ using System.Linq;
 using System.Windows;
 using Dorrira.NET48.Keyboard.Config;
 using System.Windows.Threading;
-using Dorrira.NET48.Keyboard.Config.LogUI;
-using ZaldaRo.Log;
-using Dorrira.View;
-using Config = Dorrira.NET48.Keyboard.Config.ConfigApp;
-using Dorrira.NET48.Keyboard.Config.KeysConfig.Data;
-using Dorrira.NET48.Keyboard.InputMethodType;
 
 namespace ZaldaRo.Dorrira
 {

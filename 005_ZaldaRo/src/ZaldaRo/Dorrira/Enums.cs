@@ -14,6 +14,10 @@ public enum ApplicationState
 	FinishedTimeline = 3,
 	DuplicateWindow = 4,
 	/// <summary>
+	/// The settings are read and the program is being configured.
+	/// </summary>
+	ConfigurationLoaded = 5,
+	/// <summary>
 	/// Application registration has failed, due to expired license key or any other reason
 	/// </summary>
 	Blocked = 8

@@ -8,7 +8,6 @@
  * BookTemplateStartPath from the AI configuration.
  */
 using Dorrira.AI.Auto.Configuration;
-using Dorrira.AI.Auto.OllamaModel;
 using Dorrira.AI.Writer;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
 using ZaldaRo.ML.Data;

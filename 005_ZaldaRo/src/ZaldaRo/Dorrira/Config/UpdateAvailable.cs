@@ -9,7 +9,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Mime;
 using System.Threading.Tasks;
-using QuadeTia.Core.Security;
+using XZen.Core.Security;
 
 namespace ZaldaRo.Dorrira.Config
 {

@@ -1,8 +1,6 @@
-using ZaldaRo.Dorrira.Controller;
 using ZaldaRo.Dorrira.Models;
 using ZaldaRo.WindowsKeyMapper.Controller;
 using ZaldaRo.WindowsKeyMapper.Models;
-using XZen.Contract.Model;
 using XZen.Core.Diagnostic;
 using System;
 using System.Collections.Generic;

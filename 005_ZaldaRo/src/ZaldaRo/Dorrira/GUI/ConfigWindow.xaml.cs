@@ -14,14 +14,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
-using ZaldaRo.SiteGrabber;
-using ZaldaRo.Dorrira.Keyboard.Config;
-using QuadeTia.Core;
-using Dorrira.NET48.Init;
-using Dorrira.NET48.Init.Config;
-using Dorrira.NET48.Init.Extn;
+using XZen.Core;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
 
+using Diagnostic = XZen.Core.Diagnostic;
 namespace ZaldaRo.Dorrira.GUI
 {
     /// <summary>

@@ -10,13 +10,10 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Dorrira.NET48.Init;
-using Dorrira.NET48.Init.Config;
 using ZaldaRo.ML.Data;
-using ZaldaRo.Data;
-using ZaldaRo.Dorrira.Keyboard.Config;
+using XZen.Core.Data;
 using ZaldaRo.Word.Config;
-using QuadeTia.Core;
+using XZen.Core;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
 
 namespace ZaldaRo.Dorrira.GUI

@@ -128,7 +128,7 @@ public partial class KeyboardWindow : Window
         }
         catch (Exception ex)
         {
-            QuadeTia.Core.Diagnostic.Console.WriteError(ex, persistOut: true); 
+            XZen.Core.Diagnostic.Console.WriteError(ex, persistOut: true); 
         }
     }
 
@@ -831,7 +831,7 @@ public partial class KeyboardWindow : Window
         }
         catch (Exception ex)
         {
-            QuadeTia.Core.Diagnostic.Console.WriteError(ex, persistOut: true);
+            XZen.Core.Diagnostic.Console.WriteError(ex, persistOut: true);
         }
 
     }
@@ -869,7 +869,7 @@ public partial class KeyboardWindow : Window
         }
         catch (Exception ex)
         {
-            QuadeTia.Core.Diagnostic.Console.WriteError(ex, persistOut: true);
+            XZen.Core.Diagnostic.Console.WriteError(ex, persistOut: true);
         }
     }
 

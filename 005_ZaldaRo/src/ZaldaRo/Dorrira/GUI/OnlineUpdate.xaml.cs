@@ -1,7 +1,4 @@
-using ZaldaRo.Dorrira.Auth;
 using ZaldaRo.Dorrira.Config;
-using ZaldaRo.Word.IO.CorpusDb;
-using ZaldaRo.Word.Net;
 using Newtonsoft.Json;
 using System;
 using System.IO;
@@ -13,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using ZaldaRo.Word.Config.Reader;
-using XZen.Core.Security.Auth;
 using ZaldaRo.Word.Config;
 using ZaldaRo.Word.IO;
 using System.ComponentModel;

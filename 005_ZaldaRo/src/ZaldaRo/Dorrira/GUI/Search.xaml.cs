@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
-using ZaldaRo.Data;
+using XZen.Core.Data;
 using ZaldaRo.ML.Builder;
 using ZaldaRo.ML.Data;
 using XZen.Blogger.Models;

@@ -2,7 +2,7 @@ using ZaldaRo.ML.Builder;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using QuadeTia.Core.Data;
+using XZen.Core.Data;
 
 namespace ZaldaRo.Dorrira.GUI
 {

@@ -15,12 +15,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
+using XZen.Blogger.Models;
 using XZen.Core.Diagnostic;
 using Console = XZen.Core.Diagnostic.Console;
 using Keys = System.Windows.Forms.Keys;
 using ListBox = System.Windows.Controls.ListBox;
-using ZaldaRo.Indian.Akshar;
-using ZaldaRo.Dorrira.Suggestor;
 
 namespace ZaldaRo.Dorrira.GUI
 {
@@ -229,7 +228,7 @@ namespace ZaldaRo.Dorrira.GUI
                 try
                 {
                     throttle.Start();
-                    var nextWords = KeyPatternMatch.NextWord(lastWords, MAX_NEXT_COUNT).Take(MAX_TOTALDISPLAY_COUNT).Select(x =>
+                    var nextWords = KeyPatternMatch.NextWord(lastWords, MAX_NEXT_COUNT).Cast<LikeWord>().Take(MAX_TOTALDISPLAY_COUNT).Select(x =>
                     {
                         var word = new RankedWord(x.Word)
                         {
@@ -242,11 +241,11 @@ namespace ZaldaRo.Dorrira.GUI
                         nextListView.Dispatcher.Invoke(() =>
                         {
                             nextList.Words.OptionWords.Clear();
-                            nextList.Words.OptionWords.AddRange(nextWords);
+                            nextList.Words.OptionWords.InsertRange(nextWords);
                         });
                     }
 
-                    var previousWords = KeyPatternMatch.PreviousWord(lastWords, MAX_NEXT_COUNT).Take(MAX_TOTALDISPLAY_COUNT).Select(x =>
+                    var previousWords = KeyPatternMatch.PreviousWord(lastWords, MAX_NEXT_COUNT).Cast<LikeWord>().Take(MAX_TOTALDISPLAY_COUNT).Select(x =>
                     {
                         var word = new RankedWord(x.Word)
                         {
@@ -259,7 +258,7 @@ namespace ZaldaRo.Dorrira.GUI
                         previousListView.Dispatcher.Invoke(() =>
                         {
                             previousList.Words.OptionWords.Clear();
-                            previousList.Words.OptionWords.AddRange(previousWords);
+                            previousList.Words.OptionWords.InsertRange(previousWords);
 
                         });
                     }
@@ -318,7 +317,7 @@ namespace ZaldaRo.Dorrira.GUI
                             {
                                 throttle.Start();
                                 var len = lastWords.Length < 3 ? (lastWords.Length + 6) : (lastWords.Length + 24);
-                                var similar = KeyPatternMatch.GetSpellSuggestion(lastWords, MAX_NEXT_COUNT * 2, len);
+                                var similar = KeyPatternMatch.GetSpellSuggestion(lastWords, MAX_NEXT_COUNT * 2, len).Cast<LikeWord>();
                                 var final = similar.OrderBy(x => x.Rank).Take(MAX_TOTALDISPLAY_COUNT * 2).
                                     Select(x =>
                                     {
@@ -352,7 +351,7 @@ namespace ZaldaRo.Dorrira.GUI
                 keyStrokeListView.Dispatcher.Invoke(() =>
                 {
                     suggestiveOptions.Words.OptionWords.Clear();
-                    suggestiveOptions.Words.OptionWords.AddRange(wordList);
+                    suggestiveOptions.Words.OptionWords.InsertRange(wordList);
                     if (selected != null)
                     {
                         suggestiveOptions.Words.SelectedIndex = suggestiveOptions.Words.GetIndex(selected);

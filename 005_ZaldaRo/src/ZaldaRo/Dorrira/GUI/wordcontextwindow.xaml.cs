@@ -3,11 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
-using ZaldaRo.Data;
+using XZen.Core.Data;
 using ZaldaRo.ML.Data;
 using XZen.Blogger.Models;
-using QuadeTia.Core.Diagnostic;
-using Console = QuadeTia.Core.Diagnostic.Console;
+using XZen.Core.Diagnostic;
+using Console = XZen.Core.Diagnostic.Console;
 
 namespace ZaldaRo.Dorrira.GUI
 {

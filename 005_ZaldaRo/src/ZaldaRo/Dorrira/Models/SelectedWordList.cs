@@ -11,10 +11,8 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
-using Dorrira.NET48.Keyboard.Model.Metadata;
 using ZaldaRo.ML.Data;
 using ZaldaRo.Word.Config;
-using XZen.Contract.Model;
 using XZen.Core.Diagnostic;
 
 namespace ZaldaRo.Dorrira.Models
@@ -23,7 +21,7 @@ namespace ZaldaRo.Dorrira.Models
 	{
 		private RankedWord selectedWord;
 		private int selectedIndex { get; set; }
-		private ObservableCollection<RankedWord> options = new ObservableCollection<RankedWord>();
+		private RangeEnabledObservableCollection<RankedWord> options = new RangeEnabledObservableCollection<RankedWord>();
 		private List<RankedWord> _simpleList = new List<RankedWord>();
 
 		public SelectedWordList(List<RankedWord> simpleList = null)
@@ -64,7 +62,7 @@ namespace ZaldaRo.Dorrira.Models
 				}
 			}
 		}
-		public ObservableCollection<RankedWord> OptionWords
+		public RangeEnabledObservableCollection<RankedWord> OptionWords
 		{
 			get => options;
 			set

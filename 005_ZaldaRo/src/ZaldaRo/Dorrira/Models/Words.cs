@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Media;
 using XZen.Core.Data;
-using XZen.Core.Models;
 
 namespace ZaldaRo.Dorrira.Models
 {

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Windows;
 using XZen.Core;
 
+using Diagnostic = XZen.Core.Diagnostic;
 namespace Dorrira.NET48.Keyboard.GUI
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using Dorrira.AI.Auto;
 using Dorrira.AI.Auto.Configuration;
-using Dorrira.AI.Auto.Prompt.Handler;
 using Dorrira.AI.Auto.Writer;
 using Dorrira.AI.Auto.Writer.Contract;
 using Dorrira.AI.Auto.Writer.Models;
@@ -26,6 +25,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using ListBox = System.Windows.Controls.ListBox;
 
+using UtilityExtn = Dorrira.AI.Auto.Configuration.UtilityExtn;
 namespace Dorrira.NET48.Keyboard.GUI.AI.Story
 {
     /// <summary>

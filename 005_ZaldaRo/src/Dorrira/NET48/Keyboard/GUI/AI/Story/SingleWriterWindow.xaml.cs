@@ -5,7 +5,6 @@ using Dorrira.AI.Auto.Writer.Models;
 using Dorrira.AI.Auto.Writer.Reader.HardCoded;
 using Dorrira.AI.EF.Models;
 using ZaldaRo.Dorrira;
-using Dorrira.NET48.Keyboard.Config.UI;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -18,7 +17,6 @@ using Path = System.IO.Path;
 using ZaldaRo.WindowsKeyMapper.Controller;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
 using Dorrira.AI.Auto.Writer.Reader;
-using Dorrira.AI.EF.Service;
 using Dorrira.NET48.Keyboard.GUI.AI.Story.Crud;
 
 namespace Dorrira.NET48.Keyboard.GUI.AI.Story

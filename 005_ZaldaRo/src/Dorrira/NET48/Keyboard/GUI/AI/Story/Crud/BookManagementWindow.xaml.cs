@@ -8,7 +8,6 @@ using System.Windows.Input;
 
 using ZaldaRo;
 using Dorrira.AI.Auto.Writer.Models;
-using Dorrira.AI.EF.Data;
 using Dorrira.AI.EF.Models;
 using Dorrira.AI.Writer;
 using XZen.Core.Data;

@@ -11,7 +11,6 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
     using System.Threading.Tasks;
     using System.Windows;
     using XZen.Core.Data;
-    using XZen.Core.Logging;
 
     /// <summary>
     /// Interaction logic for ChapterManagementWindow.xaml

@@ -3,8 +3,6 @@ using Dorrira.AI.EF.Models;
 using System.Windows;
 using System.Windows.Controls;
 using XZen.Core.Data;
-using XZen.Core.Model;
-using XZen.Core.Util;
 using System.Linq;
 
 namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud

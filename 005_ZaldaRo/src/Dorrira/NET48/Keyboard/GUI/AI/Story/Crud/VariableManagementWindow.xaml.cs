@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using XZen.Core.Data;
-using XZen.Core.Model;
-using XZen.Core.Util;
 
 namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
 {
