@@ -71,6 +71,7 @@ namespace ZaldaRo.WindowsKeyMapper.Controller
         {
             if (CurrentContextWindow == null)
                 return;
+            OnKeyboardKeyChanged?.Invoke(this, data);
             CurrentContextWindow?.EventHub.ProduceMappedKey(data);
         }
 

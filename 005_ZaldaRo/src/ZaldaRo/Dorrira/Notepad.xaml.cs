@@ -1255,6 +1255,8 @@ namespace ZaldaRo.Dorrira
     
         public void OnWindowContextChanged(object sender, WindowContext context)
         {
+            if (context.WindowHandle != MyHandle)
+                SelectedContext = context;
         }
 
         public async Task<int> ConsumeTextAsync(string text)

@@ -72,7 +72,7 @@ namespace ZaldaRo.Dorrira
 
         /// <summary>
         /// The ReleaseVersion entry is appended to the option string before parsing, so with no
-        /// option the text read is ";ReleaseVersion=1.1". The timer is built and wired here with an
+        /// option the text read is ";ReleaseVersion=1.1". The timer is built, wired and started here with an
         /// interval of 30000 ms, which is one tick every 30 seconds.
         /// </summary>
         public ConfigOption Initialization(string option = "")
@@ -82,11 +82,15 @@ namespace ZaldaRo.Dorrira
             timer = new Timer();
             timer.Interval = 30000;
             timer.Elapsed += Timer_Elapsed;
+            timer.Start();
             LoadState = RunningState.Started;
             // The Ollama and translation clients take their base addresses from static settings,
-            // so these values must be set before any AI or translation call is made.
-            global::Dorrira.AI.Auto.OllamaModel.Settings.OllamBaseAddress = Config.GetString("OllamaServiceUrl");
-            global::Dorrira.AI.Auto.OllamaModel.Settings.TranslateBaseAddress = Config.GetString("TranslateServiceUrl");
+            // so these values must be set before any AI or translation call is made; an unset
+            // setting keeps the default address.
+            if (Config.GetString("OllamaServiceUrl").Length > 0)
+                global::Dorrira.AI.Auto.OllamaModel.Settings.OllamBaseAddress = Config.GetString("OllamaServiceUrl");
+            if (Config.GetString("TranslateServiceUrl").Length > 0)
+                global::Dorrira.AI.Auto.OllamaModel.Settings.TranslateBaseAddress = Config.GetString("TranslateServiceUrl");
 
 
             return this.Config;

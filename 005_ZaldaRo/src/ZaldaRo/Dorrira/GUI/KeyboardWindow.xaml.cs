@@ -857,6 +857,8 @@ public partial class KeyboardWindow : Window
         {
             MyHandle = (uint)new System.Windows.Interop.WindowInteropHelper(this).Handle;
             Setup.Instance.ContextWindowsRegistry!.AddToMyFamily(MyHandle);
+            Setup.Instance.ContextWindowsRegistry.OnKeyTranslated += MainWindow_OnKeyTranslated;
+            Setup.Instance.ContextWindowsRegistry.OnKeyboardKeyChanged += MainWindow_KeyboardKeyChanged;
 
             IsDesignEditing = false;
             if (LoadedAvro == null || LoadedAvro.Any() == false)

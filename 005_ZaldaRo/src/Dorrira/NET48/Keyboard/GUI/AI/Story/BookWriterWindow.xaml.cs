@@ -898,6 +898,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
 
         private void mnuSessionManager_Click(object sender, RoutedEventArgs e)
         {
+            new SessionManagementWindow().ShowDialog();
         }
 
         private void mnuBookManager_Click(object sender, RoutedEventArgs e)
