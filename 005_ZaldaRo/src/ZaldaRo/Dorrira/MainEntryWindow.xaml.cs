@@ -11,7 +11,6 @@ using Dorrira.NET48.Keyboard.GUI.AI.Story;
 using Dorrira.NET48.Keyboard.Config.UIExtn;
 using Dorrira.NET48.Keyboard.Models;
 using System;
-using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
@@ -141,16 +140,6 @@ namespace ZaldaRo.Dorrira
         {
             if (Setup.Instance.IsTestEnabled())
                 new TestWindow().Show();
-        }
-
-        /// <summary>Closing the main window hides it to the tray; Exit ends the program.</summary>
-        private void Window_Closing(object sender, CancelEventArgs e)
-        {
-            if (Setup.Instance.LoadState != RunningState.Stopped)
-            {
-                e.Cancel = true;
-                Hide();
-            }
         }
 
         /// <summary>Releases the hook, the registry, the setup and the tray icon.</summary>
