@@ -75,6 +75,17 @@ namespace Dorrira.AI.Tests
         }
 
         [Fact]
+        public async Task WritesChapterInTheBookLanguage()
+        {
+            var config = NewConfig();
+            var book = config.Publisher.CreateBook(new Dorrira.AI.EF.Models.BookModel("Rivers", "tester", "Feature"));
+            var chapter = config.Publisher.CreateChapter(new Dorrira.AI.EF.Models.ChapterModel(book.ID, "Padma", 1) { Language = "bn", Summary = "The river Padma" });
+            Assert.Equal("Bengali", config.Publisher.GetLanguage("bn"));
+            await config.Create("Feature").WriteChapterAsync(book, chapter, 0, 50, 2);
+            Assert.Contains("Bengali Script", chapter.PromptText);
+        }
+
+        [Fact]
         public void SeedsTemplatesAndFillsPlaceholders()
         {
             string file = NewBookFile();

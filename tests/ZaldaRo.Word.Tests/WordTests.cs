@@ -33,6 +33,7 @@ namespace ZaldaRo.Word.Tests
             ConfigOption.AppRootPath = TempFolder();
             var config = ConfigOption.Read();
             Assert.Equal(@".\corpus", config.GetSetting("CorpusLocation"));
+            Assert.Equal("20", config.GetSetting("NextWordCount"));
             Assert.Equal("<client-id>", config.GetSetting("ClientId"));
             Assert.Equal("", config.GetSetting("DefaultCodeLevelSecret"));
             Assert.Equal("", ConfigOption.defaultCodeLevelSecret);

@@ -56,6 +56,9 @@ namespace ZaldaRo.Word.Config
             Settings.Add("CorpusLocation", @".\corpus");
             Settings.Add("Workspace", "default");
             Settings.Add("FileLogPath", @".\logs");
+            Settings.Add("NextWordCount", 20);
+            Settings.Add("TotalWordsCount", 20);
+            Settings.Add("KeyPressWaitMilli", 100);
 
             Masked.Add("DefaultCodeLevelSecret", Encode(defaultCodeLevelSecret));
             Masked.Add("DefaultFileLink", Encode(defaultfileLink));

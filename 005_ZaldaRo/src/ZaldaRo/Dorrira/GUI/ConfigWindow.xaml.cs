@@ -51,7 +51,7 @@ namespace ZaldaRo.Dorrira.GUI
             this.cmbWordLocation.SelectedValue = this.configOption.GetWordBackend();
 
             this.txtFileName.Text = this.configOption.FileName;
-            this.txtPythonDLL.Text = this.configOption.GetPythonHome();
+            this.txtPythonDLL.Text = this.configOption.GetPythonDLL();
             this.txtServiceUrlRoot.Text = this.configOption.GetZaldaRoServiceUrl();
             this.txtUserName.Text = this.configOption.MaskedProperty_GetClientId();
             this.txtPassword.Password = this.configOption.MaskedProperty_GetClientSecret();
@@ -179,7 +179,7 @@ namespace ZaldaRo.Dorrira.GUI
             {
                 if (this.configOption == null) this.configOption = new Word.Config.ConfigOption();
                 this.configOption.FileName = txtFileName.Text;
-                this.configOption.SetPythonHome(this.txtPythonDLL.Text);
+                this.configOption.SetPythonDLL(this.txtPythonDLL.Text);
                 // Updated records the local time of this save, as every Save method does before
                 // writing.
                 this.configOption.Updated = DateTime.Now;

@@ -775,7 +775,7 @@ public partial class KeyboardWindow : Window
     /// </summary>
     private void mnuLayout_Click(object sender, RoutedEventArgs e)
     {
-        var window = new BanglaUnicode();
+        var window = new BanglaUnicode { ContextManager = ContextManager };
         if (window.ShowDialog() == true)
         {
             UnicodeInfo selection = window.SelectedKey!;

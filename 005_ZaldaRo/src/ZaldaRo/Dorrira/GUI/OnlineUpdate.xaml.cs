@@ -45,9 +45,9 @@ namespace ZaldaRo.Dorrira.GUI
             // Get the item that was clicked
             try
             {
-                if (sender is ListViewItem item)
+                if (sender is DataGridRow item)
                 {
-                    ReleaseData model = (ReleaseData)item.Content;
+                    ReleaseData model = (ReleaseData)item.Item;
                     if (model != null)
                     {
                         string url = model.UpdateLink;

@@ -1,5 +1,6 @@
 using ZaldaRo.ML.Builder;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using XZen.Core.Data;
@@ -17,10 +18,11 @@ namespace ZaldaRo.Dorrira.GUI
          public TextOption()
         {
             InitializeComponent();
-           
+            cmbRhymeScheme.ItemsSource = System.Enum.GetNames(typeof(RhymeScheme)).Select(name => name.ToLower()).ToList();
         }
          public void Set(PoetryBuildConfig model)
         {
+            config = model;
             txtAksharCount.Text = model.AksharCount.ToString();
             txtLineCount.Text = model.LineCount.ToString();
             cmbRhymeScheme.SelectedValue = model.RhymeSheme;

@@ -40,7 +40,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
                     {
                        new ChatMessage(ChatRole.System, chapterMasterPrompt)
                     };
-                    if (chapter.Language == "Bengali")
+                    if (genaiConfiguration.Publisher.GetLanguage(chapter.Language) == "Bengali")
                     {
                         chapterMasterPrompt += $"\nWrite the chapter in Bengali Script.";
                     }

@@ -38,7 +38,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
                     collection.Add("PARACOUNT", para.ToString());
                     collection.Add("WORDCOUNT", maxTokens.ToString());
                     string chapterMasterPrompt = ReadTemplate(collection, masterChapterFile);
-                    if (chapter.Language == "Bengali")
+                    if (genaiConfiguration.Publisher.GetLanguage(chapter.Language) == "Bengali")
                     {
                         chapterMasterPrompt += $"\nWrite the chapter in Bengali Script.";
                     }

@@ -48,7 +48,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
                     else
                         chapter.PromptText += string.Format("This is the chapter number {0}, so please continue to write the content with relevance to the subject line. ", chapterIndex);
 
-                    if (chapter.Language == "Bengali")
+                    if (genaiConfiguration.Publisher.GetLanguage(chapter.Language) == "Bengali")
                         chapter.PromptText += "\nWrite the poetry in Bengali Script.";
 
                     RaiseEvent(chapter, new DataMessageArgument(chapter.PromptText) { EventName = "PromptGenerated", EventTarget = EventTargetType.Action });

@@ -161,8 +161,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI
                 }
                 this.richTemplate.AppendText(Model.TemplateText);
                 this.txtCategory.Text = Model.Description;
-                // The Name box shows the template's ID rather than a name.
-                this.txtName.Text = Model.ID.ToString();
+                this.txtName.Text = Model.Name;
                 this.txtUser.Text = Model.User;
                 this.txtModelTemplate.Text = Model.TemplateText;
                 this.txtCategory.Text = Model.Description;

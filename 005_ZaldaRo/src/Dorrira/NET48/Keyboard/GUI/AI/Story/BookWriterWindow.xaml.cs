@@ -79,6 +79,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
 
             currentBookDatabaseFullPath = Setup.Instance.GetNextBookName(false);
             OptionConfig.Publisher = Setup.Instance.GetPublisher();
+            new LiteDbFactory().InitDatabase(OptionConfig.Publisher.Db);
         }
 
         public string GetLLM()
@@ -248,7 +249,6 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
                                 break;
 
                             case "Done":
-                                this.richPoetryText.AppendText(e.Message);
                                 AddConsoleLog(e.Message);
                                 break;
                         }
@@ -269,7 +269,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
                     else
                     {
                         // Await the AI response
-                        chapter = await reader.WriteChapterAsync(BookModel, chapter, chapterCount + 1, 4000, 20);
+                        chapter = await reader.WriteChapterAsync(BookModel, chapter, chapterCount, 4000, 20);
                         AddConsoleLog("Text generated, saving generated text.");
                         OptionConfig.Publisher.SaveChapterDetails(chapter);
                         this.countChapter.Text = $"Working on: {(chapterCount + 1).ToString()} / {BookModel.Chapters.Count}";
@@ -496,7 +496,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
             try
             {
                 OptionConfig.LLM = GetLLM();
-                reader = new FeatureTemplateReader(OptionConfig);
+                reader = new NovelTemplateReader(OptionConfig);
                 await StartFeatureTemplate(reader);
             }
             catch (Exception ex)
@@ -668,6 +668,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
             {
                 this.BookModel = window.Model;
                 OptionConfig.Publisher = window.Publisher;
+                new LiteDbFactory().InitDatabase(OptionConfig.Publisher.Db);
                 currentBookDatabaseFullPath = OptionConfig.Publisher.FileFullDbPath;
                 this.FillTree();
             }
@@ -779,6 +780,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
             {
                 var path = System.IO.Path.GetFullPath(ofd.FileName);
                 OptionConfig.Publisher = new Dorrira.AI.Writer.BookWriterManager(ofd.FileName);
+                new LiteDbFactory().InitDatabase(OptionConfig.Publisher.Db);
                 InitNewBook();
             }
         }
@@ -929,6 +931,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
                 try
                 {
                     ShowProgress();
+                    OptionConfig.Book = this.BookModel;
                     ChapterManagementWindow cw = new ChapterManagementWindow(OptionConfig, null);
                     cw.ShowDialog();
                 }

@@ -21,6 +21,8 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
+            Category = txtCategory.Text;
+            TemplateName = txtName.Text;
             this.DialogResult = true;
 
         }

@@ -114,8 +114,6 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
                 try
                 {
                     String htmTemplate = $"<htm><head><title>Output</title></head><body><div style='margin:10px; border=1px solid silver'><pre>{System.Net.WebUtility.HtmlEncode(txt)}</pre></div></body></html>";
-                    dynamic dynWeb = webBrowser.Document;
-                    dynWeb.charset = "Windows-1252";
                     webBrowser.NavigateToString(htmTemplate);
 
                     webBrowser.Navigated += (s, e) => {
@@ -647,13 +645,13 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
 
         async public Task<String> Comment()
         {
-            GeneratedPrompt = "Write a reply to Facebook post appropriately";
+            string actualPost = GeneratedPrompt;
             InputBoxWindow input = new InputBoxWindow();
             input.DialogTitle = "Enter the comment about";
             if (input.ShowDialog() == true)
             {
                 FacebookCommentTemplateReader templateReader = new FacebookCommentTemplateReader(OptionConfig);
-                templateReader.ActualPost = GeneratedPrompt;
+                templateReader.ActualPost = actualPost;
 
                 GeneratedPrompt = templateReader.RenderTemplate(input.InputText, GetWordCount());
                 AddLog("Trying... " + GeneratedPrompt);

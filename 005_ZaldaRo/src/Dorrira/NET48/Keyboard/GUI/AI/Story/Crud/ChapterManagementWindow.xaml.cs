@@ -140,7 +140,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         {
             if (model == null) { return; }
             var data = OptionConfig.Publisher.Db.Chapters.Where(x => x != null);
-            if (OptionConfig.Model != null)
+            if (OptionConfig.Book != null)
             {
                 data = data.Where(x => x.BookID == bookId);
             }
@@ -156,7 +156,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         {
             if (model == null) { return; }
             var data = OptionConfig.Publisher.Db.Chapters.Where(x => x != null);
-            if (OptionConfig.Model != null)
+            if (OptionConfig.Book != null)
             {
                 data = data.Where(x => x.BookID == bookId);
             }
@@ -172,7 +172,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         private void btnFirst_Click(object sender, RoutedEventArgs e)
         {
             var data = OptionConfig.Publisher.Db.Chapters.Where(x => x != null);
-            if (OptionConfig.Model != null)
+            if (OptionConfig.Book != null)
             {
                 data = data.Where(x => x.BookID == bookId);
             }
@@ -187,7 +187,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         private void btnLast_Click(object sender, RoutedEventArgs e)
         {
             var data = OptionConfig.Publisher.Db.Chapters.Where(x => x != null);
-            if (OptionConfig.Model != null)
+            if (OptionConfig.Book != null)
             {
                 data = data.Where(x => x.BookID == bookId);
             }
@@ -286,7 +286,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
                 string language = OptionConfig.Publisher.GetLanguage(model.Language);
                 OptionConfig.Language = language;
 
-                model = await WriteChapterAsync(OptionConfig, model, model.Ordinal); ;
+                model = await WriteChapterAsync(OptionConfig, model, model.Ordinal - 1); ;
                 SetModel(model);
             }
 

@@ -108,7 +108,7 @@ public partial class PromptManagementWindow : Window
     }
     private void btnLast_Click(object sender, RoutedEventArgs e)
     {
-        var next = publisher.Db.Prompts.LastOrDefault(x => true);
+        var next = publisher.Db.Prompts.OrderBy(x => x.CreatedTime).LastOrDefault();
         if (next == null) return;
         model = next;
         SetModel(model);

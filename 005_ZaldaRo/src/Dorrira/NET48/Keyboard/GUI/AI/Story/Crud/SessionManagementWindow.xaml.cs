@@ -101,7 +101,7 @@ public partial class SessionManagementWindow : Window
     }
     private void btnLast_Click(object sender, RoutedEventArgs e)
     {
-        var next = publisher.Db.Chats.LastOrDefault(x => true);
+        var next = publisher.Db.Chats.OrderBy(x => x.CreatedTime).LastOrDefault();
         if (next == null) return;
         model = next;
         SetModel(model);

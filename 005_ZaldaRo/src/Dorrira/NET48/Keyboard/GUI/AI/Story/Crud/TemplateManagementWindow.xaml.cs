@@ -37,6 +37,9 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             publisher = ZaldaRo.Dorrira.Setup.Instance.GetPublisher();
+            txtItemCategory.ItemsSource = publisher.Db.Categories.ToList();
+            txtItemCategory.DisplayMemberPath = "Name";
+            txtItemCategory.SelectedValuePath = "ID";
             model = publisher.Db.Templates.FirstOrDefault();
             SetModel(model);
             CheckModel();
@@ -58,6 +61,8 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
                 txtItemLanguage.Text = model.LanguageCode;
                 txtItemPurpose.Text = model.Description;
                 txtItemCreatedTime.Text = model.CreatedTime.ToString();
+                txtItemCategoryID.Text = model.CategoryID.ToString();
+                txtItemCategory.SelectedValue = model.CategoryID;
                 CheckModel();
             }
         }
@@ -73,6 +78,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
             model.User = txtItemUser.Text;
             model.LanguageCode = txtItemLanguage.Text;
             model.Description = txtItemPurpose.Text;
+            model.CategoryID = txtItemCategoryID.Text.ToLong();
             model.UpdatedTime = System.DateTime.Now;
             return model;
         }
@@ -194,7 +200,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
 
         private void txtItemCategory_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            txtItemCategoryID.Text = txtItemCategory.Text;
+            txtItemCategoryID.Text = txtItemCategory.SelectedValue?.ToString();
         }
     }
 }
