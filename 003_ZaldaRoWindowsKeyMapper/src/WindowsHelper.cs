@@ -69,7 +69,7 @@ namespace ZaldaRo.WindowsKeyMapper
         private static NativeMethods.LowLevelKeyboardProc hookProc;
 
         /// <summary>
-        /// Installs the global keyboard hook: each key pressed in any window is handed to onKey,
+        /// Installs the global keyboard hook: each key typed in any window is handed to onKey,
         /// and swallowed when onKey sets Handled.
         /// </summary>
         public static void InstallKeyboardHook(Action<HotKeyEventArgument> onKey)
@@ -77,7 +77,9 @@ namespace ZaldaRo.WindowsKeyMapper
             if (hookHandle != IntPtr.Zero) return;
             hookProc = (nCode, wParam, lParam) =>
             {
-                if (nCode >= 0 && (wParam == (IntPtr)WM_KEYDOWN || wParam == (IntPtr)WM_SYSKEYDOWN))
+                // Keys that SendKeys injects (flag LLKHF_INJECTED) are the program's own output and pass by.
+                bool injected = nCode >= 0 && (Marshal.ReadInt32(lParam, 8) & 0x10) != 0;
+                if (nCode >= 0 && !injected && (wParam == (IntPtr)WM_KEYDOWN || wParam == (IntPtr)WM_SYSKEYDOWN))
                 {
                     int vkCode = Marshal.ReadInt32(lParam);
                     var argument = new HotKeyEventArgument(lParam)

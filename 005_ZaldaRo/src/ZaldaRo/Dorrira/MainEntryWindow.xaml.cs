@@ -62,7 +62,9 @@ namespace ZaldaRo.Dorrira
         private void OnHookedKey(HotKeyEventArgument hooked)
         {
             object[] toggle = Setup.Instance.Config.Keyboard_GetToggleKeyArray();
-            if ((int)hooked.Key == (int)toggle[0])
+            var modifiers = System.Windows.Forms.Control.ModifierKeys;
+            if ((int)hooked.Key == (int)toggle[0] && (bool)toggle[1] == modifiers.HasFlag(System.Windows.Forms.Keys.Shift)
+                && (bool)toggle[2] == modifiers.HasFlag(System.Windows.Forms.Keys.Alt))
             {
                 if (registry.IsAlreadyActivated(hooked.WindowHandle))
                     registry.DeActivateAllKeyboard(hooked.WindowHandle);
