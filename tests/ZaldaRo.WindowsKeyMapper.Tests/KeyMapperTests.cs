@@ -56,6 +56,8 @@ namespace ZaldaRo.WindowsKeyMapper.Tests
             Assert.Empty(hub.GetFamily(null));
             Assert.Equal("আমি তুমি ক", hub.ConsumeNewline().First());
             Assert.Equal("", hub.GetPreviousLine());
+            hub.ConsumeText("কলম");
+            Assert.Equal("কলম", hub.GetPreviousLine());
         }
 
         [Fact]

@@ -88,9 +88,10 @@ namespace ZaldaRo.ML.Data
         }
 
         /// <summary>
-        /// For a word of length n this yields n deletes, n-1 transposes, 26n replaces and 26(n+1)
-        /// inserts before duplicates are removed, using the trained words' letters (lowercase ASCII
-        /// letters before training); for ab that is 2, 1, 52 and 78.
+        /// For a word of length n and an alphabet of L letters this yields n deletes, n-1
+        /// transposes, Ln replaces and L(n+1) inserts before duplicates are removed. The alphabet is
+        /// the trained words' letters, the 26 lowercase ASCII letters before training; with those,
+        /// ab gives 2, 1, 52 and 78.
         /// </summary>
         static IEnumerable<string> Edits1(string word)
         {
