@@ -10,7 +10,6 @@ namespace XZen.Blogger.Models
         New,
         NewLink,
         InProgress,
-        Downloaded,
         Processed,
         Done,
         Dead,

@@ -7,11 +7,8 @@ namespace XZen.Core.Security
 {
     public class SecurityManager
     {
-        private readonly string secret;
-
         public SecurityManager(string secret)
         {
-            this.secret = secret;
         }
 
         public string Decrypt(string text)
