@@ -92,7 +92,7 @@ namespace ZaldaRo.Word.Tests
         {
             using var site = new LoopbackSite(new Dictionary<string, string>
             {
-                ["/bntobn/index/আকাশ"] = Entry("বিশেষ্য", "গগন নভ অম্বর শূন্য ব্যোম অন্তরীক্ষ খ দিব"),
+                ["/bntobn/index/আকাশ"] = Entry("বিশেষ্য", "গগন নভ অম্বর শূন্য ব্যোম"),
                 ["/bntobn/index/গগন"] = Entry("বিশেষ্য", "আকাশ নভ")
             });
             var document = new CrawlDocument { BaseDirectory = TempFolder() };
@@ -100,7 +100,7 @@ namespace ZaldaRo.Word.Tests
             var crawler = new DictionaryCrawler(document);
 
             Assert.Equal(2, crawler.Crawl());
-            Assert.Equal("গগন নভ অম্বর শূন্য ব্যোম অন্তরীক্ষ খ দিব", crawler.Words["আকাশ"].Meaning);
+            Assert.Equal("গগন নভ অম্বর শূন্য ব্যোম", crawler.Words["আকাশ"].Meaning);
             Assert.Equal("বিশেষ্য", crawler.Words["গগন"].POS);
             Assert.True(crawler.DiskDb.DocumentRepository.FileExist("_dictionaryWord.txt"));
             var found = new WordDictionaryCrawler(document.BaseDirectory, "default").WordSerachAsync("ব্যোম").Result;

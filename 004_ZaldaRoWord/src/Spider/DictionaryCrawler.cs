@@ -18,6 +18,13 @@ namespace ZaldaRo.Word.Spider
 
         public Dictionary<string, WordModel> Words { get => words; set => words = value; }
 
+        public override int Crawl()
+        {
+            int done = base.Crawl();
+            DiskDb.DocumentRepository.Serialize("_dictionaryWord.txt", Words);
+            return done;
+        }
+
         protected override FetchModel BeforeActionToExecute(CrawlContext context, FetchModel model)
         {
             model.Url = context.CurrentScanModel.DomainStartPrefix + "/bntobn/index/" + model.FileName;

@@ -29,7 +29,7 @@ namespace ZaldaRo.Word.Spider
             DiskDb = new DiskDb(document.BaseDirectory ?? Environment.CurrentDirectory);
         }
 
-        public int Crawl()
+        public virtual int Crawl()
         {
             int pages = 0;
             foreach (var scan in Document.Scans)

@@ -125,8 +125,8 @@ namespace ZaldaRo.Dorrira
             Application.Current.Shutdown();
         }
 
-        private void btnContext_Click(object sender, RoutedEventArgs e) => new ContextWindow("").Show();
-        private void btnWordContext_Click(object sender, RoutedEventArgs e) => new WordContextWindow("").Show();
+        private void btnContext_Click(object sender, RoutedEventArgs e) => new ContextWindow("") { Manager = Setup.Instance.WordManager }.ShowDialog();
+        private void btnWordContext_Click(object sender, RoutedEventArgs e) => new WordContextWindow("") { Manager = Setup.Instance.WordManager }.ShowDialog();
         private void btnInputBox_Click(object sender, RoutedEventArgs e) => new DorriraInputBox().ShowDialog();
         private void btnSettings_Click(object sender, RoutedEventArgs e) => new SettingWindow().ShowDialog();
         private void btnCommand_Click(object sender, RoutedEventArgs e) => new CommandExecutor().Show();

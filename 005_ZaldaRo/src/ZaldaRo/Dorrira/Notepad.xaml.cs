@@ -1249,6 +1249,7 @@ namespace ZaldaRo.Dorrira
         private void mnuReset_Click(object sender, RoutedEventArgs e)
         {
             Setup.Instance.Config = new ConfigOption();
+            Setup.Instance.Config.Initialize();
             Word.Config.ConfigOption.Write(Setup.Instance.Config);
             ZaldaRo.Dorrira.GUI.DorriraMessageBox.Show("Options reset.");
         }

@@ -10,7 +10,6 @@ namespace Dorrira.AI.EF.Models
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long ID { get; set; }
-        [Required]
         public string Name { get; set; }
         public string Description { get; set; }
         public string Tags { get; set; }
@@ -24,7 +23,6 @@ namespace Dorrira.AI.EF.Models
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long ID { get; set; }
-        [Required]
         public string Name { get; set; }
         public string Description { get; set; }
         public string TemplateText { get; set; }

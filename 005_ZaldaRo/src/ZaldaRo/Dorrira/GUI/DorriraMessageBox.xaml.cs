@@ -66,7 +66,6 @@ namespace ZaldaRo.Dorrira.GUI
                 var hwnd = (uint)handle;
                 // Add to contextfamily to input control by Current WPF Application 
                 Setup.Instance.ContextWindowsRegistry.AddToMyFamily(hwnd);
-                this.txtNotepad.AppendLine(_message);
 
             }
             catch( Exception ex)

@@ -123,7 +123,7 @@ namespace ZaldaRo.Dorrira.GUI
                     List<LikeWord> result = wordManager.GetWordByPrefix(text, 100);
                     foreach (var item in result)
                     {
-                        txtConsole.AppendTextThreadSafe(item.Word);
+                        txtConsole.AppendTextThreadSafe(Environment.NewLine + item.Word);
                     }
                 }
             }
@@ -133,7 +133,7 @@ namespace ZaldaRo.Dorrira.GUI
             }
             finally
             {
-                txtConsole.AppendTextThreadSafe("Ended search prefix words");
+                txtConsole.AppendTextThreadSafe(Environment.NewLine + "Ended search prefix words");
 
             }
         }

@@ -104,6 +104,13 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
 
         private void lvTemplates_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            if (lvTemplates.SelectedItem is ProjectModel proj)
+            {
+                Publisher = new BookWriterManager(proj.ProjectFile);
+                Model = Publisher.GetBookWithDetailsByName(proj.Name);
+                this.DialogResult = true;
+                this.Hide();
+            }
         }
     }
 }
