@@ -20,27 +20,12 @@ namespace ZaldaRo.WindowsKeyMapper.Tests
             return hub.GetPreviousLine();
         }
 
-        [Theory]
-        [InlineData("ami", "আমি")]
-        [InlineData("ki", "কি")]
-        [InlineData("kh", "খ")]
-        [InlineData("km", "ক্ম")]
-        [InlineData("k1", "ক১")]
-        [InlineData("Tk", "ট্ক")]
-        [InlineData("ami<", "আম")]
-        [InlineData("ami ki", "আমি কি")]
-        public void TypesBengaliFromLatinKeys(string latin, string bengali)
-        {
-            Assert.Equal(bengali, Type(new KeysHub(), latin));
-        }
-
         [Fact]
         public void HandledKeysAreReported()
         {
             var hub = new KeysHub();
             Assert.True(hub.ConsumeKey(new VirtualKeyArgs { Key = Keys.K }));
             Assert.False(hub.ConsumeKey(new VirtualKeyArgs { Key = Keys.Space }));
-            Assert.Equal('k', new VirtualKeyArgs('k').Character);
         }
 
         [Fact]

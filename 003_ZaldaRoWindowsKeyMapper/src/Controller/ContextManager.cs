@@ -69,7 +69,8 @@ namespace ZaldaRo.WindowsKeyMapper.Controller
 
         public void HandleHookedKeyEvent(VirtualKeyArgs data)
         {
-            if (CurrentContextWindow == null)
+            // Only the window that the toggle key turned on types Bengali.
+            if (CurrentContextWindow == null || data.WindowHandle != CurrentContextWindow.WindowHandle)
                 return;
             OnKeyboardKeyChanged?.Invoke(this, data);
             CurrentContextWindow?.EventHub.ProduceMappedKey(data);
@@ -214,6 +215,12 @@ namespace ZaldaRo.WindowsKeyMapper.Controller
                     };
 
                     CurrentContextWindow.EventHub = window;
+                }
+                else
+                {
+                    // Turned on again: the word and line in progress start afresh.
+                    CurrentContextWindow.EventHub.Clear();
+                    CurrentContextWindow.EventHub.ConsumeNewline();
                 }
 
                 XZen.Core.Diagnostic.Console.WriteLine("Activating..." + CurrentContextWindow.WindowTitle);

@@ -62,9 +62,9 @@ namespace ZaldaRo.WindowsKeyMapper.Controller
             var stateFlags = WindowsHelper.GetKeyPressedState();
             var vk = new VirtualKeyArgs
             {
-                Alt = (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Alt),
+                Alt = System.Windows.Forms.Control.ModifierKeys.HasFlag(System.Windows.Forms.Keys.Alt),
                 Caps = WindowsHelper.IsKeyPressed(stateFlags, System.Windows.Forms.Keys.Capital),
-                Ctl = (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Control),
+                Ctl = System.Windows.Forms.Control.ModifierKeys.HasFlag(System.Windows.Forms.Keys.Control),
                 Numlock = System.Windows.Forms.Control.IsKeyLocked(System.Windows.Forms.Keys.NumLock),
                 Shift = (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Shift),
                 Key = key,

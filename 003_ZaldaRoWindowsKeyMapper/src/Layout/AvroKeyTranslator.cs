@@ -220,6 +220,8 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
             }
             else
             {
+                // A new cluster: the conjunct patterns and their deletes count its keys alone.
+                ClearOutput();
                 keyTranslation.AddTranslatedWord(keyEquivalent.Akshar.ToCharacter());
                 JuktoContinue(keyTranslation);
             }

@@ -166,12 +166,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
                     try
                     {
                         QueueOperationInProgress = true;
-                        var task = Task.Run(() =>
-                        {
-                            var keyArgs = _queueKeyPressedWaitingActions.Dequeue();
-                            ConsumeKey(keyArgs);
-                        });
-                        task.Wait(TimeSpan.FromMilliseconds(5));
+                        ConsumeKey(_queueKeyPressedWaitingActions.Dequeue());
                     }
                     finally
                     {
@@ -200,20 +195,25 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
 
             LastUsedWindowHandle = key.WindowHandle;
 
-            if (key.Key == Keys.Up || key.Key == Keys.Down)
+            if (key.Ctl == true || key.Alt == true)
+            {
+                // Shortcuts pass to the window untouched
+            }
+            else if (key.Key == Keys.Up || key.Key == Keys.Down)
             {
                 // Ignore off translation keys for arrow up and down
             }
-            else if (key.Key == Keys.Space)
+            else if (key.Key == Keys.Space || key.Key == Keys.Enter)
             {
-                // Output regular space character encountered
+                // Output regular space or new line character encountered
                 _queueKeyPressedWaitingActions.Enqueue(key);
                 key.Handled = false;
             }
             else if (key.Key == Keys.Back)
             {
-                // Backspace
+                // Backspace; the next letter starts afresh
                 ConsumeHandledBackspace();
+                this.Clear();
                 var translated = new TranslatedKey(key);
                 OnKeyTranslated?.Invoke(this, translated);
             }
@@ -234,9 +234,14 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
             if (ev.Key == Keys.Space)
             {
                 ConsumeSpace();
-                ConsumeText(" ", ev.WindowHandle);
+                _lineConsumer.ConsumeText(" ", ev.WindowHandle);
                 this.Clear();
                 handled = false;
+            }
+            else if (ev.Key == Keys.Enter)
+            {
+                ConsumeNewline();
+                this.Clear();
             }
             else if (ev.Key == Keys.Escape)
             {

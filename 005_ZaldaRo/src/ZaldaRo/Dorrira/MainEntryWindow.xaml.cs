@@ -63,7 +63,7 @@ namespace ZaldaRo.Dorrira
         {
             object[] toggle = Setup.Instance.Config.Keyboard_GetToggleKeyArray();
             var modifiers = System.Windows.Forms.Control.ModifierKeys;
-            if ((int)hooked.Key == (int)toggle[0] && (bool)toggle[1] == modifiers.HasFlag(System.Windows.Forms.Keys.Shift)
+            if ((int)hooked.Key == (int)toggle[0] && (bool)toggle[1] == modifiers.HasFlag(System.Windows.Forms.Keys.Control)
                 && (bool)toggle[2] == modifiers.HasFlag(System.Windows.Forms.Keys.Alt))
             {
                 if (registry.IsAlreadyActivated(hooked.WindowHandle))
@@ -74,7 +74,7 @@ namespace ZaldaRo.Dorrira
                 return;
             }
             var current = registry.CurrentContextWindow;
-            if (current == null || registry.IsMyOwnWindow(hooked.WindowHandle))
+            if (current == null || current.WindowHandle != hooked.WindowHandle)
                 return;
             hooked.KeyArgument = current.GetKeyboardStatus(hooked.Key, KeySourceProvider.Native);
             registry.HandleHookedKeyEvent(hooked.KeyArgument);

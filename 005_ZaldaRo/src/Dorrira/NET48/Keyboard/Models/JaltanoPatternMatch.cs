@@ -29,30 +29,31 @@ namespace Dorrira.NET48.Keyboard.Models
 
         public bool Contains(string pattern)
         {
-            // A pattern counts as contained only when the manager finds that exact word, that is,
-            // when GetWord returns non-null.
+            // A pattern counts as contained only when the manager finds that exact word: GetWord
+            // always returns a LikeWord, whose Word is null when nothing matched.
             LikeWord word = this.WordManager.GetWord(pattern);
-            return (word != null);
+            return (word?.Word != null);
         }
 
         public bool EndsWith(string pattern)
         {
             // The suffix, prefix and suggestion checks all follow the same rule: they return true
-            // as soon as the manager gives back at least one word for the limits passed.
+            // as soon as the manager gives back at least one real word for the limits passed; the
+            // input itself, handed back with Source "temp" when nothing matched, does not count.
             List<LikeWord> words = this.WordManager.GetWordBySuffix(pattern, 20);
-            return words.Any();
+            return words.Any(w => w.Source != "temp");
         }
 
         public bool Matches(string pattern)
         {
             List<LikeWord> words = this.WordManager.GetWordSuggestion(pattern, 20, 5);
-            return words.Any();
+            return words.Any(w => w.Source != "temp");
         }
 
         public bool StartsWith(string pattern)
         {
             List<LikeWord> words = this.WordManager.GetWordByPrefix(pattern, 20);
-            return words.Any();
+            return words.Any(w => w.Source != "temp");
         }
 
         public List<object> NextWord(string previousWord, int mAX_NEXT_COUNT)
