@@ -56,7 +56,8 @@ namespace Dorrira.Tests
         {
             var registry = Registry();
             Assert.Equal("আমার সোনার বাংলা", Type(registry, "amar sOnar bangla"));
-            Assert.False(Press(registry, ' ').Handled);
+            // The real space is kept from the window: the hub sends its one space.
+            Assert.True(Press(registry, ' ').Handled);
             Assert.Equal("আমার সোনার বাংলা বন্ধু পাখি পক্ষ জন্ম চাঁদ দুঃখ কৃষক উৎসব জ্ঞান ",
                 Type(registry, "bondhu pakhi pokSh jonmo ca^d du:kh krriShok uTtsob jNGan "));
         }

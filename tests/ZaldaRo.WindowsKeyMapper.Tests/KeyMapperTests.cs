@@ -59,6 +59,7 @@ namespace ZaldaRo.WindowsKeyMapper.Tests
             Assert.True(layout.IsVowel("আ"));
             Assert.True(layout.IsConsonant("ক"));
             Assert.True(layout.IsKarMatra("ি"));
+            Assert.All(layout.Keyboard.SingleKeyMap, k => Assert.True(k.Key.Name.StartsWith("key") && k.Key.Alt == false));
 
             Assert.True(HookedKeysTable.IsConfigured(Keys.A));
             Assert.True(HookedKeysTable.IsConfigured(Keys.D5));

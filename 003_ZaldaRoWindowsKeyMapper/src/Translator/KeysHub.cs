@@ -205,9 +205,9 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
             }
             else if (key.Key == Keys.Space || key.Key == Keys.Enter)
             {
-                // Output regular space or new line character encountered
+                // The hub sends the space after the letters queued before it; a new line passes
                 _queueKeyPressedWaitingActions.Enqueue(key);
-                key.Handled = false;
+                key.Handled = key.Key == Keys.Space;
             }
             else if (key.Key == Keys.Back)
             {
@@ -234,7 +234,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
             if (ev.Key == Keys.Space)
             {
                 ConsumeSpace();
-                _lineConsumer.ConsumeText(" ", ev.WindowHandle);
+                ConsumeText(" ", ev.WindowHandle);
                 this.Clear();
                 handled = false;
             }

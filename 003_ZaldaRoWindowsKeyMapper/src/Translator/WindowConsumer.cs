@@ -1,13 +1,15 @@
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using ZaldaRo.WindowsKeyMapper.IO;
 using ZaldaRo.WindowsKeyMapper.Interfaces;
 using ZaldaRo.WindowsKeyMapper.Models;
 
 namespace ZaldaRo.WindowsKeyMapper.Translator
 {
     /// <summary>
-    /// Puts translated keys into the window in front with Windows Forms SendKeys, whose notation the
-    /// key table uses ("{BACKSPACE}" deletes the previous character).
+    /// Puts translated keys into the target window with Windows Forms SendKeys, whose notation the
+    /// key table uses ("{BACKSPACE}" deletes the previous character). SendKeys sends to the window
+    /// in front, so the target window is brought there first (user32, on Windows only).
     /// </summary>
     public class WindowConsumer : IVirtualKeyConsumer
     {
@@ -18,6 +20,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
         public bool ConsumeText(string englishWords, uint f6Window)
         {
             if (string.IsNullOrEmpty(englishWords)) return false;
+            BringToFront(f6Window);
             var escaped = new System.Text.StringBuilder();
             foreach (char c in englishWords)
                 escaped.Append("+^%~(){}[]".IndexOf(c) >= 0 ? "{" + c + "}" : c.ToString());
@@ -40,12 +43,22 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
         public bool ConsumeCharacter(CharacterModel character, TranslatedKey buffer = null)
         {
             if (character.IsBrcketSpace())
+            {
+                BringToFront(buffer?.TargetWindow ?? 0);
                 Send("{BACKSPACE}");
+            }
             else if (character.IsPrintable())
                 return ConsumeText(character.ToCharacter(), buffer?.TargetWindow ?? 0);
             else
                 return false;
             return true;
+        }
+
+        private static void BringToFront(uint window)
+        {
+            var handle = new System.IntPtr(window);
+            if (window != 0 && System.Environment.OSVersion.Platform == System.PlatformID.Win32NT && NativeMethods.GetForegroundWindow() != handle)
+                NativeMethods.SetForegroundWindow(handle);
         }
     }
 }

@@ -31,6 +31,7 @@ namespace ZaldaRo.Dorrira
         private readonly ContextManager registry;
         private readonly WordSuggestWindow suggestWindow;
         private NotificationMenu notifyMenu;
+        private KeyboardWindow keyboard;
 
         public MainEntryWindow(string[] args)
         {
@@ -106,7 +107,7 @@ namespace ZaldaRo.Dorrira
 
         public void OpenMenuItem_Click(object sender, EventArgs e)
         {
-            new KeyboardWindow { ContextManager = registry }.Show();
+            (keyboard ??= new KeyboardWindow { ContextManager = registry }).Show();
         }
 
         public void OpenNotepadIconMenuItem_Click(object sender, EventArgs e)

@@ -594,6 +594,7 @@ public partial class KeyboardWindow : Window
 
     private void MainWindow_KeyboardKeyChanged(object sender, VirtualKeyArgs e)
     {
+        UI_UpdateWithKeyPress(e.Key, false);
     }
 
     /// <summary>
@@ -767,6 +768,7 @@ public partial class KeyboardWindow : Window
 
     private void mnuUnicode_Click(object sender, RoutedEventArgs e)
     {
+        mnuLayout_Click(sender, e);
     }
 
     /// <summary>
