@@ -23,6 +23,9 @@ namespace ZaldaRo.Indian.Tests
         [InlineData("আকাশ", "আ|কাশ")]
         [InlineData("বাংলা", "বাং|লা")]
         [InlineData("কবিতা", "ক|বি|তা")]
+        [InlineData("উঁচু", "উঁ|চু")]
+        [InlineData("প্রতিদিন", "প্র|তি|দিন")]
+        [InlineData("সন্ধ্যা", "সন্|ধ্যা")]
         public void SplitsWordIntoSyllables(string word, string expected)
         {
             Assert.Equal(expected, string.Join("|", Speaker.Bengali.GetSyllable(word)));
@@ -45,9 +48,9 @@ namespace ZaldaRo.Indian.Tests
         [Fact]
         public void SortsLetterByLetter()
         {
-            var words = new List<string> { "অ", "ক", "খ", "অআ", "কলম", "আমার" };
+            var words = new List<string> { "অ", "ক", "খ", "বিশ্ববিদ্যালয়ে", "অআ", "কলম", "আমার", "বিশ্ববিদ্যালয়" };
             words.Sort(new ScriptComparer());
-            Assert.Equal(new[] { "অ", "অআ", "আমার", "ক", "কলম", "খ" }, words);
+            Assert.Equal(new[] { "অ", "অআ", "আমার", "ক", "কলম", "খ", "বিশ্ববিদ্যালয়", "বিশ্ববিদ্যালয়ে" }, words);
         }
 
         [Theory]

@@ -84,6 +84,7 @@ namespace ZaldaRo.Indian.Sorter
 
                 if (manager.IsNonSyllable(ch))
                 {
+                    queue.Enqueue(ch);
                     IncrementIndex();
                     continue;
                 }
@@ -206,8 +207,11 @@ namespace ZaldaRo.Indian.Sorter
                 }
                 else
                 {
+                    // A lone consonant and its virama begin a conjunct: the syllable goes on.
+                    bool lone = queue.Count == 1;
                     queue.Enqueue(ch);
-                    FlushBuffer();
+                    if (!lone)
+                        FlushBuffer();
                     viram_added++;
                 }
             }
@@ -279,8 +283,9 @@ namespace ZaldaRo.Indian.Sorter
                 }
                 else if (manager.IsMatraKaar(next))
                 {
-                    // first check if current one is consonant then flush
-                    FlushBuffer();
+                    // first check if current one is consonant then flush, unless it closes a conjunct
+                    if (queue.Count == 0 || !manager.IsJuktoViram(queue.Last()))
+                        FlushBuffer();
 
                     queue.Enqueue(ch);
                     consonant_added++;

@@ -19,13 +19,13 @@ namespace ZaldaRo.Indian.Sorter
         {
             int[] dx = manager.ToSequence(x);
 
-            double dpx = manager.PositionalValue(dx);
-
             int[] dy = manager.ToSequence(y);
 
-            double dpy = manager.PositionalValue(dy);
-
-            return dpx == dpy ? 0 : (dpx > dpy ? 1 : -1);
+            // Letter by letter; a word that begins another comes first.
+            for (int i = 0; i < dx.Length && i < dy.Length; i++)
+                if (dx[i] != dy[i])
+                    return dx[i] > dy[i] ? 1 : -1;
+            return dx.Length.CompareTo(dy.Length);
         }
     }
 }
