@@ -35,6 +35,7 @@ namespace ZaldaRo.ML.Tests
             Assert.Equal(new[] { "abc" }, Words(Manager.GetWordByPrefix("abc")));
             Assert.Contains("আকাশে", Words(Manager.GetWordSuggestion("আকা")));
             Assert.Contains("আকাশ", Words(Manager.GetSpellSuggestion("আকা")));
+            Assert.Contains("সকাল", Words(Manager.GetSpellSuggestion("সকা")));
 
             var variants = ((WordManager)Manager).GetSpellCombinationWords("কাক").Keys;
             Assert.Contains("কাক", variants);
@@ -56,7 +57,7 @@ namespace ZaldaRo.ML.Tests
             var tree = await Manager.GetWordTree("নদীর", 1, 5);
             Assert.Equal("নদীর", tree.Word.Word);
             Assert.NotEmpty(tree.NextWords);
-            Assert.Null((await Manager.GetWordTree("অজানা")).Word);
+            Assert.Null((await Manager.GetWordTree("জ্যামিতি")).Word);
         }
 
         [Fact]
@@ -105,16 +106,18 @@ namespace ZaldaRo.ML.Tests
             Assert.Single((await jaltano.WriteNextSonnetLine(prose, "নদীর ধারে ছোট একটি গ্রাম আছে")).Lines);
             Assert.Single((await jaltano.WriteNextLine(prose, "নদীর ধারে ছোট একটি গ্রাম আছে")).Lines);
             Assert.Equal(2, (await jaltano.WriteTwoLiner()).Lines.Count);
-            Assert.Equal(6, (await jaltano.WriteRubix()).Lines.Count);
+
+            // A rubaiyat: six lines of nine four-akshar words.
+            var rubaiyat = (await jaltano.WriteRubix()).Lines.Select(l => l.ToLine().Split(' ')).ToArray();
+            Assert.Equal(6, rubaiyat.Length);
+            Assert.All(rubaiyat, words => Assert.Equal(new[] { 4, 4, 4, 4, 4, 4, 4, 4, 4 }, words.Select(Manager.GetAksharCount)));
         }
 
         [Fact]
         public async Task WritesVillanelleWithRefrains()
         {
             var jaltano = new WordJaltano(Manager);
-            Poem poem = null;
-            for (int i = 0; i < 10 && (poem == null || poem.Lines.Count < 19); i++)
-                poem = await jaltano.WriteVillanelle("মেঘ");
+            Poem poem = await jaltano.WriteVillanelle("মেঘ");
             var lines = poem.Lines.Reverse().Select(l => l.ToLine()).ToArray();
             Assert.Equal(19, lines.Length);
             foreach (int refrain in new[] { 6, 12, 18 })
