@@ -36,10 +36,12 @@ namespace Dorrira.Tests
                 Ctl = ctl,
                 WindowHandle = window
             };
+            var hub = registry.CurrentContextWindow?.EventHub;
+            string before = hub?.GetPreviousLine();
             registry.HandleHookedKeyEvent(key);
-            // The hub's timer takes the key from its queue.
+            // The hub's timer takes the key from its queue; a key that changes nothing is given 300 ms.
             var watch = Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < 30)
+            while (hub != null && hub.GetPreviousLine() == before && watch.ElapsedMilliseconds < 300)
                 Application.DoEvents();
             return key;
         }
