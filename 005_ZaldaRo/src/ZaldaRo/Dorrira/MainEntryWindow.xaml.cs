@@ -2,8 +2,8 @@
  * The main window. It creates what the rest of the program runs on: the window registry with its
  * word matcher, the word manager, the suggestion window, the global keyboard hook and the tray
  * icon, and it opens the other windows. The toggle key from the settings (F6 by default) turns
- * Bengali typing on and off for the window in front; the hook hands every other key to the
- * registry, and a key that the hub takes is kept from the window.
+ * Bengali typing on and off for the window in front; the hook hands that window's other keys to
+ * the registry, and a key that the hub takes is kept from the window.
  */
 using Dorrira.AI.Auto.Writer.Models;
 using Dorrira.NET48.Keyboard.GUI;
