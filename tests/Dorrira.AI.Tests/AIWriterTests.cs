@@ -94,6 +94,10 @@ namespace Dorrira.AI.Tests
             var db = new BookDbContext(file);
             Assert.Equal(1, db.Templates.Count(t => t.Name == "Translate_Text.txt"));
             Assert.Equal(2, db.Languages.Count());
+            // A category or template saved before it is named, as the category windows save it.
+            db.Categories.Add(new Dorrira.AI.EF.Models.Category());
+            db.Templates.Add(new Dorrira.AI.EF.Models.PromptTemplate());
+            Assert.Equal(2, db.SaveChanges());
 
             string template = db.ReadFromTemplate("Facebook_Comment.txt");
             var placeholders = template.ParseTemplate();
