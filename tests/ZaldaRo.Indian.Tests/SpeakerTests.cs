@@ -37,6 +37,23 @@ namespace ZaldaRo.Indian.Tests
             Assert.True(Speaker.Bengali.GetRhymingRank("কলম", "বলম") > 0);
             Assert.Equal(-1, Speaker.Bengali.GetRhymingRank("কলম", "আকাশ"));
             Assert.Equal(-1, Speaker.Bengali.GetRhymingRank("কলম", ""));
+            Assert.Equal(0, Speaker.Bengali.GetRhymingRank("ক", "ক"));
+            Assert.Equal(2, Speaker.Bengali.GetRhymingRank("কলম", "কলম"));
+        }
+
+        [Fact]
+        public void StyleSplitsEachWordAfresh()
+        {
+            var style = new MatraBrittoStyle(Speaker.Bengali);
+            style.CountSyllable("কলম");
+            Assert.Equal("ক|বি|তা", string.Join("|", style.CountSyllable("কবিতা")));
+        }
+
+        [Fact]
+        public void ReadsLastLetterAndDropsSpecialCharacters()
+        {
+            Assert.Equal('ম', Speaker.Bengali.NextChar("কলম", 2));
+            Assert.Equal("কলম", Speaker.Bengali.RemoveSpecialCharacter("কলম, "));
         }
 
         [Fact]

@@ -78,6 +78,8 @@ namespace ZaldaRo.Indian.Sorter
         public List<string> CountSyllable(string word)
         {
             this.word = word;
+            charIndex = 0;
+            syllables = new List<string>();
             for (; charIndex < word.Length; loop++)
             {
                 char ch = GetChar(word);

@@ -180,9 +180,9 @@ namespace ZaldaRo.Indian.Sorter
             w1 = new string(word0.ToCharArray());
             w2 = new string(test0.ToCharArray());
 
-            for (int i = 0; i < lastpnt; i++)
+            for (int i = 0; i <= lastpnt; i++)
             {
-                if (w1len > i && w2len > i && w1[w1len - i] == w2[w2len - i])
+                if (w1len >= i && w2len >= i && w1[w1len - i] == w2[w2len - i])
                 {
                     result = i;
                     isCharFound = true;
@@ -278,7 +278,7 @@ namespace ZaldaRo.Indian.Sorter
 
         public char NextChar(string word, int position)
         {
-            if (position >= word.Length - 1)
+            if (position >= word.Length)
             {
                 return '\0';
             }
@@ -291,7 +291,7 @@ namespace ZaldaRo.Indian.Sorter
         }
         public char NextIgnorableChar(string word, int position)
         {
-            if (position >= word.Length - 1)
+            if (position >= word.Length)
             {
                 return '\0';
             }

@@ -209,7 +209,7 @@ namespace ZaldaRo.Indian.Text
         {
             if (String.IsNullOrEmpty(word)) return word;
             word = word.Trim();
-            string newWord = new string(word.ToCharArray().Where(c => IsSpecialChar(c)).ToArray());
+            string newWord = new string(word.ToCharArray().Where(c => !IsSpecialChar(c)).ToArray());
             newWord = newWord.Replace("!","");
             return newWord;
         }         
