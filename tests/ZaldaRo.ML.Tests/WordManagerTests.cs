@@ -54,6 +54,7 @@ namespace ZaldaRo.ML.Tests
         {
             Assert.Contains("ধারে", Words(Manager.NextWord("নদীর")));
             Assert.Contains("নদীর", Words(Manager.PreviousWord("ধারে")));
+            Assert.NotEmpty((await Manager.GetWordTree("নদীর")).NextWords);
             var tree = await Manager.GetWordTree("নদীর", 1, 5);
             Assert.Equal("নদীর", tree.Word.Word);
             Assert.NotEmpty(tree.NextWords);
@@ -111,6 +112,44 @@ namespace ZaldaRo.ML.Tests
             var rubaiyat = (await jaltano.WriteRubix()).Lines.Select(l => l.ToLine().Split(' ')).ToArray();
             Assert.Equal(6, rubaiyat.Length);
             Assert.All(rubaiyat, words => Assert.Equal(new[] { 4, 4, 4, 4, 4, 4, 4, 4, 4 }, words.Select(Manager.GetAksharCount)));
+        }
+
+        [Fact]
+        public async Task WritesFromSeedOnFreshWriter()
+        {
+            var config = PoetryBuildConfig.GetSonnectConfig();
+            config.LineCount = 2;
+            Assert.NotEmpty((await new WordJaltano(Manager).WriteTextBySeed(config)).Lines);
+        }
+
+        [Fact]
+        public void BuilderHelpersKeepWordsAndOrder()
+        {
+            var one = new System.Collections.Generic.List<string> { "ক" };
+            var random = new SureRandom();
+            Assert.Equal("ক", random.GetRandom(one));
+            Assert.Equal("ক", random.GetRandom(one));
+            var two = new System.Collections.Generic.List<string> { "ক", "খ" };
+            random = new SureRandom();
+            Assert.Equal(new[] { "ক", "খ" }, new[] { random.GetRandom(two), random.GetRandom(two) }.OrderBy(x => x));
+
+            var builder = new TextBuilder(Manager);
+            builder.BuildContext("নদীর ধারে");
+            Assert.NotNull(builder.GetRandomContextWord(40));
+            var line = builder.CreateLine(false);
+            line.Parse("নদীর ধারে ধারে");
+            Assert.Equal(line.ToLine(), line.Clone().ToLine());
+            Assert.Equal(2, line.GetAllWordToDictionary().Count);
+        }
+
+        [Fact]
+        public void HashedSizesReachLaterLists()
+        {
+            var manager = new WordManager(Path.Combine(AppContext.BaseDirectory, "corpus"));
+            Assert.EndsWith("default", manager.WorkspaceRepository.RootDirectory);
+            Assert.NotEmpty(manager.GetAllWords());
+            manager.BuildHash();
+            Assert.All(manager.GetAllWords(), w => Assert.True(w.Size > 0));
         }
 
         [Fact]

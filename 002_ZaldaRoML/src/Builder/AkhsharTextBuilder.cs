@@ -27,7 +27,7 @@ namespace ZaldaRo.ML.Builder
         {
         }
 
-        public override PlainTextLine BuildLine(string lastLineContext, string lastWord, bool need2Rhyme)
+        public override PlainTextLine BuildLine(string lastLineContext, string lastWord, bool doIneed2Rhyme)
         {
             PlainTextLine builtLine = CreateLine(true);
 
@@ -39,7 +39,7 @@ namespace ZaldaRo.ML.Builder
 
                 if (doIneed2Rhyme)
                 {
-                    while (loopCounter < 10)
+                    for (int tries = 0; tries < 10; tries++)
                     {
                         // The akshar count of the previous line's last word decides which counts a
                         // candidate may have. The first guessed option wins; otherwise

@@ -82,7 +82,8 @@ namespace ZaldaRo.ML.Builder
         public PlainTextLine Clone()
         {
             PlainTextLine newline = new PlainTextLine(this.builder, this.isBackWard);
-            newline.Parse(this.Line);
+            // Pushed bottom first, so the clone's stack matches this one in either direction.
+            newline.Parse(string.Join(" ", this.line.Reverse()));
             return newline;
         }
 
@@ -233,7 +234,7 @@ namespace ZaldaRo.ML.Builder
 
         public Dictionary<string, string> GetAllWordToDictionary()
         {
-            return GetAllWords().ToDictionary(x => x, y => y);
+            return GetAllWords().Distinct().ToDictionary(x => x, y => y);
         }
 
         /// <summary>

@@ -54,12 +54,13 @@ namespace ZaldaRo.ML.Builder
         {
             // Init resets the range and the generator but not alreadyConsumed, so values used in
             // earlier calls stay excluded.
-            Init(0, ts.Count - 1);
+            Init(0, ts.Count);
             var rand = this.Next();
 
             if (unique)
             {
-                var lastline = ts.Skip(rand.Value).Take(1).FirstOrDefault();
+                // Once every index is used, a repeat is drawn rather than none.
+                var lastline = ts.Skip(rand ?? rander.Next(_start, _end)).Take(1).FirstOrDefault();
                 return lastline;
             }
             else

@@ -251,7 +251,7 @@ namespace ZaldaRo.ML.Builder
             var found1 = this.GivenContext
                 .Where(x => sizes.Contains(_manager.GetAksharCount(x.Word)))
                 .Randomize().FirstOrDefault();
-            return found1.Word;
+            return found1?.Word ?? GetRandomContextWord();
         }
 
         public virtual string GetLastWord(string last, int size = 2)
@@ -459,9 +459,9 @@ namespace ZaldaRo.ML.Builder
         {
             int left = CanItTakeMore(givenline);
 
-            if (left == 0 || (left < this.overshoot))
+            if (left == 0 || (left > 0 && left < this.overshoot))
                 return true;
-            if (left > (-this.overshoot))
+            if (left < 0 && left > (-this.overshoot))
                 return true;
 
             return false;

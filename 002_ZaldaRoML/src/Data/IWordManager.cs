@@ -92,7 +92,7 @@ namespace ZaldaRo.ML.Data
         System.Threading.Tasks.Task<List<LikeWord>> SearchWordsByPrefixSuffixSizeRhyme(string word, string prefix, string suffix, int[] sizes, int take = 10000);
 
 
-        System.Threading.Tasks.Task<WordTree> GetWordTree(string word, int level = 0, int take = 0);
+        System.Threading.Tasks.Task<WordTree> GetWordTree(string word, int level = 0, int take = 20);
 
 
 

@@ -119,7 +119,7 @@ namespace ZaldaRo.ML.Data
             breaker = new WordBreaker(db);
 
 
-            this.WorkspaceRepository = db.DocumentRepository.EnsureDirectoryExist(workspace);
+            this.WorkspaceRepository = db.DocumentRepository.EnsureDirectoryExist(Workspace);
 
             this.DefaultWorkspaceRepository = db.DocumentRepository.EnsureDirectoryExist(DiskDb.Given_DefaultWorkSpaceName);
         }
@@ -141,7 +141,7 @@ namespace ZaldaRo.ML.Data
             AksharCache = new MemoryCache(new MemoryCacheOptions());
             SyllableCache = new MemoryCache(new MemoryCacheOptions());
 
-            this.WorkspaceRepository = db.DocumentRepository.EnsureDirectoryExist(workspace);
+            this.WorkspaceRepository = db.DocumentRepository.EnsureDirectoryExist(Workspace);
             this.DefaultWorkspaceRepository = db.DocumentRepository.EnsureDirectoryExist(DiskDb.Given_DefaultWorkSpaceName);
 
         }
@@ -224,6 +224,7 @@ namespace ZaldaRo.ML.Data
                     AksharCache.Set(item.Word, AkshorCount);
                     item.Rank = AkshorCount;
                     item.Size = Speaker.Bengali.GetSyllableCount(item.Word);
+                    SyllableCache.Set(item.Word, item.Size);
                 }
             }
         }
@@ -1070,7 +1071,7 @@ namespace ZaldaRo.ML.Data
             var result = NGramDocument.WordIndex.Keys
                   .Where(x => x != null)
                   .Where(x => x.Length < SAFE_SIZE)
-                  .Select(x => new LikeWord(x));
+                  .Select(x => new LikeWord(x) { Size = SyllableCache.TryGetValue(x, out int size) ? size : 0 });
 
             return result.ToList();
 
@@ -1171,7 +1172,7 @@ namespace ZaldaRo.ML.Data
         /// Recursive generation of word and it's previous and next relations
         /// </summary>        
         /// <returns></returns>
-        public async Task<WordTree> GetWordTree(string word, int level = 2, int take = 0)
+        public async Task<WordTree> GetWordTree(string word, int level = 2, int take = 20)
         {
             bool valid = NGramDocument.Root.ContainsKey(word);
             if (!valid)

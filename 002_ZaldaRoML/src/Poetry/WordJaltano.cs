@@ -1,8 +1,8 @@
 /*
  * Chooses a poem writer for each request, builds it from a config and the shared word manager, and
  * awaits its output. Every call stores the writer it built in one field, replacing the previous
- * one, so any call that reuses that field depends on which write ran last. Methods given no config
- * fall back to the default sonnet config, and some then shrink it to two lines of 22 akshar.
+ * one. Methods given no config fall back to the default sonnet config, and some then shrink it
+ * to two lines of 22 akshar.
  */
 using System;
 using System.Threading.Tasks;
@@ -98,6 +98,7 @@ namespace ZaldaRo.ML.Poetry
         public async Task<Poem> WriteVillanelle(string givencontext)
         {
          var config = PoetryBuildConfig.GetSonnectConfig();
+           config.SeedText = givencontext;
            // The config passed on is never null, so the 22-akshar, two-line defaults of the other
            // overload do not apply here.
            return await  WriteVillanelle(config);
@@ -130,8 +131,8 @@ namespace ZaldaRo.ML.Poetry
         public  async Task<Poem> WriteTextBySeed(PoetryBuildConfig config)
         {
  
-            // Reruns the writer left in the field by the last write call; if none has run yet the
-            // field is null, so another write method must be called first.
+            // A plain writer over the given config's seed text.
+            poet = new BasicPoetryWriter(config, Manager);
             var poem = await poet.Write();
             return poem;
         }
