@@ -48,6 +48,7 @@ namespace ZaldaRo.WindowsKeyMapper.Tests
         [Fact]
         public void ReadsLayoutAndKeyTable()
         {
+            Assert.ThrowsAny<System.Exception>(() => new AvroKeyboardLayout { AVRO_LAYOUT_FILE_1 = "missing.json" }.Fill());
             var layout = new AvroKeyboardLayout();
             layout.Fill();
             Assert.Equal("ক", layout.GetConfiguredKey(new VirtualKeyArgs { Key = Keys.K }).Translation.ToCharacter());

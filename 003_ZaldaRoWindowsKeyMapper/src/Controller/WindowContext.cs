@@ -66,7 +66,7 @@ namespace ZaldaRo.WindowsKeyMapper.Controller
                 Caps = WindowsHelper.IsKeyPressed(stateFlags, System.Windows.Forms.Keys.Capital),
                 Ctl = System.Windows.Forms.Control.ModifierKeys.HasFlag(System.Windows.Forms.Keys.Control),
                 Numlock = System.Windows.Forms.Control.IsKeyLocked(System.Windows.Forms.Keys.NumLock),
-                Shift = (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Shift),
+                Shift = System.Windows.Forms.Control.ModifierKeys.HasFlag(System.Windows.Forms.Keys.Shift),
                 Key = key,
             };
             vk.WindowHandle = WindowHandle;

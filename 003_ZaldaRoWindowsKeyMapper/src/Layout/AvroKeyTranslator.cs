@@ -246,7 +246,7 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
             {
                 foreach (var ch in keyStore.TranslatedKeyStrokes)
                 {
-                    if (ch.KeyCode == System.Windows.Forms.Keys.Back || ch.IsBrcketSpace())
+                    if (ch.KeyCode == System.Windows.Forms.Keys.Back)
                     {
                         backSpaceCount++;
                     }

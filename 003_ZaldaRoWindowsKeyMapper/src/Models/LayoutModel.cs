@@ -56,7 +56,7 @@ namespace ZaldaRo.WindowsKeyMapper.Models
                         }
                     }
 }
-            foreach (var raw in familyMembers)
+            foreach (var raw in familyMembers.ToList())
             {
                 foreach (var item in raw.FamilyMembers)
                 {
@@ -66,9 +66,9 @@ namespace ZaldaRo.WindowsKeyMapper.Models
                         ch = new CharacterFamily()
                         {
                             Character = new Printable(item),
-                            FamilyMembers = ch.FamilyMembers,
-                            Description = ch.Description,
-                            Name = ch.Name + System.Guid.NewGuid().ToString().Substring(5)
+                            FamilyMembers = raw.FamilyMembers,
+                            Description = raw.Description,
+                            Name = raw.Name + System.Guid.NewGuid().ToString().Substring(5)
                         };
                         familyMembers.Add(ch);
                     }

@@ -44,6 +44,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
                 catch (Exception exc)
                 {
                     XZen.Core.Diagnostic.Console.WriteLine(exc.ToString());
+                    throw;
                 }
                 this.loaded = true;
             }

@@ -23,7 +23,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
         {
             lines.AppendLine(GetLine());
             currentLine.Clear();
-            return lines.ToString().Split(Environment.NewLine.ToCharArray()).ToList();
+            return lines.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None).ToList();
         }
 
         public event EventHandler<string> OutputChanged;
