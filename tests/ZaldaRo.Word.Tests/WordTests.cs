@@ -84,6 +84,28 @@ namespace ZaldaRo.Word.Tests
             Assert.Equal("127.0.0.1", scan.SiteLike);
         }
 
+        [Fact]
+        public void ScanKeepsItsSettingsAndSkipsExcludedText()
+        {
+            string html = "<html><body>" + Post("post type-post", "entry-title", "tags-links", "entry-content", "বর্ষা", "লেখক", "<p>নদী ভরা জল<span class=\"ad\">বিজ্ঞাপন</span></p>") + "</body></html>";
+            using var site = new LoopbackSite(new Dictionary<string, string> { ["/page"] = html });
+            var picker = PickWebFactory.GetWebPicker("sample.example");
+            picker.Site.Excludes.Content = new Selector { Names = "ad", Type = "css" };
+            picker.LoadUrl(site.Url + "/page");
+            Assert.DoesNotContain("বিজ্ঞাপন", Assert.Single(picker.GetPosts()).content);
+
+            var document = new CrawlDocument();
+            document.Scans.Add(new ScanModel { Url = site.Url + "/page", Language = "en", DomainStartPrefix = site.Url + "/bn" });
+            document.FillRelation();
+            Assert.Equal("en", document.Scans[0].Language);
+            Assert.Equal(site.Url + "/bn", document.Scans[0].DomainStartPrefix);
+            Assert.Equal(site.Url + "/page", document.GuessScanPattern(new FetchModel(site.Url + "/page"), "none").Url);
+
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            new CrwalSubscriber().ReTry(() => throw new IOException(), 2);
+            Assert.True(watch.ElapsedMilliseconds >= 900);
+        }
+
         private static string Entry(string pos, string meaning) =>
             "<div class=\"post type-post\">\n<h1 class=\"entry-title\">" + pos + "</h1>\n<span class=\"tags-links\">অভিধান</span>\n<div class=\"entry-content\">" + meaning + "</div>\n</div>";
 

@@ -27,13 +27,13 @@ namespace ZaldaRo.Word.Config
 
         public void FillFromUrl()
         {
-            this.Language = "bn";
-            this.Tag = "auto";
-            this.Owner = "auto";
+            this.Language = String.IsNullOrEmpty(Language) ? "bn" : Language;
+            this.Tag = String.IsNullOrEmpty(Tag) ? "auto" : Tag;
+            this.Owner = String.IsNullOrEmpty(Owner) ? "auto" : Owner;
             this.IgnoreQuery = true;
             this.CrossDomain = false;
             FetchModel model = new FetchModel(this.Url);
-            this.DomainStartPrefix = model.GetDomain();
+            this.DomainStartPrefix = String.IsNullOrEmpty(DomainStartPrefix) ? model.GetDomain() : DomainStartPrefix;
             this.SiteLike = String.IsNullOrEmpty(SiteLike) ? model.GetServerDns() : SiteLike;
         }
         public void FillFromUrl(string url)
@@ -169,7 +169,7 @@ namespace ZaldaRo.Word.Config
             if (!String.IsNullOrEmpty(hint))
             {
                 sitePattern = SitePatterns.Where
-                        (x => x.SiteLike == hint).FirstOrDefault();
+                        (x => x.SiteLike == hint).FirstOrDefault() ?? sitePattern;
             }
 
 

@@ -112,7 +112,7 @@ namespace ZaldaRo.Word.Spider
                 catch (Exception ex)
                 {
                     Debug.WriteLine("Found error in rerty : " + ex.Message);
-                    Task.Delay(1000 * max);
+                    Task.Delay(1000 * max).Wait();
                 }
             }
             return max;
@@ -133,7 +133,7 @@ namespace ZaldaRo.Word.Spider
                     catch (Exception ex)
                     {
                         Debug.WriteLine("Error in retry :" + ex.Message);
-                        Task.Delay(1000 * max);
+                        Task.Delay(1000 * max).Wait();
                     }
                 }
             });

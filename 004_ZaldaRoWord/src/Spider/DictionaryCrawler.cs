@@ -60,7 +60,10 @@ namespace ZaldaRo.Word.Spider
                     }
                 }
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                EventBus.Emit(context.Args.Model, ex.Message, ExecutionSatus.Error);
+            }
 
             int kount = 0;
             foreach (var word in context.Args.Words)

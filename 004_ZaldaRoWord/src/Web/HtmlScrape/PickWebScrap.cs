@@ -75,8 +75,8 @@ namespace ZaldaRo.Word.Web.HtmlScrape
             var nodes = GetNodes(start, selector);
             if (nodes != null && nodes.Count() > selector.NthChild)
             {
-                foreach (var node in nodes)
-                    start.RemoveChild(node);
+                foreach (var node in nodes.ToList())
+                    node?.Remove();
             }
             return start;
         }
