@@ -82,5 +82,21 @@ namespace Dorrira.Tests
             Assert.True(Press(registry, 'k').Handled);
             Assert.Equal("আমিক", registry.CurrentContextWindow.EventHub.GetPreviousLine());
         }
+
+        [Fact]
+        public void LastSuggestionIsInRange()
+        {
+            var list = new ZaldaRo.Dorrira.Models.SelectedWordList();
+            list.OptionWords.Add(new ZaldaRo.Dorrira.Models.RankedWord("ক"));
+            Assert.True(list.HasInRang(0));
+        }
+
+        [Fact]
+        public void MissingSettingGivesItsDefault()
+        {
+            if (Setup.Instance.Config == null)
+                Setup.Instance.Initialization();
+            Assert.Equal(7, Setup.Instance.ReadConfigurationInt("NoSuchSetting", 7));
+        }
     }
 }

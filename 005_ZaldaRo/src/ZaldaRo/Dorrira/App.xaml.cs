@@ -57,6 +57,7 @@ namespace ZaldaRo.Dorrira
             catch (Exception ex)
             {
                 WriteLog("You might be missing license file: lic.b6t file in the root folder , or some loading issue. Detailed Error: " + ex.ToString());
+                Shutdown();
             }
         }
 

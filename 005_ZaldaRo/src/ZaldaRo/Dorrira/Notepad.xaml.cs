@@ -1185,7 +1185,7 @@ namespace ZaldaRo.Dorrira
             if (restult == true)
             {
                 var file = dialog.FileName;
-                using (StreamWriter writer = new StreamWriter(file, true, Encoding.Unicode, 200))
+                using (StreamWriter writer = new StreamWriter(file, false, Encoding.Unicode, 200))
                 {
                     var count = 0;
                     string line = string.Format("Word,Tense,POS,Akshar,Sadhu");

@@ -300,7 +300,7 @@ namespace ZaldaRo.Dorrira
         public int ReadConfigurationInt(string key, int valueDefault = Ln.Zero)
         {
             var retval = ReadAppConfiguration(key);
-            return retval.ToInt();
+            return string.IsNullOrEmpty(retval) ? valueDefault : retval.ToInt();
         }
         /// <summary>
         /// With randomize, the current tick count forms the name: ticks 123 give the start path

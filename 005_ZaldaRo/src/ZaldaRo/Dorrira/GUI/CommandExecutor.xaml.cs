@@ -73,8 +73,11 @@ namespace ZaldaRo.Dorrira.GUI
                 process.Start();
                 Console.WriteLine("\n=======================\nEnter a key to start:");
             });
-            serverStarted = true;
-            UpdateNotePad($"App is ready to take command");
+            doneLoading.ContinueWith(t =>
+            {
+                serverStarted = !t.IsFaulted;
+                UpdateNotePad(t.IsFaulted ? t.Exception.GetBaseException().Message : $"App is ready to take command");
+            });
         }
     }
 }

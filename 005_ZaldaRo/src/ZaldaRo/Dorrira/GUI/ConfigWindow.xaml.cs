@@ -146,8 +146,8 @@ namespace ZaldaRo.Dorrira.GUI
             // renamed there falls through to the "No action defined." branch.
             if (current_panel.Name == "pnlBasic")
             {
-                this.SaveBasic();
-                ShowStatus("Basic saved.");
+                if (this.SaveBasic())
+                    ShowStatus("Basic saved.");
                 // After a basic save, configOption is replaced by the result of
                 // Setup.Instance.Initialization. Later saves from this window then start from that
                 // object rather than the one taken in Window_Loaded.
@@ -155,25 +155,25 @@ namespace ZaldaRo.Dorrira.GUI
             }
             else if (current_panel.Name == "pnlKeyboard")
             {
-                this.SaveKeyboard();
-                ShowStatus("Keyboard saved.");
+                if (this.SaveKeyboard())
+                    ShowStatus("Keyboard saved.");
             }
             else if (current_panel.Name == "pnlGenerative")
             {
-                this.SaveGenerative();
-                ShowStatus("Generative saved.");
+                if (this.SaveGenerative())
+                    ShowStatus("Generative saved.");
             }
             else if (current_panel.Name == "pnlWordManager")
             {
-                this.SaveWordManager();
-                ShowStatus("WordManager saved.");
+                if (this.SaveWordManager())
+                    ShowStatus("WordManager saved.");
             }
             else
             {
                 ShowStatus("No action defined.");
             }
         }
-        private void SaveBasic()
+        private bool SaveBasic()
         {
             try
             {
@@ -195,6 +195,7 @@ namespace ZaldaRo.Dorrira.GUI
                 // Write is handed the whole object, not just the fields set above.
                 Word.Config.ConfigOption.Write(configOption);
                 ShowStatus("Basic configuration written.");
+                return true;
             }
             catch (Exception ex)
             {
@@ -202,10 +203,11 @@ namespace ZaldaRo.Dorrira.GUI
                 // console. The window stays open with the unsaved values still in its controls.
                 ShowStatus("Error in writing basic config : " + ex.Message);
                 Diagnostic.Console.WriteError(ex,true);
+                return false;
             }
         }
 
-        private void SaveWordManager()
+        private bool SaveWordManager()
         {
             try
             {
@@ -217,14 +219,16 @@ namespace ZaldaRo.Dorrira.GUI
 
                 Word.Config.ConfigOption.Write(configOption);
                 ShowStatus("Basic configuration written.");
+                return true;
             }
             catch (Exception ex)
             {
                 ShowStatus("Error in writing basic config : " + ex.Message);
                 Diagnostic.Console.WriteError(ex,true);
+                return false;
             }
         }
-        private void SaveKeyboard() {
+        private bool SaveKeyboard() {
 
             try
             {
@@ -243,14 +247,16 @@ namespace ZaldaRo.Dorrira.GUI
                 this.configOption.Updated = DateTime.Now;
                 Word.Config.ConfigOption.Write(configOption);
                 ShowStatus("Keyboard configuration written.");
+                return true;
             }
             catch (Exception ex)
             {
                 ShowStatus("Error in writing Keyboard config : " + ex.Message);
                 Diagnostic.Console.WriteError(ex,true);
+                return false;
             }
         }
-        private void SaveGenerative()
+        private bool SaveGenerative()
         {
             try
             {
@@ -270,11 +276,13 @@ namespace ZaldaRo.Dorrira.GUI
 
                 Word.Config.ConfigOption.Write(configOption);
                 ShowStatus("Generative configuration written.");
+                return true;
             }
             catch (Exception ex)
             {
                 ShowStatus("Error in writing Generative config : " + ex.Message);
                 Diagnostic.Console.WriteError(ex,true);
+                return false;
             }
         }
         private void btnCancel_Click(object sender, RoutedEventArgs e)

@@ -331,7 +331,7 @@ public partial class KeyboardWindow : Window
         Keyboards.Add(new ButtonMapStrokeStyle(keyF12, new VirtualKeyArgs(KeyType.Function) { Name = "keyF12", Key = System.Windows.Forms.Keys.F12 }));
         Keyboards.Add(new ButtonMapStrokeStyle(keySMinus, new VirtualKeyArgs('-') { Name = "keySMinus", Key = System.Windows.Forms.Keys.OemMinus }));
         Keyboards.Add(new ButtonMapStrokeStyle(keySPlus, new VirtualKeyArgs('+') { Name = "keySPlus", Key = System.Windows.Forms.Keys.Oemplus }));
-        Keyboards.Add(new ButtonMapStrokeStyle(keyTile, new VirtualKeyArgs('~') { Name = "keyTile", Key = System.Windows.Forms.Keys.Crsel }));
+        Keyboards.Add(new ButtonMapStrokeStyle(keyTile, new VirtualKeyArgs('~') { Name = "keyTile", Key = System.Windows.Forms.Keys.Oemtilde }));
         Keyboards.Add(new ButtonMapStrokeStyle(keyD1, new VirtualKeyArgs('1') { Name = "keyD1", Key = System.Windows.Forms.Keys.D1 }));
         Keyboards.Add(new ButtonMapStrokeStyle(keyD2, new VirtualKeyArgs('2') { Name = "keyD2", Key = System.Windows.Forms.Keys.D2 }));
         Keyboards.Add(new ButtonMapStrokeStyle(keyD3, new VirtualKeyArgs('3') { Name = "keyD3", Key = System.Windows.Forms.Keys.D3 }));
@@ -647,9 +647,10 @@ public partial class KeyboardWindow : Window
             VirtualKeyArgs lp = GetKeyboardStatus(pressedEvent!.Key, KeySourceProvider.OnScreen);
 
             // Shift is sent as on when either Shift or Caps is toggled, so Caps on with Shift off
-            // sends both Shift and Caps as true. Ctl keeps the physical value from
-            // GetKeyboardStatus, and Numlock is always false from the toggles.
+            // sends both Shift and Caps as true. Ctl comes from the Control toggles, and Numlock is
+            // always false from the toggles.
             lp.Shift = ks.ShiftKeyLockOn || ks.CapsLockOn;
+            lp.Ctl = ks.ControlKeyLockOn;
             lp.Caps = ks.CapsLockOn;
             lp.Numlock = ks.NumLockOn;
             lp.Alt = ks.AltKeyLockOn;

@@ -89,7 +89,7 @@ namespace ZaldaRo.Dorrira.GUI
                 }
 
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
-                entry.ExtractToFile(target, false);
+                entry.ExtractToFile(target, true);
             }
         }
 

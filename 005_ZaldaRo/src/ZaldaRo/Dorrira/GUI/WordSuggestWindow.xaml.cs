@@ -342,10 +342,10 @@ namespace ZaldaRo.Dorrira.GUI
             if (wordList.Any())
             {
 
-                wordList.Prepend(new RankedWord(" ")
+                wordList = wordList.Prepend(new RankedWord(" ")
                 {
                     Rank = 1
-                });
+                }).ToList();
                 wordList = wordList.Distinct(new RankWordComparer()).OrderBy(x => x.Rank).ThenBy(x => x.Word.Length).ToList();
                 var selected = wordList.Where(x => x.Rank == 4).FirstOrDefault();
                 keyStrokeListView.Dispatcher.Invoke(() =>
@@ -395,7 +395,7 @@ namespace ZaldaRo.Dorrira.GUI
                     e.Handled = true;
                     IsNavigationActivated = false;
                 }
-                if (e.Key == Keys.Return)
+                else if (e.Key == Keys.Return)
                 {
                     if (IsGoodToSendSelection())
                     {

@@ -121,7 +121,7 @@ namespace ZaldaRo.Dorrira.Models
 		}
 		public bool HasInRang(int index)
 		{
-			if (index >= 0 && index < OptionWords.Count() - 1)
+			if (index >= 0 && index < OptionWords.Count())
 				return true;
 			else
 				return false;

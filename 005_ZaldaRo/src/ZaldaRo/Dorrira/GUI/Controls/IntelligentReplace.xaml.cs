@@ -30,6 +30,7 @@ namespace ZaldaRo.Dorrira.GUI.Controls
 		{
 			try
 			{
+				LikeWordList.Clear();
 				var accurates = new List<int>() { 1, 2, 3, 4 };
 				var sizes = new List<int>() { 2, 3, 4, 5, 6, 7, 8 };
 				var word = txtWord.Text;

@@ -34,7 +34,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         /// <returns>String</returns>
         public static string ToPosition(this RichTextBox txtNotepad)
         {
-            string position = txtNotepad.CaretPosition.GetOffsetToPosition(txtNotepad.CaretPosition).ToString();
+            string position = txtNotepad.Document.ContentStart.GetOffsetToPosition(txtNotepad.CaretPosition).ToString();
             return position;
         }
         /// <summary>
@@ -142,7 +142,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         public static string AddNewLine(this RichTextBox txtNotepad, string phrase)
         {
             var range = GetLineContext(txtNotepad, false);
-            Dispatcher.CurrentDispatcher.BeginInvoke(() =>
+            txtNotepad.Dispatcher.BeginInvoke(() =>
             {
                 range.ApplyPropertyValue(TextElement.ForegroundProperty, new SolidColorBrush(Colors.Blue));
                 range.Select(range.Start, range.End);
@@ -163,7 +163,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         /// <param name="text">Text</param>
         public static void AppendTextThreadSafe(this RichTextBox textBox, string text)
         {
-            Dispatcher.CurrentDispatcher.BeginInvoke(() => { textBox.AppendText(text ?? ""); }, []);
+            textBox.Dispatcher.BeginInvoke(() => { textBox.AppendText(text ?? ""); }, []);
         }
         /// <summary>
         /// Set Text
@@ -172,7 +172,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         /// <param name="text">Text</param>
         public static void AppendTextThreadSafe(this TextBox textBox, string text)
         {
-            Dispatcher.CurrentDispatcher.BeginInvoke(() => { textBox.Text = text ?? ""; }, []);
+            textBox.Dispatcher.BeginInvoke(() => { textBox.Text = text ?? ""; }, []);
         }
         /// <summary>
         /// Position after or before the current word.
@@ -377,15 +377,15 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         /// <returns>FlowDocument</returns>
         public static FlowDocument ConvertMarkdownToFlowDocument(this string markdownText)
         {
-            // Convert Markdown to HTML
-            var html = Markdig.Markdown.ToHtml(markdownText);
+            // Convert Markdown to its text, without the markup
+            var text = Markdig.Markdown.ToPlainText(markdownText);
 
-            // Create a FlowDocument holding the HTML
+            // Create a FlowDocument holding the text
             var flowDocument = new FlowDocument();
             var paragraph = new Paragraph();
 
             // Add the text as a Run to the Paragraph
-            paragraph.Inlines.Add(new Run(html));
+            paragraph.Inlines.Add(new Run(text));
             flowDocument.Blocks.Add(paragraph);
             return flowDocument;
         }

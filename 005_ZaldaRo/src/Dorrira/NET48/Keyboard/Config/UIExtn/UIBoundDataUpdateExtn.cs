@@ -33,10 +33,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         public static void UpdateUIElement(this Panel root)
         {
             ChildControls child = new ChildControls();
-            if (controls == null)
-            {
-                controls = child.GetChildren(root, 4);
-            }
+            controls = child.GetChildren(root, 4);
             foreach (object element in controls)
             {
                 if (element is FrameworkElement fe)

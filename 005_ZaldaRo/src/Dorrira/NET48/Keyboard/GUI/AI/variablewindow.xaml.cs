@@ -69,7 +69,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI
             // NameValueCollection joins duplicate names, so two rows named x with texts a and b
             // give x the value a,b.
             VariableModels.ToList().ForEach(m => nameValues.Add(m.Name, m.Text));
-            string prompt = nameValues.RenderTemplate(Model.TemplateText);
+            string prompt = nameValues.RenderTemplate(Model?.TemplateText ?? "");
             GeneratedPrompt = prompt;
             // Setting DialogResult closes a window opened with ShowDialog.
             this.DialogResult = true;
@@ -82,6 +82,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI
 
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
+            if (Model == null) return;
             var existings = db.TemplateVariables.Where(x => x.TemplateID == this.Model.ID).ToList<TemplateVariable>();
             foreach (var item in existings)
             {
@@ -91,7 +92,8 @@ namespace Dorrira.NET48.Keyboard.GUI.AI
             }
 
             var existing = db.Templates.Where(x => x.ID == this.Model.ID).FirstOrDefault();
-            db.Entry(existing).State = Microsoft.EntityFrameworkCore.EntityState.Deleted;
+            if (existing != null)
+                db.Entry(existing).State = Microsoft.EntityFrameworkCore.EntityState.Deleted;
             db.SaveChanges();
             WriteLine("The templated options is deleted.");
         }

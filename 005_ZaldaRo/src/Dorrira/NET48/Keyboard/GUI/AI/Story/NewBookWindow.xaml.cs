@@ -60,6 +60,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 

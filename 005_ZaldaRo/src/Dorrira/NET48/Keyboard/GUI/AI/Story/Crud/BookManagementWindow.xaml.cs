@@ -98,7 +98,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
             Model.Description = txtItemDesciption.Text;
             Model.Summary = txtItemSummary.Text;
             Model.Title = txtItemTitle.Text;
-            Model.CreatedTime = DateTime.Now;
+            if (create) Model.CreatedTime = DateTime.Now;
             Model.Outline = txtItemText.Text;
             Model.BookType = txtBookType.Text;
             Model.PromptText = txtItemPrompt.Text;
@@ -260,7 +260,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
 
         private void Window_Unloaded(object sender, RoutedEventArgs e)
         {
-            PublishConfig.Publisher.Close();
+            PublishConfig.Publisher?.Close();
         }
     }
 }

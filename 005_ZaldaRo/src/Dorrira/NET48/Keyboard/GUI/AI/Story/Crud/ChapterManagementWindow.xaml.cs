@@ -289,6 +289,10 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
                 model = await WriteChapterAsync(OptionConfig, model, model.Ordinal - 1); ;
                 SetModel(model);
             }
+            catch (Exception ex)
+            {
+                WriteLine(ex.Message);
+            }
 
             finally
             {
@@ -356,6 +360,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
                 var regeneratedText = await ollamaController.GenerateTextAsync(prompt, 5000);
 
                 model.GeneratedText = regeneratedText;
+                model.Language = OptionConfig.Publisher.Db.Languages.Where(l => l.Language == languageTarget).Select(l => l.LanguageCode).FirstOrDefault() ?? languageTarget;
                 OptionConfig.Publisher.SaveChapterDetails(this.model);
                 this.SetModel(this.model);
             }

@@ -163,7 +163,7 @@ public partial class PromptManagementWindow : Window
             WriteLine("Model Removed.");
             var next = publisher.Db.Prompts.Where(x => x.CreatedTime > model.CreatedTime).OrderBy(x => x.CreatedTime).FirstOrDefault();
             model = next;
-            CheckModel();
+            SetModel(model);
         }
         catch (Exception ex)
         {

@@ -156,7 +156,7 @@ public partial class SessionManagementWindow : Window
             WriteLine("Model Removed.");
             var next = publisher.Db.Chats.Where(x => x.CreatedTime > model.CreatedTime).OrderBy(x => x.CreatedTime).FirstOrDefault();
             model = next;
-            CheckModel();
+            SetModel(model);
         }
         catch (Exception ex)
         {
