@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -54,6 +55,7 @@ namespace Dorrira.AI.Tests
             Assert.StartsWith(outlinePrompt, outline.TransformedPrompt);
             var parsed = await reader.ParseChapters(outline.GeneratedOutput);
             Assert.Equal(3, parsed.Chapters.Count);
+            Assert.Equal(bookType, parsed.BookType);
 
             var book = config.Publisher.CreateBook(new Dorrira.AI.EF.Models.BookModel(parsed.Name, "tester", bookType) { Title = parsed.Title });
             foreach (var parsedChapter in parsed.Chapters)
@@ -83,6 +85,9 @@ namespace Dorrira.AI.Tests
             Assert.Equal("Bengali", config.Publisher.GetLanguage("bn"));
             await config.Create("Feature").WriteChapterAsync(book, chapter, 0, 50, 2);
             Assert.Contains("Bengali Script", chapter.PromptText);
+
+            // A chapter that fails on every try is reported, not returned unwritten.
+            await Assert.ThrowsAnyAsync<Exception>(() => new BookGenerationConfig { LLM = "phi3.5" }.Create("Poetry").WriteChapterAsync(book, chapter, 0, 50, 2));
         }
 
         [Fact]
@@ -91,6 +96,9 @@ namespace Dorrira.AI.Tests
             string file = NewBookFile();
             new LiteDbFactory().InitDatabase(new BookDbContext(file));
             new LiteDbFactory().InitDatabase(new BookDbContext(file));
+            string seedFile = NewBookFile();
+            new LiteDbFactory { DbFileName = seedFile }.InitDatabase();
+            new LiteDbFactory { DbFileName = seedFile }.InitDatabase();
             var db = new BookDbContext(file);
             Assert.Equal(1, db.Templates.Count(t => t.Name == "Translate_Text.txt"));
             Assert.Equal(2, db.Languages.Count());
@@ -99,7 +107,9 @@ namespace Dorrira.AI.Tests
             db.Templates.Add(new Dorrira.AI.EF.Models.PromptTemplate());
             Assert.Equal(2, db.SaveChanges());
 
-            string template = db.ReadFromTemplate("Facebook_Comment.txt");
+            string template = db.ReadFromTemplate("Facebook_Comment.txt", "FacebookComment");
+            Assert.Equal(template, "Facebook_Comment.txt".ReadFromTemplate("FacebookComment"));
+            Assert.Throws<Exception>(() => db.ReadFromTemplate("Facebook_Comment.txt", "Poetry"));
             var placeholders = template.ParseTemplate();
             Assert.Equal(new[] { "ACTUALPOST", "WORDCOUNT", "PROMPTTEXT" }, placeholders.AllKeys);
             var values = new NameValueCollection { { "ACTUALPOST", "post" }, { "WORDCOUNT", "9" }, { "PROMPTTEXT", "praise" } };
@@ -121,6 +131,24 @@ namespace Dorrira.AI.Tests
             Assert.Null(await controller.LoadOllmaAsync());
             Assert.Null(await controller.LoadTranslationAsync());
             Assert.Empty(OllamaModel.Factory);
+        }
+
+        [Fact]
+        public async Task RunsProgramsAndReadsTheirOutput()
+        {
+            string script = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sh");
+            File.WriteAllText(script, "#!/bin/sh\nhead -c 200000 /dev/zero | tr '\\0' x >&2\necho done\n");
+            Process.Start("chmod", "+x " + script).WaitForExit();
+
+            var invoker = new ProcessInvoker(script) { LaunchThread = false };
+            invoker.RunAsync();
+            Assert.True(invoker.CurrentProcess.WaitForExit(20000));
+            invoker.CurrentProcess.WaitForExit();
+            Assert.Contains("done", invoker.GetLog());
+
+            var capture = Task.Run(() => new ProcessInvoker(script).CaptureConsoleAsync(new System.Collections.Generic.Dictionary<string, string>()));
+            Assert.Same(capture, await Task.WhenAny(capture, Task.Delay(20000)));
+            Assert.Equal("done\n", await capture);
         }
 
         [Fact]

@@ -88,8 +88,10 @@ namespace Dorrira.AI.Auto
         public GenerativeAIModel Import(GenerativeAIModel model, string databaseFileName) {
             using (var db = CreateDatabase(databaseFileName))
             {
-                db.Languages.AddRange(model.Languages);
-                db.Categories.AddRange(model.Categories);
+                if (!db.Languages.Any())
+                    db.Languages.AddRange(model.Languages);
+                if (!db.Categories.Any())
+                    db.Categories.AddRange(model.Categories);
                 
                 db.SaveChanges();
 

@@ -51,7 +51,12 @@ private StringBuilder outputBuilder = null;
         CurrentProcess.StartInfo.RedirectStandardError = true;
         CurrentProcess.StartInfo.RedirectStandardOutput = true;
 
+        CurrentProcess.OutputDataReceived += ProcessOutputHandler;
+        CurrentProcess.ErrorDataReceived += ProcessOutputHandler;
         CurrentProcess.Start();
+        CurrentProcess.BeginOutputReadLine();
+        CurrentProcess.BeginErrorReadLine();
+        CurrentProcess.StandardInput.Close();
         State = 2;
 
         CurrentProcess.WaitForExit();
@@ -110,7 +115,11 @@ private StringBuilder outputBuilder = null;
         CurrentProcess.StartInfo.CreateNoWindow = true;
         outputBuilder = new StringBuilder();
 
+        CurrentProcess.OutputDataReceived += ProcessOutputHandler;
+        CurrentProcess.ErrorDataReceived += ProcessOutputHandler;
         CurrentProcess.Start(); State = 2;
+        CurrentProcess.BeginOutputReadLine();
+        CurrentProcess.BeginErrorReadLine();
 
         State = 3;
 
@@ -174,6 +183,8 @@ private StringBuilder outputBuilder = null;
         }
 
         CurrentProcess.Start();
+        CurrentProcess.BeginErrorReadLine();
+        CurrentProcess.StandardInput.Close();
         await Task.Delay(5);
         State = 2;
         StreamReader sr = CurrentProcess.StandardOutput;

@@ -108,7 +108,7 @@ namespace Dorrira.AI.Auto.Configuration
             try
             {
                 string folder = TemplateConstant.StartFolder + "/Data/Templates/" + category + "/" + fileName;
-                string t_text = File.ReadAllText(fileName);
+                string t_text = File.ReadAllText(folder);
                 return t_text;
             }
             catch (Exception ex)
@@ -128,7 +128,7 @@ namespace Dorrira.AI.Auto.Configuration
                 var temp = from x in db.Templates
                            where x.Name == fileName
                            select x;
-                if (!string.IsNullOrEmpty(t_text))
+                if (!string.IsNullOrEmpty(category))
                 {
                     long catid =
                     (from x in db.Categories

@@ -158,11 +158,11 @@ namespace Dorrira.AI.Auto.Writer.Contract
                 {
                     Description = generatedText,
                     PromptText = generatedText,
-                    Summary = TemplateFile.GetType().Name,
+                    Summary = TemplateFile.Name,
                     Title = title,
                     ID = 1000000,
                 };
-                newbook.BookType = TemplateFile.GetType().Name;
+                newbook.BookType = TemplateFile.Name;
                 await Task.Delay(1);
 
                 JToken chaptersegments = objmodel["chapters"];

@@ -87,6 +87,8 @@ namespace Dorrira.AI.Auto.Writer.Reader
                 catch (Exception ex)
                 {
                     RaiseEvent(this, new DataMessageArgument($"GenAI retrying the task : {trycount}") { EventName = "LogAdded" });
+                    if (trycount >= 2)
+                        throw;
                 }
                 trycount++;
             }

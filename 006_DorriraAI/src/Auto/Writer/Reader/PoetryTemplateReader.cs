@@ -70,6 +70,8 @@ namespace Dorrira.AI.Auto.Writer.Reader
                 catch (Exception ex)
                 {
                     RaiseEvent(this, new DataMessageArgument(string.Format("GenAI retrying the task : {0}", trycount)) { EventName = "LogAdded" });
+                    if (trycount >= 2)
+                        throw;
                 }
                 trycount += 1;
             }
