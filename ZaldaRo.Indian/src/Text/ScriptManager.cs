@@ -910,8 +910,8 @@ namespace ZaldaRo.Indian.Text
         public int[] ToSequence(String word) {
             List<int> position = new List<int>();
             word.ToCharArray().ToList().ForEach(ch => {
-                if(SortOrders.ContainsKey((int)ch)) {
-                    position.Add(SortOrders[(int)ch]);
+                if(SortOrders.ContainsKey(ch)) {
+                    position.Add(SortOrders[ch]);
                 } else {
                     position.Add(0);
                 }
@@ -921,9 +921,7 @@ namespace ZaldaRo.Indian.Text
 
         public string ToSafeDateString(DateTime date)
         {
-            string day = date.ToString("dd");
             string month = date.ToString("MMM");
-            string year = date.ToString("yyyy");
             String repDateStr = date.ToString("dd-MMM-yyyy").Replace(month,script.MonthToSafeString(month));
             String sortDateString = TranslateToNumeric(repDateStr);
             return sortDateString;
@@ -934,12 +932,12 @@ namespace ZaldaRo.Indian.Text
             List<char> list = new List<char>();
             foreach (var c in number)
             {
-                list.Add(TranslateToNuneric(c));
+                list.Add(TranslateToNumeric(c));
             }
             return new string(list.ToArray());
         }
 
-        public char TranslateToNuneric(char ch)
+        public char TranslateToNumeric(char ch)
         {
             int charAt = Model.DIGIT_ZERO;
             switch (ch)
@@ -978,7 +976,7 @@ namespace ZaldaRo.Indian.Text
                     charAt = ch;
                     break;
             }
-            return (char)(charAt);
+            return (char)charAt;
         }
 
     }

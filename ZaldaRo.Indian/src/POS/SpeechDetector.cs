@@ -26,105 +26,105 @@ namespace ZaldaRo.Indian.POS
         public WordMetric DetectWord(string word)
         {
 
-            WordMetric z = new WordMetric { Word = word, POS = POSType.Unknown, Tense = TenseType.Unknown };
-            if (word == null) return z;
+            WordMetric metric = new WordMetric { Word = word, POS = POSType.Unknown, Tense = TenseType.Unknown };
+            if (word == null) return metric;
             if (word.EndsWith("টা") || word.EndsWith("টি") || word.EndsWith("খানা") || word.EndsWith("খানি"))
             {
-                z.POS = POSType.Noun;
+                metric.POS = POSType.Noun;
             }
             else if (word.MatchWith("আমি") || word.MatchWith("আমকে") || word.MatchWith("আমায়") || word.MatchWith("আমার"))
             {
-                z.POS = POSType.Pronoun;
-                z.Gender = PronounType.FirstSingular;
+                metric.POS = POSType.Pronoun;
+                metric.Gender = PronounType.FirstSingular;
             }
             // we
             else if (word.MatchWith("আমরা") || word.MatchWith("আমাদের") || word.MatchWith("আমাদেরকে"))
             {
-                z.POS = POSType.Pronoun;
-                z.Gender = PronounType.FirstPlural;
+                metric.POS = POSType.Pronoun;
+                metric.Gender = PronounType.FirstPlural;
             }
             else if (word.MatchWith("তুমি") || word.MatchWith("তোমাকে") || word.MatchWith("তোমার") || word.MatchWith("তোকে") || word.MatchWith("তোর"))
             {
-                z.POS = POSType.Pronoun;
-                z.Gender = PronounType.SecondSingular;
+                metric.POS = POSType.Pronoun;
+                metric.Gender = PronounType.SecondSingular;
             }
             else if (word.MatchWith("তোমরা") || word.MatchWith("তোরা") || word.MatchWith("তোমাদের") || word.MatchWith("তোমাদেরকে") || word.MatchWith("তোদের") || word.MatchWith("তোদেরকে"))
             {
-                z.POS = POSType.Pronoun;
-                z.Gender = PronounType.SecondPlural;
+                metric.POS = POSType.Pronoun;
+                metric.Gender = PronounType.SecondPlural;
             }
             else if (word.MatchWith("সে") || word.MatchWith("তার") || word.MatchWith("তাকে"))
             {
-                z.POS = POSType.Pronoun;
-                z.Gender = PronounType.ThirdSingular;
+                metric.POS = POSType.Pronoun;
+                metric.Gender = PronounType.ThirdSingular;
             }
             else if (word.MatchWith("তারা") || word.MatchWith("তাদেরকে") || word.MatchWith("তাদের"))
             {
-                z.POS = POSType.Pronoun;
-                z.Gender = PronounType.ThirdPlural;
+                metric.POS = POSType.Pronoun;
+                metric.Gender = PronounType.ThirdPlural;
             }
 
             else if (word.EndsWith("তিক") || word.EndsWith("য়ক") || word.EndsWith("শিত") || word.EndsWith("ভঙ্গী"))
             {
-                z.POS = POSType.Adjective;
+                metric.POS = POSType.Adjective;
             }
             else if (word.EndsWith("করেছি", 3))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.PresentParfect;
-                z.Gender = PronounType.FirstPlural;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.PresentParfect;
+                metric.Gender = PronounType.FirstPlural;
             }
             else if (word.EndsWith("করেছে", 3) || (word.EndsWith("করিয়েছে", 5)))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.PresentParfect;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.PresentParfect;
             }
             else if (word.EndsWith("করছি", 2) || word.EndsWith("করছে", 2))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.PresentContinuous;
-                z.Gender = PronounType.FirstPlural;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.PresentContinuous;
+                metric.Gender = PronounType.FirstPlural;
             }
             else if (word.EndsWith("করি", 1))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.PresentIndefinit;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.PresentIndefinit;
             }
             else if (word.EndsWith("করেছিলাম", 6) || word.EndsWith("করেছিল", 4) || word.EndsWith("করেছিলো", 5) || (word.EndsWith("করেছিলেন", 6)))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.PastParfect;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.PastParfect;
             }
             else if (word.EndsWith("করছিলাম", 5) || word.EndsWith("করছিল", 3) || word.EndsWith("করছিলো", 4) || (word.EndsWith("করেছিলেন", 5) || word.EndsWith("ছিলেন", 5)))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.PastContinuous;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.PastContinuous;
             }
             else if (word.EndsWith("করলাম", 3) || (word.EndsWith("করলেন", 3) || word.EndsWith("করলেন", 2, 1)))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.PastIndefinit;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.PastIndefinit;
             }
             else if (word.EndsWith("করে থাকব", 6) || word.EndsWith("করে থাকবো", 7))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.FutureParfect;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.FutureParfect;
             }
             else if (word.EndsWith("করতে থাকব", 7) || word.EndsWith("করতে থাকবো", 8))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.FutureContinuous;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.FutureContinuous;
             }
             else if (word.EndsWith("করব", 1) || word.EndsWith("করবো", 2))
             {
-                z.POS = POSType.Verb;
-                z.Tense = TenseType.FutureIndefinit;
+                metric.POS = POSType.Verb;
+                metric.Tense = TenseType.FutureIndefinit;
             }
             else
             {
-                z.POS = POSType.Noun;
+                metric.POS = POSType.Noun;
             }
-            return z;
+            return metric;
         }
     }
 
@@ -136,10 +136,8 @@ namespace ZaldaRo.Indian.POS
             if (unicodestring == null) return "";
             if (unicodestring.Length > lastdigit)
             {
-                char[] charSet = unicodestring.ToArray();
-                char[] charSetRev = new string(charSet.Reverse().ToArray()).ToArray();
-                string retStr = unicodestring.Length > lastdigit ? new string(charSetRev.Take(lastdigit).Reverse().ToArray()) : unicodestring;
-                return retStr;
+                char[] charSetRev = unicodestring.Reverse().ToArray();
+                return new string(charSetRev.Take(lastdigit).Reverse().ToArray());
             }
             else
             {
@@ -150,8 +148,8 @@ namespace ZaldaRo.Indian.POS
         public static bool MatchSuffix(this string word, string abtractstring, int digit)
         {
             if (word == null) return false;
-            string prefixString = abtractstring.ToSuffix(digit);
-            return word.EndsWith(prefixString);
+            string suffix = abtractstring.ToSuffix(digit);
+            return word.EndsWith(suffix);
         }
 
         public static bool EndsWith(this string word, string abtractstring, int digit, int lastStart = 0)

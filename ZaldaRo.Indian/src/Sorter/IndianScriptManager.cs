@@ -20,7 +20,7 @@ namespace ZaldaRo.Indian.Sorter
                 return 0;
             }
 
-            int result = 0, holder_0 = 0;
+            int result = 0, consonants = 0;
             bool virfound = false;
             for (int i = 0; i < testword.Length; i++)
             {
@@ -28,9 +28,9 @@ namespace ZaldaRo.Indian.Sorter
 
                 if (IsConsonant(thischar))
                 {
-                    if (holder_0 == 0)
+                    if (consonants == 0)
                     {
-                        holder_0++;
+                        consonants++;
 
                     }
                     else
@@ -41,7 +41,7 @@ namespace ZaldaRo.Indian.Sorter
                     if (virfound)
                     {
                         result++;
-                        holder_0 = 0;
+                        consonants = 0;
                         virfound = false;
                     }
                 }
@@ -57,18 +57,18 @@ namespace ZaldaRo.Indian.Sorter
                 else if (thischar == Model.SEMI_VIRAMA)
                 {
                     virfound = true;
-                    if (holder_0 > 1)
+                    if (consonants > 1)
                     {
                         result++;
-                        holder_0 = 1;
+                        consonants = 1;
                     }
                 }
                 else
                 {
-                    if (holder_0 > 0)
+                    if (consonants > 0)
                     {
                         result++;
-                        holder_0 = 0;
+                        consonants = 0;
 
                     }
                 }
@@ -76,7 +76,7 @@ namespace ZaldaRo.Indian.Sorter
 
             }
 
-            if (holder_0 > 0)
+            if (consonants > 0)
             {
                 result++;
             }
@@ -94,7 +94,7 @@ namespace ZaldaRo.Indian.Sorter
                 return 0;
             }
 
-            int result = 0, holder_0 = 0;
+            int result = 0, consonants = 0;
             bool virfound = false;
             for (int i = 0; i < testword.Length; i++)
             {
@@ -102,9 +102,9 @@ namespace ZaldaRo.Indian.Sorter
 
                 if (IsConsonant(thischar))
                 {
-                    if (holder_0 == 0)
+                    if (consonants == 0)
                     {
-                        holder_0++;
+                        consonants++;
                     }
                     else
                     {
@@ -114,7 +114,7 @@ namespace ZaldaRo.Indian.Sorter
                     if (virfound)
                     {
                         result++;
-                        holder_0 = 0;
+                        consonants = 0;
                         virfound = false;
                     }
                 }
@@ -130,18 +130,18 @@ namespace ZaldaRo.Indian.Sorter
                 else if (thischar == Model.SEMI_VIRAMA)
                 {
                     virfound = true;
-                    if (holder_0 > 1)
+                    if (consonants > 1)
                     {
                         result++;
-                        holder_0 = 1;
+                        consonants = 1;
                     }
                 }
                 else
                 {
-                    if (holder_0 > 0)
+                    if (consonants > 0)
                     {
                         result++;
-                        holder_0 = 0;
+                        consonants = 0;
 
                     }
                 }
@@ -149,7 +149,7 @@ namespace ZaldaRo.Indian.Sorter
 
             }
 
-            if (holder_0 > 0)
+            if (consonants > 0)
             {
                 result++;
             }
@@ -162,13 +162,8 @@ namespace ZaldaRo.Indian.Sorter
         {
             int result = -1;
             if (string.IsNullOrEmpty(word) || string.IsNullOrEmpty(test)) return result;
-            string w1 = new string(word.ToCharArray());
-            string w2 = new string(test.ToCharArray());
-
-            if (string.IsNullOrEmpty(w1) || string.IsNullOrEmpty(w2)) return result;
-
-            string word0 = SanitizeToLevel1(w1);
-            string test0 = SanitizeToLevel1(w2);
+            string word0 = SanitizeToLevel1(word);
+            string test0 = SanitizeToLevel1(test);
 
             int w1len = word0.Length - 1;
             int w2len = test0.Length - 1;
@@ -177,8 +172,8 @@ namespace ZaldaRo.Indian.Sorter
 
 
             bool isSignFound = false, isCharFound = false;
-            w1 = new string(word0.ToCharArray());
-            w2 = new string(test0.ToCharArray());
+            string w1 = word0;
+            string w2 = test0;
 
             for (int i = 0; i <= lastpnt; i++)
             {
@@ -204,8 +199,8 @@ namespace ZaldaRo.Indian.Sorter
                 }
                 else
                 {
-                    w1 = new string(word0.ToCharArray());
-                    w2 = new string(test0.ToCharArray());
+                    w1 = word0;
+                    w2 = test0;
                 }
 
                 if (isCharFound == false)
@@ -223,9 +218,7 @@ namespace ZaldaRo.Indian.Sorter
             word = word.Replace("\r\n", "");
             word = word.Replace("\n", "");
 
-            string resultword = new string(word.ToCharArray().Where(c => this.IsAlpha(c)).ToArray());
-
-            return resultword;
+            return new string(word.Where(c => IsAlpha(c)).ToArray());
         }
         public string SanitizeToLevel1(string givenword)
         {

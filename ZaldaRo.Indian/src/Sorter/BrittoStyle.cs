@@ -67,8 +67,7 @@ namespace ZaldaRo.Indian.Sorter
         {
             if (queue.Count > 0)
             {
-                string als = new string(queue.ToArray());
-                syllables.Add(als);
+                syllables.Add(new string(queue.ToArray()));
             }
 
             // after flushing, counter must be reset

@@ -90,7 +90,7 @@ namespace ZaldaRo.Indian.Text
 
         string TranslateToNumeric(string number);
 
-        char TranslateToNuneric(char ch);
+        char TranslateToNumeric(char ch);
     }
 
 

@@ -20,8 +20,8 @@ namespace ZaldaRo.Indian
         }
         static Speaker()
         {
-            bangla = new BengaliScriptManager() as IndianScriptManager;
-            hindi = new BengaliScriptManager() as IndianScriptManager;
+            bangla = new BengaliScriptManager();
+            hindi = new BengaliScriptManager();
         }
     }
 }

@@ -14,7 +14,6 @@ namespace ZaldaRo.Indian.Text
         public static Dictionary<string, string> MonthTable = null;
         static BengaliWrittenScript()
         {
-            MonthTable = null;
             string enarray = "jan,feb,mar,apr,may,jun,jul,aug,sep,oct,nov,dec";
             string bnarray = "জানুয়ারী,ফেবরুয়ারী,মার্চ,এপ্রিল,মে,জুন,জুলাই,আগস্ট,সেপ্টেম্বর,অক্টোবার,নভেম্বর,ডিসেম্বর";
             string[] en = enarray.Split(',');
@@ -22,9 +21,7 @@ namespace ZaldaRo.Indian.Text
             MonthTable = new Dictionary<string, string>();
             for (int i = 0; i < en.Length; i++)
             {
-                var x = en[i];
-                var y = bn[i];
-                MonthTable[x] = y;
+                MonthTable[en[i]] = bn[i];
             }
         }
         public override string MonthToSafeString(string month)
