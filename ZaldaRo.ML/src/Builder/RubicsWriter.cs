@@ -60,7 +60,7 @@ namespace ZaldaRo.ML.Builder
                         string lastline = textBuilder.GetLastOrRandomeLine(config);
                         tempTextline = textBuilder.BuildLine(lastline, textBuilder.GetLastWord(lastline), false);
                         enteredAsLine = true;
-                        debugLine = debugLine + System.Environment.NewLine + tempTextline.Representation;
+                        debugLine = debugLine + Environment.NewLine + tempTextline.Representation;
                     }
                     else if (!lineRhyme.ToRhymeLine)
                     {
@@ -68,7 +68,7 @@ namespace ZaldaRo.ML.Builder
                         // line, so it repeats word for word.
                         tempTextline = tempTextline.Parse(poem.LineRhymeScheme[lineRhyme.ReplaceLine].TextLine);
                         enteredAsLine = true;
-                        debugLine = debugLine + System.Environment.NewLine + tempTextline.Representation;
+                        debugLine = debugLine + Environment.NewLine + tempTextline.Representation;
                     }
                     else
                     {
@@ -78,7 +78,7 @@ namespace ZaldaRo.ML.Builder
                         // the line just written.
                         string rhymingword = textBuilder.GetLastWord(rootRhymeline.TextLine);
                         tempTextline = textBuilder.BuildLine(lastline, rhymingword, enableRhyme);
-                        debugLine = debugLine + System.Environment.NewLine + tempTextline.Representation;
+                        debugLine = debugLine + Environment.NewLine + tempTextline.Representation;
 
                         if (linecollections.ContainsKey(tempTextline.ToLine()))
                         {

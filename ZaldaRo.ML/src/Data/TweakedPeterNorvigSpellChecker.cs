@@ -32,7 +32,7 @@ namespace ZaldaRo.ML.Data
         {
             CurrentLang = language;
             Letters = new string(wordList.SelectMany(word => word).Distinct().ToArray());
-            Good(wordList);
+            Train(wordList);
         }
 
         /// <summary>The word itself when it is known, else the known words one or two edits away, most frequent first.</summary>
@@ -46,7 +46,7 @@ namespace ZaldaRo.ML.Data
         {
             return string.Join(", ", words);
         }
-        private static void Good(List<string> wordList)
+        private static void Train(List<string> wordList)
         {
             // Repeated entries become counts: a list holding the word the three times gives the an
             // entry of 3.

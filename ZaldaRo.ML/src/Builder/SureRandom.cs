@@ -60,16 +60,14 @@ namespace ZaldaRo.ML.Builder
             if (unique)
             {
                 // Once every index is used, a repeat is drawn rather than none.
-                var lastline = ts.Skip(rand ?? rander.Next(_start, _end)).Take(1).FirstOrDefault();
-                return lastline;
+                return ts.Skip(rand ?? rander.Next(_start, _end)).Take(1).FirstOrDefault();
             }
             else
             {
                 // This branch still uses up one value through Next, then picks its offset
                 // directly, so repeats are possible.
                 int offset = rander.Next(_start, _end);
-                var lastline = ts.Skip(offset).Take(1).FirstOrDefault();
-                return lastline;
+                return ts.Skip(offset).Take(1).FirstOrDefault();
             }
         }
     }

@@ -119,12 +119,12 @@ namespace ZaldaRo.ML.Builder
                     textBuilder.EnableCharanScheme(config.BrittoScheme);
                 }
 
-                int ii = 0;
-                while (ii < config.LineCount)
+                int lineIndex = 0;
+                while (lineIndex < config.LineCount)
                 {
-                    // ii is zero-based, so with rhyme on the 2nd, 4th, 6th and later even lines
-                    // rhyme. For example, ii = 1 is the second line and rhymes with the first.
-                    var rhyme = ii % 2 == 1 && textBuilder.MilEnabled;
+                    // lineIndex is zero-based, so with rhyme on the 2nd, 4th, 6th and later even lines
+                    // rhyme. For example, lineIndex = 1 is the second line and rhymes with the first.
+                    var rhyme = lineIndex % 2 == 1 && textBuilder.MilEnabled;
 
                     textBuilder.EnableRhyme(rhyme);
                     var startword = textBuilder.GetRandomContextWord();
@@ -142,11 +142,11 @@ namespace ZaldaRo.ML.Builder
 
                     if (!textline.IsEmpty())
                     {
-                        // Only a non-empty line not already in the poem advances ii. Otherwise the
+                        // Only a non-empty line not already in the poem advances lineIndex. Otherwise the
                         // same index is built again, until MAX_TRY tries have failed.
                         if (!poem.Contains(newline))
                         {
-                            ii++;
+                            lineIndex++;
                             poem.Lines.Push(textline);
                             textBuilder.AddLineToConext(textline);
                             continue;

@@ -99,8 +99,8 @@ namespace ZaldaRo.ML.Builder
                 List<string> seedLines = lastline.ToWords();
                 string prevLineLastWord = textBuilder.GetRandomContextWordSeedOrPreviousLine(seedLines, aksareSettings);
 
-                int ii = 0;
-                while (ii < config.LineCount)
+                int lineIndex = 0;
+                while (lineIndex < config.LineCount)
                 {
                     seedLines = lastline.ToWords();
                     prevLineLastWord = lastline.ToWords().LastOrDefault();
@@ -114,7 +114,7 @@ namespace ZaldaRo.ML.Builder
                     {
                         if (!poem.Contains(newline))
                         {
-                            ii++;
+                            lineIndex++;
                             poem.Lines.Push(textline);
                             textBuilder.AddLineToConext(textline);
                         }

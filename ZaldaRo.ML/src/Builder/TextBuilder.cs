@@ -94,21 +94,17 @@ namespace ZaldaRo.ML.Builder
         /// <returns></returns>
         public PlainTextLine GetLastLine()
         {
-            PlainTextLine lline = workedContextQueue.LastOrDefault();
-            return lline;
+            return workedContextQueue.LastOrDefault();
         }
 
         public PlainTextLine CreateLine(bool forward = true)
         {
-            PlainTextLine kaaj = null;
-            if (kaaj == null)
-            {
-                if (forward)
-                    kaaj = new ForwardTextLine(this);
-                else
-                    kaaj = new BackwardTextLine(this);
-            }
-            return kaaj;
+            PlainTextLine line;
+            if (forward)
+                line = new ForwardTextLine(this);
+            else
+                line = new BackwardTextLine(this);
+            return line;
         }
 
 
@@ -138,7 +134,7 @@ namespace ZaldaRo.ML.Builder
         /// <returns></returns>
         public List<string> GetWordsFromLastDownLines(int latest = 1)
         {
-            List<string> kaaj = new List<string>();
+            List<string> words = new List<string>();
             List<PlainTextLine> lines = workedContextQueue.ToList();
             lines.Reverse();
             lines
@@ -146,10 +142,10 @@ namespace ZaldaRo.ML.Builder
             .ToList()
             .ForEach(x =>
             {
-                kaaj.AddRange(x.GetAllWords());
+                words.AddRange(x.GetAllWords());
             });
 
-            return kaaj;
+            return words;
         }
 
         /// <summary>
@@ -204,7 +200,6 @@ namespace ZaldaRo.ML.Builder
         /// <returns></returns>
         public virtual string GetRandomContextWordSeedOrPreviousLine(List<string> lastlineWords, int[] sizes)
         {
-            int maxfrequency = MAX_FREQUENCY;
             this.frequencyLoopCounter = this.frequencyLoopCounter < 0 ? 0 : this.frequencyLoopCounter + 1;
             if (this.frequencyLoopCounter > MAX_LOOP_FREQUENCY)
                 return GetRandomContextWord(sizes);
@@ -226,7 +221,7 @@ namespace ZaldaRo.ML.Builder
                 if (wordFrequency.ContainsKey(result))
                 {
                     int counter = wordFrequency[result];
-                    if (counter < maxfrequency)
+                    if (counter < MAX_FREQUENCY)
                         wordFrequency[result] = counter + 1;
                     else
                         result = GetRandomContextWord(sizes);
@@ -248,10 +243,10 @@ namespace ZaldaRo.ML.Builder
                 var found = this.GivenContext.Randomize().FirstOrDefault();
                 return found.Word;
             }
-            var found1 = this.GivenContext
+            var sized = this.GivenContext
                 .Where(x => sizes.Contains(_manager.GetAksharCount(x.Word)))
                 .Randomize().FirstOrDefault();
-            return found1?.Word ?? GetRandomContextWord();
+            return sized?.Word ?? GetRandomContextWord();
         }
 
         public virtual string GetLastWord(string last, int size = 2)
@@ -309,27 +304,25 @@ namespace ZaldaRo.ML.Builder
         /// <returns></returns>
         public virtual PlainTextLine BuildLine(string lastLineContext, string lastWord, bool need2Rhyme = false)
         {
-            string rhymingword = GetNextRandomWord(null);
-            string word = new string(rhymingword.ToCharArray());
+            string word = GetNextRandomWord(null);
 
-            PlainTextLine kaaj = CreateLine(true);
+            PlainTextLine line = CreateLine(true);
             for (int i = 0; i < GivenContext.Count; i++)
             {
                 loopCounter = 0;
                 PlainTextLine workingLine = GrowForwardToMinimum(word, null);
-                if (workingLine.Line == kaaj.Line)
+                if (workingLine.Line == line.Line)
                 {
                     break;
                 }
                 else
-                    kaaj = workingLine;
-                bool lc = IsLineComplete(kaaj);
-                if (lc)
+                    line = workingLine;
+                if (IsLineComplete(line))
                 {
-                    return kaaj;
+                    return line;
                 }
             }
-            return kaaj;
+            return line;
         }
 
         /// <summary>
@@ -351,25 +344,24 @@ namespace ZaldaRo.ML.Builder
                 lastWord = lastLineContext.ToWords().Randomize().LastOrDefault().Trim();
 
 
-            string word = new string(lastWord.ToCharArray());
-            PlainTextLine kaaj = CreateLine(true);
+            string word = lastWord;
+            PlainTextLine line = CreateLine(true);
             for (int i = 0; i < GivenContext.Count; i++)
             {
                 loopCounter = 0;
                 PlainTextLine workingLine = GrowForwardNoCountMatch(word, null);
-                if (kaaj.Line == workingLine.Line)
+                if (line.Line == workingLine.Line)
                 {
                     break;
                 }
                 else
-                    kaaj = workingLine;
-                bool lc = IsLineCompleteForProse(kaaj);
-                if (lc)
+                    line = workingLine;
+                if (IsLineCompleteForProse(line))
                 {
-                    return kaaj;
+                    return line;
                 }
             }
-            return kaaj;
+            return line;
         }
 
         #region " Worker Methods "
@@ -399,9 +391,9 @@ namespace ZaldaRo.ML.Builder
 
                 int aksharCount = WordManager.GetAksharCount(nextpossiblewordInContext.Word);
                 if (aksharCount > left) continue;
-                PlainTextLine worked1 = GrowlineToMinimum(nextpossiblewordInContext.Word, givenline);
-                if (givenline.Line == worked1.Line) break;
-                givenline = worked1;
+                PlainTextLine grown = GrowlineToMinimum(nextpossiblewordInContext.Word, givenline);
+                if (givenline.Line == grown.Line) break;
+                givenline = grown;
                 left = CanItTakeMore(givenline);
                 found = true;
             }
@@ -417,9 +409,9 @@ namespace ZaldaRo.ML.Builder
 
                     int aksharCount = WordManager.GetAksharCount(nextpossibleword.Word);
                     if (aksharCount > left) continue;
-                    PlainTextLine worked1 = GrowlineToMinimum(nextpossibleword.Word, givenline);
-                    if (givenline.Line == worked1.Line) break;
-                    givenline = worked1;
+                    PlainTextLine grown = GrowlineToMinimum(nextpossibleword.Word, givenline);
+                    if (givenline.Line == grown.Line) break;
+                    givenline = grown;
                     left = CanItTakeMore(givenline);
                 }
             }
@@ -485,14 +477,14 @@ namespace ZaldaRo.ML.Builder
             {
                 if (size == null)
                 {
-                    var did = this.GivenContext.Randomize().FirstOrDefault();
-                    seedword = did.Word;
+                    var picked = this.GivenContext.Randomize().FirstOrDefault();
+                    seedword = picked.Word;
                 }
                 else
                 {
                     int lsize = size.Value;
-                    var did = this.GivenContext.Randomize().Where(x => WordManager.GetAksharCount(x.Word) == lsize).FirstOrDefault();
-                    seedword = did?.Word;
+                    var picked = this.GivenContext.Randomize().Where(x => WordManager.GetAksharCount(x.Word) == lsize).FirstOrDefault();
+                    seedword = picked?.Word;
                 }
                 return seedword;
             }
@@ -512,8 +504,8 @@ namespace ZaldaRo.ML.Builder
                     int lsize = size.Value;
                     Task.Run(async () =>
                     {
-                        var did = await _manager.SearchRandomWordsByPrefixSuffixSize("", "", new int[] { lsize }, MAX_LOOP_FREQUENCY);
-                        seedword = did.Randomize().FirstOrDefault().Word;
+                        var picked = await _manager.SearchRandomWordsByPrefixSuffixSize("", "", new int[] { lsize }, MAX_LOOP_FREQUENCY);
+                        seedword = picked.Randomize().FirstOrDefault().Word;
                     }).Wait();
                 }
             }
@@ -536,7 +528,6 @@ namespace ZaldaRo.ML.Builder
         protected virtual List<LikeWord> GetNextRhythimicWords(string rhymingword)
         {
             int maxrank = 0;
-            List<LikeWord> ret = new List<LikeWord>();
             List<LikeWord> preliminaryWords = new List<LikeWord>();
             if (GivenContext == null)
             {
@@ -548,7 +539,6 @@ namespace ZaldaRo.ML.Builder
             }
             if (preliminaryWords.Any() == false)
             {
-                int size = WordManager.GetAksharCount(rhymingword);
                 return WordManager.NextWord(rhymingword, 20);
             }
 
@@ -631,8 +621,7 @@ namespace ZaldaRo.ML.Builder
 
         protected List<LikeWord> GuessNextContextWord(string word, int level)
         {
-            List<LikeWord> ret = GuessNextContextWord(word, 3, 0);
-            return ret;
+            return GuessNextContextWord(word, 3, 0);
         }
 
         protected List<LikeWord> GuessNextContextWord(string word, int level, int counter)
@@ -719,9 +708,9 @@ namespace ZaldaRo.ML.Builder
         {
             int[] even = new int[] { 2, 4, 6, 8, 10, 12 };
             int[] odd = new int[] { 1, 3, 5, 7, 9, 11, 13 };
-            bool le = givenSize % 2 == 0;
+            bool isEven = givenSize % 2 == 0;
 
-            if (le)
+            if (isEven)
             {
                 return even;
             }
@@ -749,17 +738,16 @@ namespace ZaldaRo.ML.Builder
             int[] wordSizeToMatch = GetPossibleAksharCountCombinations(givenline.PreviousWordAksharCount);
 
             //Loop and grow.
-            int pl = 0;
+            int tried = 0;
             foreach (LikeWord nextpossibleword in nextpossiblewords)
             {
                 if (nextpossibleword.Word == seedword) break;
-                int aksharCount = WordManager.GetAksharCount(nextpossibleword.Word);
-                pl++;
+                tried++;
                 givenline = GrowForwardNoCountMatch(nextpossibleword.Word, givenline);
                 if (IsLineCompleteOrOvershoot(givenline)) break;
                 return givenline;
             }
-            if (pl <= 0)
+            if (tried <= 0)
             {
                 Debug.WriteLine("Not found a word..need to feedback to try different word");
                 givenline.DeadEndForOddEven = true;
@@ -798,23 +786,22 @@ namespace ZaldaRo.ML.Builder
             int[] wordSizeToMatch = GetPossibleAksharCountCombinations(givenline.PreviousWordAksharCount);
 
             //Loop and grow.
-            int pl = 0;
+            int tried = 0;
             for (int i = 0; i < nextpossiblewords.Count; i++)
             {
-                string sel = "";
+                string next = "";
                 if (SkipOddEven)
-                    sel = nextpossiblewords[i].Word;
+                    next = nextpossiblewords[i].Word;
                 else
-                    sel = GetaRandomAkhsarWord(nextpossiblewords, wordSizeToMatch);
+                    next = GetaRandomAkhsarWord(nextpossiblewords, wordSizeToMatch);
 
-                int aksharCount = WordManager.GetAksharCount(sel);
-                if (sel == seedword) break;
-                pl++;
-                givenline = GrowForwardToMinimum(sel, givenline);
-                int left2 = CanItTakeMore(givenline);
-                if (Math.Abs(left2) > this.overshoot)
+                if (next == seedword) break;
+                tried++;
+                givenline = GrowForwardToMinimum(next, givenline);
+                int left = CanItTakeMore(givenline);
+                if (Math.Abs(left) > this.overshoot)
                 {
-                    givenline.SubstractWord(sel);
+                    givenline.SubstractWord(next);
                     continue;
                 }
                 else
@@ -822,7 +809,7 @@ namespace ZaldaRo.ML.Builder
                     return givenline;
                 }
             }
-            if (pl <= 0)
+            if (tried <= 0)
             {
                 Debug.WriteLine("Not found a word..need to feedback to try different word");
                 givenline.DeadEndForOddEven = true;
@@ -854,23 +841,22 @@ namespace ZaldaRo.ML.Builder
             int[] wordSizeToMatch = GetPossibleAksharCountCombinations(givenline.PreviousWordAksharCount);
 
             //Loop and grow.
-            int pl = 0;
+            int tried = 0;
             for (int i = 0; i < nextpossiblewords.Count; i++)
             {
-                string sel = "";
+                string next = "";
                 if (!SkipOddEven)
-                    sel = GetaRandomAkhsarWord(nextpossiblewords, wordSizeToMatch);
+                    next = GetaRandomAkhsarWord(nextpossiblewords, wordSizeToMatch);
                 else
-                    sel = nextpossiblewords[i].Word;
+                    next = nextpossiblewords[i].Word;
 
-                if (sel == seedword) break;
-                int aksharCount = WordManager.GetAksharCount(sel);
-                pl++;
-                givenline = GrowBackwardToMinimum(sel, givenline);
-                int left2 = CanItTakeMore(givenline);
-                if (Math.Abs(left2) > this.overshoot)
+                if (next == seedword) break;
+                tried++;
+                givenline = GrowBackwardToMinimum(next, givenline);
+                int left = CanItTakeMore(givenline);
+                if (Math.Abs(left) > this.overshoot)
                 {
-                    givenline.SubstractWord(sel);
+                    givenline.SubstractWord(next);
                     continue;
                 }
                 else
@@ -878,7 +864,7 @@ namespace ZaldaRo.ML.Builder
                     return givenline;
                 }
             }
-            if (pl <= 0)
+            if (tried <= 0)
             {
                 Debug.WriteLine("Not found a word..need to feedback to try different word:" + givenline.Representation);
                 givenline.DeadEndForOddEven = true;
@@ -886,6 +872,6 @@ namespace ZaldaRo.ML.Builder
             }
             return givenline;
         }
-    }
         #endregion
+    }
 }

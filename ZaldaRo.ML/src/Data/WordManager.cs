@@ -4,6 +4,7 @@ using ZaldaRo.Word.IO;
 
 using ZaldaRo.Data.Tree;
 using ZaldaRo.ML.Builder;
+using ZaldaRo.ML.Contract;
 
 using ZaldaRo.Indian;
 using ZaldaRo.Indian.Text;
@@ -220,9 +221,9 @@ namespace ZaldaRo.ML.Data
                 var items = this.GetAllWords();
                 foreach (var item in items)
                 {
-                    var AkshorCount = Speaker.Bengali.GetAksharCount(item.Word);
-                    AksharCache.Set(item.Word, AkshorCount);
-                    item.Rank = AkshorCount;
+                    var aksharCount = Speaker.Bengali.GetAksharCount(item.Word);
+                    AksharCache.Set(item.Word, aksharCount);
+                    item.Rank = aksharCount;
                     item.Size = Speaker.Bengali.GetSyllableCount(item.Word);
                     SyllableCache.Set(item.Word, item.Size);
                 }
@@ -231,11 +232,10 @@ namespace ZaldaRo.ML.Data
 
         public bool IsWorkSpaceInitialized(string wspace)
         {
-            var exists = System.IO.Directory.Exists(this.WorkspaceRepository.RootDirectory);
-            return exists;
+            return Directory.Exists(this.WorkspaceRepository.RootDirectory);
         }
 
-        public bool Authenticate(string congigJson)
+        public bool Authenticate(string configJson)
         {
             if (loaded)
             {
@@ -257,10 +257,9 @@ namespace ZaldaRo.ML.Data
         }
 
 
-        public int GetRhymingRank(string word, string wWord)
+        public int GetRhymingRank(string word, string test)
         {
-            var rank = Speaker.Bengali.GetRhymingRank(word, wWord);
-            return rank;
+            return Speaker.Bengali.GetRhymingRank(word, test);
         }
 
         public int GetAksharCount(string word)
@@ -510,7 +509,7 @@ namespace ZaldaRo.ML.Data
                 .Where(x => x == word)
                 .Select(x => new LikeWord(x)
                 {
-                    Rank = 4
+                    Rank = (int)RankSystem.AsWord
                 }).ToList();
 
             words1.AddRange(exactAkhadamyMatches);
@@ -520,7 +519,7 @@ namespace ZaldaRo.ML.Data
                .Where(x => x.StartsWith(word))
                .Select(x => new LikeWord(x)
                {
-                   Rank = 10
+                   Rank = (int)RankSystem.AsPrefixed
                }).ToList();
 
             words1.AddRange(likeAkhadamyMatches);
@@ -546,8 +545,8 @@ namespace ZaldaRo.ML.Data
                       k => k,
                       (c, k) => c.Value);
 
-            words1.AddRange(combinations.ToList().Select(d => new LikeWord(d) { Rank = 20 }));
-            words1.AddRange(combinationsWithoutIgnore.ToList().Select(d => new LikeWord(d) { Rank = 21 }));
+            words1.AddRange(combinations.ToList().Select(d => new LikeWord(d) { Rank = (int)RankSystem.AsWordSoundex }));
+            words1.AddRange(combinationsWithoutIgnore.ToList().Select(d => new LikeWord(d) { Rank = (int)RankSystem.AsWordChandraSoundex }));
 
 
             if (words1.Count < take)
@@ -561,7 +560,7 @@ namespace ZaldaRo.ML.Data
                         .OrderBy(x=>x.Length).Take(take)
                                     .Select(x => new LikeWord(x)
                                     {
-                                        Rank = 10
+                                        Rank = (int)RankSystem.AsPrefixed
                                     }).ToList();
 
                     words1.AddRange(akhadamyPrefixMatches);
@@ -581,7 +580,7 @@ namespace ZaldaRo.ML.Data
                         .OrderBy(x => x.Length).Take(take)
                                     .Select(x => new LikeWord(x)
                                     {
-                                        Rank = SAFE_SIZE
+                                        Rank = (int)RankSystem.AsMessagedSoundex
                                     }).ToList();
 
                     words1.AddRange(combinationMatches);
@@ -596,7 +595,7 @@ namespace ZaldaRo.ML.Data
                         .OrderBy(x => x.Length).Take(take)
                                     .Select(x => new LikeWord(x)
                                     {
-                                        Rank = 40
+                                        Rank = (int)RankSystem.AsMessagePrefixedFound
                                     }).ToList();
 
                     words1.AddRange(combinationsWithoutIgnoreMatches);
@@ -630,20 +629,16 @@ namespace ZaldaRo.ML.Data
 
             List<LikeWord> words1 = new List<LikeWord>();
 
-            var stopWatch = new Stopwatch();
-            stopWatch.Start();
             // words based on prefix
-            var bb = this.GetAllWords()
+            var prefixMatches = this.GetAllWords()
                     .Where(x => x.Size <= maxAkshar)
                    .Where(x => x.Word.StartsWith(word))
                    .Select(x => x);
 
-            words1.AddRange(bb.ToList());
+            words1.AddRange(prefixMatches.ToList());
 
             // get spelling combination suggestion
             var spellingCombination = GetSpellCombinationWords(word, 2);
-
-            var keys = spellingCombination.Keys;
 
             // get combination words
             var combinations = this.GetAllWords()
@@ -662,8 +657,6 @@ namespace ZaldaRo.ML.Data
             {
                 Rank = 1
             }));
-
-            stopWatch.Stop();
 
             if (!words1.Any())
             {
@@ -685,7 +678,6 @@ namespace ZaldaRo.ML.Data
 
             words1.Add(new LikeWord(word)
             {
-                Word = word,
                 ID = 0,
                 On = DateTime.Now,
                 POS = "",
@@ -715,12 +707,12 @@ namespace ZaldaRo.ML.Data
         public List<string> ToIndianScriptSequence(string word)
         {
             List<int> wordSequence = ToIntSequence(word);
-            var lan = Speaker.Bengali.GetMembers(Speaker.Bengali.Model, wordSequence);
+            var members = Speaker.Bengali.GetMembers(Speaker.Bengali.Model, wordSequence);
             List<string> textSeqs = new List<string>();
             if (!wordSequence.Any()) return textSeqs;
             else
             {
-                foreach (var item in lan)
+                foreach (var item in members)
                 {
                     string str = $"{Environment.NewLine} {item.Value} = {item.Key} ({(char)item.Key} )";
                     textSeqs.Add(str);
@@ -796,7 +788,7 @@ namespace ZaldaRo.ML.Data
             Dictionary<string, int> results = new Dictionary<string, int>();
             List<List<int>> collection = new List<List<int>>();
 
-            var intseq = this.ToIntSequence(word).ToArray<int>();
+            var intseq = this.ToIntSequence(word).ToArray();
 
             results[word] = 0;
 
@@ -808,7 +800,7 @@ namespace ZaldaRo.ML.Data
 
                 foreach (var item1 in keys1)
                 {
-                    var word1 = firstoptions.ToArray<int>().ToList(); ;
+                    var word1 = firstoptions.ToList();
                     word1[i] = item1;
 
                     for (int j = i + 1; j < intseq.Length; j++)
@@ -819,7 +811,7 @@ namespace ZaldaRo.ML.Data
                         foreach (var item2 in keys2)
                         {
 
-                            var word2 = word1.ToArray<int>().ToList(); ;
+                            var word2 = word1.ToList();
                             word2[j] = item2;
                             collection.Add(word2);
                         }
@@ -918,7 +910,7 @@ namespace ZaldaRo.ML.Data
 
             List<List<int>> collection = new List<List<int>>();
 
-            var intseq = this.ToIntSequence(word).ToArray<int>();
+            var intseq = this.ToIntSequence(word).ToArray();
 
             for (int i = 0; i < intseq.Length; i++)
             {
@@ -928,7 +920,7 @@ namespace ZaldaRo.ML.Data
 
                 foreach (var item1 in keys1)
                 {
-                    var word1 = firstoptions.ToArray<int>().ToList(); ;
+                    var word1 = firstoptions.ToList();
                     word1[i] = item1;
 
                     for (int j = i + 1; j < intseq.Length; j++)
@@ -939,7 +931,7 @@ namespace ZaldaRo.ML.Data
                         foreach (var item2 in keys2)
                         {
 
-                            var word2 = word1.ToArray<int>().ToList(); ;
+                            var word2 = word1.ToList();
                             word2[j] = item2;
                             collection.Add(word2);
                         }
@@ -968,11 +960,7 @@ namespace ZaldaRo.ML.Data
 
         public int TestRhymingWords(string word, string withWord)
         {
-            List<LikeWord> words1 = new List<LikeWord>();
-
-            var rhymingRank = this.GetRhymingRank(word, withWord);
-
-            return rhymingRank;
+            return this.GetRhymingRank(word, withWord);
         }
 
         // needs to be fast
@@ -988,7 +976,7 @@ namespace ZaldaRo.ML.Data
             // start with the last word only, then check for skip number one by one.
             for (int i = 0; i < word.Length - 1; i++)
             {
-                Int32 index = word.Length - 1 - i;
+                int index = word.Length - 1 - i;
 
                 var substr = word.Substring(index);
                 var thisword = this.NGramDocument.Root
@@ -1080,26 +1068,26 @@ namespace ZaldaRo.ML.Data
 
         public List<LikeWord> NextWord(string word, int take = 20)
         {
-            var Context = NGramDocument.GetNextWord(word);
+            var context = NGramDocument.GetNextWord(word);
 
-            List<LikeWord> wrds1 = Context.Randomize()
+            List<LikeWord> words = context.Randomize()
                                     .OrderByDescending(x => x.Frequency).Take(take)
                                     .Select(x => new LikeWord(x.Word))
                                     .ToList();
 
-            return wrds1;
+            return words;
         }
 
         public List<LikeWord> PreviousWord(string word, int take = 20)
         {
-            var Context = NGramDocument.GetPreviousWord(word);
+            var context = NGramDocument.GetPreviousWord(word);
 
-            List<LikeWord> wrds1 = Context.Randomize()
+            List<LikeWord> words = context.Randomize()
                                     .OrderByDescending(x => x.Frequency).Take(take)
                                     .Select(x => new LikeWord(x.Word))
                                     .ToList();
 
-            return wrds1;
+            return words;
         }
         // needs to be fast
         public List<LikeWord> GetRhymingWordsFromContext(List<LikeWord> context, string word, params int[] sizes)
@@ -1139,13 +1127,10 @@ namespace ZaldaRo.ML.Data
                 words1.AddRange(words2);
             }
 
-            var wrds1 = words1
+            return words1
                    .OrderByDescending(x => x.Frequency)
                    .Select(x => new LikeWord(x.Word))
                    .ToList();
-
-
-            return wrds1;
         }
 
         public List<LikeWord> GetPageAllWords(int index = 1, int size = 100)
@@ -1179,20 +1164,20 @@ namespace ZaldaRo.ML.Data
             {
                 return new WordTree();
             }
-            WordTree wording = new WordTree();
+            WordTree tree = new WordTree();
 
-            wording.Word = GetWord(word);
+            tree.Word = GetWord(word);
 
             var nwords = NextWord(word, take);
 
-            wording.NextWords = nwords.Select(x => new WordTree() { Word = x }).ToList();
+            tree.NextWords = nwords.Select(x => new WordTree() { Word = x }).ToList();
 
-            foreach (var item in wording.NextWords)
+            foreach (var item in tree.NextWords)
             {
-                Fill(wording, word, level, take);
+                Fill(tree, word, level, take);
             }
             await Task.CompletedTask;
-            return wording;
+            return tree;
         }
 
 

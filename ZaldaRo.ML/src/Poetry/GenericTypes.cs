@@ -79,11 +79,11 @@ namespace ZaldaRo.ML.Poetry
             var sb = new System.Text.StringBuilder();
             // Walks the stack from the top, so the text lists lines newest to oldest: after
             // pushing a, b, c the result is c, b, a, each ending with a newline.
-            foreach (var d1 in lines)
+            foreach (var line in lines)
             {
                 // A line whose ToLine returns null still yields an empty line, so the text always
                 // has one line per stack entry.
-                sb.AppendLine(d1.ToLine() ?? "");
+                sb.AppendLine(line.ToLine() ?? "");
             }
             return sb.ToString();
         }

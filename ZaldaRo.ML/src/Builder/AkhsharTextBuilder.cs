@@ -115,7 +115,7 @@ namespace ZaldaRo.ML.Builder
                 // word leads nowhere.
                 if (wordDepleted <= 0)
                 {
-                    System.Diagnostics.Debug.WriteLine("Not found a word..need to feedback to try different word");
+                    Debug.WriteLine("Not found a word..need to feedback to try different word");
                     givenline.DeadEndForOddEven = true;
                     loopCounter++;
                 }

@@ -93,7 +93,6 @@ namespace ZaldaRo.ML.Builder
             PlainTextLine builtLine = CreateLine(true);
             while (cc < this.CharanSettings.Length)
             {
-                var aksharCharan = CharanSettings[cc];
                 if (cc == CharanSettings.Length - 1)
                 {
                     if (forward)

@@ -137,7 +137,7 @@ namespace ZaldaRo.ML.Builder
             this.totalTextSize += word.Length;
             this.previousWordAksharCount = this.builder.WordManager.GetAksharCount(word);
             aksharCounts.Push(this.previousWordAksharCount);
-            this.TotalAksharCount += this.CountWordsInLine(word);
+            this.TotalAksharCount += this.CountAksharsInLine(word);
             representation = this.ToLine();
             return representation;
         }
@@ -149,14 +149,13 @@ namespace ZaldaRo.ML.Builder
         {
             word = word.Trim();
             if (string.IsNullOrEmpty(word)) return this.previousWord;
-            string worddebug = this.line.Pop();
-            if (worddebug == word)
+            if (this.line.Pop() == word)
             {
                 this.previousWord = this.line.FirstOrDefault();
                 this.totalTextSize -= word.Length;
                 this.previousWordAksharCount = this.builder.WordManager.GetAksharCount(this.previousWord);
                 aksharCounts.Pop();
-                this.TotalAksharCount -= this.CountWordsInLine(word);
+                this.TotalAksharCount -= this.CountAksharsInLine(word);
             }
             representation = this.ToLine();
             return representation;
@@ -191,9 +190,7 @@ namespace ZaldaRo.ML.Builder
 
         public int CountAkshar()
         {
-            var plaintextline = this.ToLine();
-            var wordcount = this.CountWordsInLine(plaintextline);
-            return wordcount;
+            return this.CountAksharsInLine(this.ToLine());
         }
 
 
@@ -203,8 +200,7 @@ namespace ZaldaRo.ML.Builder
         public int PredictCharanSize(string csvScheme)
         {
             var schemes = csvScheme.Split(new char[] { ',' }).ToList().Select(x => int.Parse(x)).ToList();
-            var nextlimit = schemes[CharanCount];
-            return nextlimit;
+            return schemes[CharanCount];
         }
 
         public string ToLine()
@@ -258,12 +254,10 @@ namespace ZaldaRo.ML.Builder
             }
         }
 
-        public int CountWordsInLine(string line)
+        public int CountAksharsInLine(string line)
         {
             var words = line.Split(" ,;.।".ToCharArray());
-            var validwords = words.Select(x => this.builder.WordManager.GetAksharCount(x));
-            var wordCount = validwords.Sum();
-            return wordCount;
+            return words.Sum(x => this.builder.WordManager.GetAksharCount(x));
         }
     }
 }
