@@ -24,16 +24,13 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
         public string WordInProgress()
         {
             string allText = LineConsumer.GetLine() ?? "";
-            char lastCharacter = allText.Length > 0 ? allText.Last() : '.';
-            string lastWord = allText.Split(' ').LastOrDefault();
-            return lastWord;
+            return allText.Split(' ').LastOrDefault();
 
         }
 
         public override TranslatedKey Translate(VirtualKeyArgs keyEvent)
         {
             TranslatedKey keyTranslation = new TranslatedKey(keyEvent);
-            CharacterModel prevKey = LastKeyInBuffer();
             CharacterModel mappedKey = new CharacterModel();
             mappedKey.KeyCode = keyEvent.Key;
             switch (keyEvent.Key)
@@ -155,9 +152,7 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
             if (HasConsonantInBuffer())
             {
                 var lastWord = this.WordInProgress() + keyEquivalent.Akshar.ToCharacter();
-                bool has = MatchMaker.StartsWith(lastWord);
-
-                if (has)
+                if (MatchMaker.StartsWith(lastWord))
                 {
                     keyTranslation.AddTranslatedWord(keyEquivalent.Akshar.ToCharacter());
                     JuktoContinue(keyTranslation);
@@ -169,8 +164,8 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
                     sequence.Add(keyPressed.GetEnglishCharacterString());
                     var pattern = string.Join("", sequence);
                     XZen.Core.Diagnostic.Console.WriteLine($"has consonant :{keyEquivalent.Akshar} for key {keyPressed.Character} and pattern found: {sequence}");
-                    var b = Keyboard.GetJuktoByDefinedCombination(sequence.ToArray());
-                    if (b.IsSuccess())
+                    var jukto = Keyboard.GetJuktoByDefinedCombination(sequence.ToArray());
+                    if (jukto.IsSuccess())
                     {
                         int backspaces = CalculateEffectiveDeletes();
                         XZen.Core.Diagnostic.Console.WriteLine($"has backspace in store :{backspaces} for pattern : {sequence}");
@@ -178,8 +173,8 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
                         {
                             keyTranslation.AddBack();
                         }
-                        keyTranslation.AddTranslatedWord(b);
-                        if (b.Continue)
+                        keyTranslation.AddTranslatedWord(jukto);
+                        if (jukto.Continue)
                         {
                             JuktoContinue(keyTranslation);
                         }
@@ -313,14 +308,14 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
                 sequence.Add(keyPressed.GetEnglishCharacterString());
                 var pattern = string.Join("", sequence);
 
-                var b = Keyboard.GetJuktoByDefinedCombination(sequence.ToArray());
-                if (b.IsSuccess())
+                var jukto = Keyboard.GetJuktoByDefinedCombination(sequence.ToArray());
+                if (jukto.IsSuccess())
                 {
                     for (int i = sequence.Count - 1, k = 0; k < i && k < 5; k++)
                     {
                         keyTranslation.AddBack();
                     }
-                    keyTranslation.AddTranslatedWord(b);
+                    keyTranslation.AddTranslatedWord(jukto);
                     MatraDiscontinue(keyTranslation);
                     keyTranslation.IsCombinedKey = true;
                     return keyTranslation;
@@ -339,8 +334,8 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
                 var pattern = string.Join("", sequence);
 
                 XZen.Core.Diagnostic.Console.WriteLine($"has consonant :{keyEquivalent.Akshar} for key {keyPressed.Character} and pattern found: {sequence}");
-                var b = Keyboard.GetJuktoByDefinedCombination(sequence.ToArray());
-                if (b.IsSuccess())
+                var jukto = Keyboard.GetJuktoByDefinedCombination(sequence.ToArray());
+                if (jukto.IsSuccess())
                 {
                     int backspaces = CalculateHasantCount();
 
@@ -349,7 +344,7 @@ namespace ZaldaRo.WindowsKeyMapper.Layout
                     {
                         keyTranslation.AddBack();
                     }
-                    keyTranslation.AddTranslatedWord(b);
+                    keyTranslation.AddTranslatedWord(jukto);
                     MatraDiscontinue(keyTranslation);
 
                     return keyTranslation;

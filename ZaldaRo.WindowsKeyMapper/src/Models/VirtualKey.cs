@@ -14,25 +14,25 @@ namespace ZaldaRo.WindowsKeyMapper.Models
 
         public VirtualKey FromVirtual(VirtualKeyArgs model)
         {
-            var vv = new VirtualKey();
-            vv.Shift = model.Shift == true || model.Caps == true ? true : false;
-            vv.Alt = model.Alt;
-            vv.Ctl = model.Ctl;
-            vv.Key = model.Key;
-            vv.Name = model.Name;
-            vv.Display = model.Display;
-            return vv;
+            var key = new VirtualKey();
+            key.Shift = model.Shift == true || model.Caps == true;
+            key.Alt = model.Alt;
+            key.Ctl = model.Ctl;
+            key.Key = model.Key;
+            key.Name = model.Name;
+            key.Display = model.Display;
+            return key;
         }
         public VirtualKeyArgs ToVirtual()
         {
-            var vv = new VirtualKeyArgs();
-            vv.Shift = this.Shift;
-            vv.Alt = this.Alt;
-            vv.Ctl = this.Ctl;
-            vv.Key = this.Key;
-            vv.Name = this.Name;
-            vv.Display = this.Display;
-            return vv;
+            var key = new VirtualKeyArgs();
+            key.Shift = this.Shift;
+            key.Alt = this.Alt;
+            key.Ctl = this.Ctl;
+            key.Key = this.Key;
+            key.Name = this.Name;
+            key.Display = this.Display;
+            return key;
         }
 
         public bool IsCapital()

@@ -204,17 +204,17 @@ namespace ZaldaRo.WindowsKeyMapper.Controller
             {
                 if (CurrentContextWindow.EventHub == null)
                 {
-                    KeysHub window = new KeysHub();
-                    window.MatchMaker = this.MatchMaker;
-                    window.OnKeyTranslated += (s1, e1) =>
+                    KeysHub hub = new KeysHub();
+                    hub.MatchMaker = this.MatchMaker;
+                    hub.OnKeyTranslated += (sender, key) =>
                     {
                         if (this.OnKeyTranslated != null)
                         {
-                            this.OnKeyTranslated(s1, e1);
+                            this.OnKeyTranslated(sender, key);
                         }
                     };
 
-                    CurrentContextWindow.EventHub = window;
+                    CurrentContextWindow.EventHub = hub;
                 }
                 else
                 {

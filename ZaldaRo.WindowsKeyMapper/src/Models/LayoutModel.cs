@@ -79,9 +79,9 @@ namespace ZaldaRo.WindowsKeyMapper.Models
         {
             if (string.IsNullOrEmpty(akshar))
                 return new List<string>();
-            var fm = familyMembers.Where(x => x.Character.ToCharacter() == akshar).FirstOrDefault();
-            if (fm != null)
-                return fm.FamilyMembers;
+            var family = familyMembers.Where(x => x.Character.ToCharacter() == akshar).FirstOrDefault();
+            if (family != null)
+                return family.FamilyMembers;
             return new List<string>();
         }
     }

@@ -160,10 +160,10 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
 
         public string GuessEnglish(String translated)
         {
-            var v = Keyboard.SingleKeyMap.Where(x => x.Translation.Akshar.ToCharacter() == translated).LastOrDefault();
-            if (v != null)
+            var template = Keyboard.SingleKeyMap.Where(x => x.Translation.Akshar.ToCharacter() == translated).LastOrDefault();
+            if (template != null)
             {
-                return v.Key.Character ?? "";
+                return template.Key.Character ?? "";
             }
             return " ";
         }
@@ -172,45 +172,45 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
         {
             var pattern = String.Join("", patterns);
 
-            List<JuktoAkhsarTemplate> v = this.Keyboard.JuktoKeyMap.Where(x => pattern.EndsWith(x.Pattern)).ToList();
-            var f = v.OrderBy(x => x.Pattern.Length).LastOrDefault();
-            if (f != null)
+            List<JuktoAkhsarTemplate> matches = this.Keyboard.JuktoKeyMap.Where(x => pattern.EndsWith(x.Pattern)).ToList();
+            var longest = matches.OrderBy(x => x.Pattern.Length).LastOrDefault();
+            if (longest != null)
             {
-                return new CharacterModel(f.Akshar.ToCharacter()) { Letter=f.Pattern,Continue= f.Continue};
+                return new CharacterModel(longest.Akshar.ToCharacter()) { Letter=longest.Pattern,Continue= longest.Continue};
             }
             else return new CharacterModel();
         }
 
         public KeyLayoutTemplate2 GetConfiguredKey(VirtualKeyArgs key)
         {
-            KeyLayoutTemplate2 upper = null;
+            KeyLayoutTemplate2 template = null;
             if (key.IsCapital())
             {
-                upper = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key.Key && x.Key.IsCapital()).FirstOrDefault();
+                template = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key.Key && x.Key.IsCapital()).FirstOrDefault();
             }
             else
             {
-                upper = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key.Key && !x.Key.IsCapital()).FirstOrDefault();
+                template = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key.Key && !x.Key.IsCapital()).FirstOrDefault();
             }
 
-            return upper;
+            return template;
         }
 
         public CharacterModel GetMappedKey(VirtualKeyArgs key, bool capitalize = false)
         {
-            KeyLayoutTemplate2 upper = null;
+            KeyLayoutTemplate2 template = null;
             if (key.IsCapital() || capitalize)
             {
-                upper = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key.Key && x.Key.IsCapital()).FirstOrDefault();
+                template = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key.Key && x.Key.IsCapital()).FirstOrDefault();
             }
             else
             {
-                upper = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key.Key && !x.Key.IsCapital()).FirstOrDefault();
+                template = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key.Key && !x.Key.IsCapital()).FirstOrDefault();
             }
 
-            if (upper != null)
+            if (template != null)
             {
-                return upper.Translation;
+                return template.Translation;
             }
             else
             {
@@ -220,11 +220,11 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
 
         public CharacterModel GetMappedKey(Keys key, bool capital = false)
         {
-            var upper = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key && x.Key.IsCapital() == capital).FirstOrDefault();
+            var template = this.Keyboard.SingleKeyMap.Where(x => x.Key.Key == key && x.Key.IsCapital() == capital).FirstOrDefault();
 
-            if (upper != null)
+            if (template != null)
             {
-                return upper.Translation;
+                return template.Translation;
             }
             else
             {

@@ -33,8 +33,7 @@ namespace ZaldaRo.WindowsKeyMapper.Models
         }
         public bool IsSingle()
         {
-            var isSingle = !IsBrcketSpace() && IsPrintable() && Akshar.ToCharacter().Length == 1;
-            return isSingle;
+            return !IsBrcketSpace() && IsPrintable() && Akshar.ToCharacter().Length == 1;
         }
         public bool IsNull()
         {
@@ -42,9 +41,9 @@ namespace ZaldaRo.WindowsKeyMapper.Models
         }
         public bool IsBrcketSpace()
         {
-            var bekarspace = "{BACKSPACE}";
+            var backspace = "{BACKSPACE}";
 
-            return Akshar.ToCharacter().Trim().ToLower() == bekarspace.ToLower() || KeyCode == Keys.Back;
+            return Akshar.ToCharacter().Trim().ToLower() == backspace.ToLower() || KeyCode == Keys.Back;
         }
         public bool IsDirectKey()
         {

@@ -49,9 +49,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
 
         public static bool IsControl(Keys key)
         {
-            var isKeyMapped = (CharacterKeys.Contains(key) || NumericKeys.Contains(key)) == false;
-
-            return isKeyMapped;
+            return (CharacterKeys.Contains(key) || NumericKeys.Contains(key)) == false;
         }
 
         public static string ToStringEquivalent(Keys key)
@@ -60,9 +58,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
 
             if (keyEquivalent == null) return string.Empty;
 
-            var result = "{" + keyEquivalent.Keyword + "}";
-
-            return result;
+            return "{" + keyEquivalent.Keyword + "}";
         }
 
         #endregion

@@ -79,8 +79,7 @@ namespace ZaldaRo.WindowsKeyMapper.Models
 
         public bool IsNull()
         {
-            var a = string.Join("", TranslatedKeyStrokes.Select(x => x.Akshar.ToCharacter()).ToList());
-            return a.Length <= 0;
+            return string.Join("", TranslatedKeyStrokes.Select(x => x.Akshar.ToCharacter())).Length <= 0;
         }
 
         public string GetCombinedCharacterString()

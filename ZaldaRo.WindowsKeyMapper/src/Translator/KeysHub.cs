@@ -34,15 +34,13 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
         public string WordInProgress()
         {
             var previousLine = GetPreviousLine() ?? "";
-            var lastWord = previousLine.Split(' ').LastOrDefault();
-            return lastWord;
+            return previousLine.Split(' ').LastOrDefault();
         }
 
         public string GetLastFewWords(int numbersInLine)
         {
             var words = _lineConsumer.GetLine().Split(' ').Where(x => x.Trim().Length > 0);
-            var lastWords = string.Join(" ", words.TakeLast(numbersInLine));
-            return lastWords;
+            return string.Join(" ", words.TakeLast(numbersInLine));
         }
 
         /// <summary>
@@ -325,9 +323,9 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
                     else
                     {
                         XZen.Core.Diagnostic.Console.WriteLine("Not sure about the condition.");
-                        foreach (var window in Consumers)
+                        foreach (var consumer in Consumers)
                         {
-                            window.ConsumeCharacter(c, buffer);
+                            consumer.ConsumeCharacter(c, buffer);
                         }
                     }
                 }
@@ -380,8 +378,7 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
 
         public List<char> GetTranslatorEnglishSequences()
         {
-            var response = _translator.OutboundKeys.Select(x => x.Source.Character).ToList();
-            return response;
+            return _translator.OutboundKeys.Select(x => x.Source.Character).ToList();
         }
 
         public List<string> GetFamily(TranslatedKey translation)

@@ -201,14 +201,12 @@ namespace ZaldaRo.WindowsKeyMapper.Translator
 
         public List<string> GetSequenceAsEnglishCharacter()
         {
-            var response = OutboundKeys.Select(x => x.Source.GetEnglishCharacterString()).ToList();
-            return response;
+            return OutboundKeys.Select(x => x.Source.GetEnglishCharacterString()).ToList();
         }
 
         public string GetSourceKeySequenceAsString()
         {
-            var response = string.Join("", GetSequenceAsEnglishCharacter());
-            return response;
+            return string.Join("", GetSequenceAsEnglishCharacter());
         }
 
         public virtual TranslatedKey Translate(VirtualKeyArgs kargument)
