@@ -160,12 +160,4 @@ namespace ZaldaRo.Word.Spider
             QueryRepository = DbRepository.EnsureDirectoryExist("pages").EnsureDirectoryExist(model.FileName);
         }
     }
-
-    public static class _Task
-    {
-        public static Task Run(Action action)
-        {
-            return Task.Run(action);
-        }
-    }
 }

@@ -21,7 +21,7 @@ namespace ZaldaRo.Word.Spider
         public override int Crawl()
         {
             int done = base.Crawl();
-            DiskDb.DocumentRepository.Serialize("_dictionaryWord.txt", Words);
+            DiskDb.DocumentRepository.Serialize(WordDictionaryCrawler.DictionaryFile, Words);
             return done;
         }
 
@@ -45,8 +45,7 @@ namespace ZaldaRo.Word.Spider
                 
                 if (Words.Count % 10 == 0)
                 {
-                    DiskDb.
-                        DocumentRepository.Serialize("_dictionaryWord.txt", Words);
+                    DiskDb.DocumentRepository.Serialize(WordDictionaryCrawler.DictionaryFile, Words);
                 }
                 if (context.Args.Blog.Posts.Any())
                 {
@@ -65,7 +64,7 @@ namespace ZaldaRo.Word.Spider
                 EventBus.Emit(context.Args.Model, ex.Message, ExecutionSatus.Error);
             }
 
-            int kount = 0;
+            int added = 0;
             foreach (var word in context.Args.Words)
             {
                 var newModel = new FetchModel(word);
@@ -77,18 +76,17 @@ namespace ZaldaRo.Word.Spider
                     if (code > 0)
                     {
                         EventBus.Emit(newModel, $"New word :{word}", ExecutionSatus.NewLink);
-                        kount++;
+                        added++;
                     }
                 }
             }
 
-            return kount;
+            return added;
         }
 
         public override FetchModel Validate(CrawlContext context, FetchModel model)
         {
-            var exits = State.ExistsLink(model.FileName);
-            if (!exits)
+            if (!State.ExistsLink(model.FileName))
                 return model;
             return null;
         }

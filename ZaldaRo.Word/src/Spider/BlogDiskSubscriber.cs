@@ -6,6 +6,7 @@ using HtmlAgilityPack;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Net;
 
 namespace ZaldaRo.Word.Spider
@@ -29,11 +30,11 @@ namespace ZaldaRo.Word.Spider
         {
             var msg = ToString(o, args);
             System.Diagnostics.Debug.WriteLine(msg);
-            var sargs = args as DownloadedStatusArgs;
-            if (sargs == null)
+            var downloaded = args as DownloadedStatusArgs;
+            if (downloaded == null)
                 return;
             
-            _Task.Run(() =>
+            Task.Run(() =>
             {
                 try
                 {
@@ -41,9 +42,9 @@ namespace ZaldaRo.Word.Spider
                     var queryRepo = new TextRepositoryModel(Db.CrawlRepository, args.Model);
                     if (!queryRepo.QueryRepository.FileExist(HtmlNameTemplate))
                     {
-                        queryRepo.QueryRepository.WriteContent(HtmlNameTemplate, sargs.Html, true);
+                        queryRepo.QueryRepository.WriteContent(HtmlNameTemplate, downloaded.Html, true);
                     }
-                    args.Blog = sargs.Context.Web.GetBlog();
+                    args.Blog = downloaded.Context.Web.GetBlog();
                     args.Blog.Posts = args.Blog.Posts.Where(x => !string.IsNullOrEmpty(x.author)).ToList();
                     args.Blog.Posts.ForEach(x => {
                         x.url = WebUtility.UrlDecode(args.Model.Url);

@@ -33,8 +33,7 @@ namespace ZaldaRo.Word.Spider
                 model.Url = "NOURL";
                 model.Init();
             }
-            var msg = string.Format($"URL:{ model.Url} Status:{ model.Status} Message: {args.Message}");
-            return msg;
+            return $"URL:{ model.Url} Status:{ model.Status} Message: {args.Message}";
         }
 
         public virtual void OnDownload(object o, ExecutionStatusArgs args)
@@ -120,7 +119,7 @@ namespace ZaldaRo.Word.Spider
 
         public Task ReTryAsync(Action act, int max = 3)
         {
-            var task = _Task.Run(() =>
+            var task = Task.Run(() =>
             {
                 while (max > 0)
                 {

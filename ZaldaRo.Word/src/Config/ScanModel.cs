@@ -57,12 +57,12 @@ namespace ZaldaRo.Word.Config
             return canSupportApi;
          }
         public string GetFamily(){
-            var ddvv = this.SiteLike.Split('.');
-            return ddvv[0];
+            var parts = this.SiteLike.Split('.');
+            return parts[0];
          }
         public string GetExtractMethod(){
-            var ddvv=this.SiteLike.Split('.');
-            return ddvv[1];
+            var parts=this.SiteLike.Split('.');
+            return parts[1];
          }
         public FetchModel GetEntryPoint(string url)
         {
@@ -190,7 +190,7 @@ namespace ZaldaRo.Word.Config
         public static void Sample(string fileName)
         {
 
-            CrawlDocument c = new CrawlDocument()
+            CrawlDocument document = new CrawlDocument()
             {
                 User = "sample.user@mail.example",
             };
@@ -213,8 +213,8 @@ namespace ZaldaRo.Word.Config
                 Includes = blogspotPicker.Site.Includes,
                 Excludes = new ExtractOption()
             };
-            c.SitePatterns.Add(sitePattern2);
-            c.SitePatterns.Add(sitePattern1);
+            document.SitePatterns.Add(sitePattern2);
+            document.SitePatterns.Add(sitePattern1);
 
             var blog = new ScanModel()
             {
@@ -228,9 +228,9 @@ namespace ZaldaRo.Word.Config
                 SiteLike = "wordpress.com",
                 Site = sitePattern1
             };
-            c.Scans.Add(blog);
+            document.Scans.Add(blog);
 
-            c.Save(fileName);
+            document.Save(fileName);
         }
     }
 }

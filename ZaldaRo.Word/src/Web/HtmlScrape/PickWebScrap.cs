@@ -150,9 +150,7 @@ namespace ZaldaRo.Word.Web.HtmlScrape
             words = words.Where(l => l != null).ToList();
             foreach (var sWord in words)
             {
-                var chars = sWord.ToArray().Where(x => Speaker.Bengali.IsAllowedChar(x)).Select(x => x).ToArray();
-                var tcWord = new string(chars);
-                lines.Add(tcWord);
+                lines.Add(new string(sWord.Where(x => Speaker.Bengali.IsAllowedChar(x)).ToArray()));
             }
             return lines;
         }
@@ -165,8 +163,7 @@ namespace ZaldaRo.Word.Web.HtmlScrape
             }
             lines.ForEach(line =>
             {
-                var s = line.Split(" \n\t".ToCharArray()).Where(x => !string.IsNullOrEmpty(x)).ToList();
-                words.AddRange(s);
+                words.AddRange(line.Split(" \n\t".ToCharArray()).Where(x => !string.IsNullOrEmpty(x)));
             });
             return words;
         }

@@ -8,6 +8,7 @@ using ZaldaRo.Indian;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Text;
 
 namespace ZaldaRo.Word.Spider
@@ -30,25 +31,25 @@ namespace ZaldaRo.Word.Spider
         {
             var msg = ToString(o, args);
             System.Diagnostics.Debug.WriteLine(msg);
-            var sargs = args as DownloadedStatusArgs;
-            if (sargs == null)
+            var downloaded = args as DownloadedStatusArgs;
+            if (downloaded == null)
                 return;
-            if (sargs.Blog.Posts.Count <= 0)
+            if (downloaded.Blog.Posts.Count <= 0)
                 return;
-            _Task.Run(() =>
+            Task.Run(() =>
             {
                 try
                 {
                     Blog blog= null;
-                    if (blogs.ContainsKey(sargs.Blog.url))
+                    if (blogs.ContainsKey(downloaded.Blog.url))
                     {
-                        blog = blogs[sargs.Blog.url];
-                        blog.Posts.AddRange(sargs.Blog.Posts);
-                        blogs[sargs.Blog.url] = blog;
+                        blog = blogs[downloaded.Blog.url];
+                        blog.Posts.AddRange(downloaded.Blog.Posts);
+                        blogs[downloaded.Blog.url] = blog;
                     } else
                     {                        
-                        blogs[sargs.Blog.url] = sargs.Blog;
-                        blog = sargs.Blog;
+                        blogs[downloaded.Blog.url] = downloaded.Blog;
+                        blog = downloaded.Blog;
                     }
 
                     var blogName = args.Model.FileName;
@@ -59,7 +60,7 @@ namespace ZaldaRo.Word.Spider
                     }
                     if (!queryRepo.QueryRepository.FileExist(HtmlNameTemplate))
                     {
-                        queryRepo.QueryRepository.WriteContent(HtmlNameTemplate, sargs.Html, true);
+                        queryRepo.QueryRepository.WriteContent(HtmlNameTemplate, downloaded.Html, true);
                     }
                 }
                 catch (Exception ex)
@@ -84,9 +85,7 @@ namespace ZaldaRo.Word.Spider
         }
         public string Clean(string line)
         {
-            var chars = line.ToArray().Where(x => Speaker.Bengali.IsAllowedChar(x)).Select(x => x).ToArray();
-            var tcWord = new string(chars);
-            return tcWord;
+            return new string(line.Where(x => Speaker.Bengali.IsAllowedChar(x)).ToArray());
         }
 
         public override void OnNewLink(object o, ExecutionStatusArgs args)
