@@ -42,7 +42,6 @@ namespace ZaldaRo.Dorrira.GUI
                 txtConsole.AppendTextThreadSafe(Environment.NewLine);
                 txtConsole.AppendTextThreadSafe("Started search rhyming words");
 
-                string s = cmbPosition.SelectionBoxItem.ToString();
                 int size = txtSize.Text.ToInt();
                 int rank = txtRank.Text.ToInt();
                 string word = txtWord.Text;
@@ -78,7 +77,6 @@ namespace ZaldaRo.Dorrira.GUI
                 txtConsole.AppendTextThreadSafe(Environment.NewLine);
                 txtConsole.AppendTextThreadSafe("Started search rhyming words");
 
-                string s = cmbPosition.SelectionBoxItem.ToString();
                 int size = txtSize.Text.ToInt();
                 int rank = txtRank.Text.ToInt();
                 string word= txtWord.Text;
@@ -115,10 +113,10 @@ namespace ZaldaRo.Dorrira.GUI
             try
             {
                 txtConsole.AppendTextThreadSafe("Started search prefix words");
-                string s = cmbPosition.SelectionBoxItem.ToString();
+                string position = cmbPosition.SelectionBoxItem.ToString();
                 int size = txtSize.Text.ToInt();
                 string text = txtWord.Text; 
-                if (s=="prefix")
+                if (position=="prefix")
                 {
                     List<LikeWord> result = wordManager.GetWordByPrefix(text, 100);
                     foreach (var item in result)

@@ -81,42 +81,42 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         private void btnNext_Click(object sender, RoutedEventArgs e)
         {
             if (model == null) return;
-            var m = publisher.Db.Categories.Where(x => x.ID > model.ID).OrderBy(x => x.ID).FirstOrDefault();
-            if (m == null) return;
-            model = m;
+            var category = publisher.Db.Categories.Where(x => x.ID > model.ID).OrderBy(x => x.ID).FirstOrDefault();
+            if (category == null) return;
+            model = category;
             SetModel(model);
         }
 
         private void btnPrevious_Click(object sender, RoutedEventArgs e)
         {
             if (model == null) return;
-            var m = publisher.Db.Categories.Where(x => x.ID < model.ID).OrderBy(x => x.ID).LastOrDefault();
-            if (m == null) return;
-            model = m;
+            var category = publisher.Db.Categories.Where(x => x.ID < model.ID).OrderBy(x => x.ID).LastOrDefault();
+            if (category == null) return;
+            model = category;
             SetModel(model);
         }
 
         private void btnFirst_Click(object sender, RoutedEventArgs e)
         {
-            var m = publisher.Db.Categories.FirstOrDefault();
-            if (m == null) return;
-            model = m;
+            var category = publisher.Db.Categories.FirstOrDefault();
+            if (category == null) return;
+            model = category;
             SetModel(model);
         }
 
         private void btnLast_Click(object sender, RoutedEventArgs e)
         {
-            var m = publisher.Db.Categories.OrderBy(x => x.ID).LastOrDefault();
-            if (m == null) return;
-            model = m;
+            var category = publisher.Db.Categories.OrderBy(x => x.ID).LastOrDefault();
+            if (category == null) return;
+            model = category;
             SetModel(model);
         }
 
         private void btnFresh_Click(object sender, RoutedEventArgs e)
         {
             model = null;
-            Category m = new Category();
-            SetModel(m);
+            Category category = new Category();
+            SetModel(category);
             CheckModel();
         }
 
@@ -124,11 +124,11 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         {
             try
             {
-                var m = GetModel(false);
+                var category = GetModel(false);
                 publisher.Db.Entry(model).State = EntityState.Modified;
                 publisher.Db.SaveChanges();
                 WriteLine("Model Updated.");
-                model = m;
+                model = category;
                 CheckModel();
             }
             catch (System.Exception ex)
@@ -141,11 +141,11 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         {
             try
             {
-                var m = GetModel(true);
-                publisher.Db.Categories.Add(m);
+                var category = GetModel(true);
+                publisher.Db.Categories.Add(category);
                 publisher.Db.SaveChanges();
                 WriteLine("Model Created.");
-                model = m;
+                model = category;
                 CheckModel();
             }
             catch (System.Exception ex)
@@ -162,8 +162,8 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
                 publisher.Db.Categories.Remove(model);
                 publisher.Db.SaveChanges();
                 WriteLine("Model Removed.");
-                var m = publisher.Db.Categories.Where(x => x.ID > model.ID).OrderBy(x => x.ID).FirstOrDefault();
-                model = m;
+                var category = publisher.Db.Categories.Where(x => x.ID > model.ID).OrderBy(x => x.ID).FirstOrDefault();
+                model = category;
                 SetModel(model);
                 CheckModel();
             }

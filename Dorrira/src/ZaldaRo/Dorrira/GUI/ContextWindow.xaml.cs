@@ -84,26 +84,26 @@ namespace ZaldaRo.Dorrira.GUI
                 int min_rank = (int)this.slideRank.Value;
                 string word = this.txtWord.Text;
                 bool isSpaceIncluded = this.chkSpaceIncluded.IsChecked.GetValueOrDefault();
-                this.txtConsole.AppendTextThreadSafe(System.Environment.NewLine);
+                this.txtConsole.AppendTextThreadSafe(Environment.NewLine);
                 // count comes from the Size box, which the markup sets to 20. With 20 results and
                 // a minimum rank of 50, only words ranked 50 or more are printed.
                 var results = this.Manager.GetRhymingWords(word, count);
                 foreach (var x in results)
                 {
                     if (x.Rank >= min_rank)
-                        this.txtConsole.AppendTextThreadSafe(System.Environment.NewLine + x.Word + " =>" + x.Rank);
+                        this.txtConsole.AppendTextThreadSafe(Environment.NewLine + x.Word + " =>" + x.Rank);
                 }
             }
             catch (Exception ex)
             {
-                this.txtConsole.AppendTextThreadSafe(System.Environment.NewLine);
+                this.txtConsole.AppendTextThreadSafe(Environment.NewLine);
                 this.txtConsole.AppendTextThreadSafe("Error in searching rhyming words:" + ex.Message);
             }
             finally
             {
                 // This runs on success and on error, so the list always ends with the closing
                 // line.
-                this.txtConsole.AppendTextThreadSafe(System.Environment.NewLine);
+                this.txtConsole.AppendTextThreadSafe(Environment.NewLine);
                 this.txtConsole.AppendTextThreadSafe("Ended search rhyming words");
             }
         }

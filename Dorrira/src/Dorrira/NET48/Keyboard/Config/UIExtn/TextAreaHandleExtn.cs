@@ -59,20 +59,20 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
             {
                 TextPointer point = notepad.CaretPosition;
                 TextPointer point2 = notepad.CaretPosition;
-                string str1 = point.GetTextInRun(LogicalDirection.Backward);
-                string str2 = point.GetTextInRun(LogicalDirection.Forward);
+                string textBefore = point.GetTextInRun(LogicalDirection.Backward);
+                string textAfter = point.GetTextInRun(LogicalDirection.Forward);
                 int offset = 0, offset2 = 0;
-                for (int i = 0; i < str2.Length; i++)
-                    if (!char.IsWhiteSpace(str2[i]))
+                for (int i = 0; i < textAfter.Length; i++)
+                    if (!char.IsWhiteSpace(textAfter[i]))
                         offset2++;
                     else
                         break;
                 point2 = point2.GetPositionAtOffset(offset2);
                 int numOfChars = 0;
 
-                for (int i = str1.Length - 1; i >= 0; i--)
+                for (int i = textBefore.Length - 1; i >= 0; i--)
                 {
-                    char currentChar = str1[i];
+                    char currentChar = textBefore[i];
                     bool isPunctuation = false;
                     if (char.IsWhiteSpace(currentChar) ||
                         "|,.;:-+()%".ToCharArray().ToList().Any(c => c == currentChar))
@@ -103,8 +103,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
 
                 TextRange tr = new TextRange(point1, point2);
 
-                string str3 = tr.Text.Trim();
-                return str3;
+                return tr.Text.Trim();
             }
             catch
             {
@@ -184,19 +183,19 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         {
             TextPointer point = notepad.CaretPosition;
             TextPointer point2 = notepad.CaretPosition;
-            string str1 = point.GetTextInRun(LogicalDirection.Backward);
-            string str2 = point.GetTextInRun(LogicalDirection.Forward);
+            string textBefore = point.GetTextInRun(LogicalDirection.Backward);
+            string textAfter = point.GetTextInRun(LogicalDirection.Forward);
 
             int offset = 0, offset2 = 0;
 
-            for (int i = str1.Length - 1; i >= 0; i--)
-                if (!char.IsWhiteSpace(str1[i]))
+            for (int i = textBefore.Length - 1; i >= 0; i--)
+                if (!char.IsWhiteSpace(textBefore[i]))
                     offset++;
                 else
                     break;
 
-            for (int i = 0; i < str2.Length; i++)
-                if (!char.IsWhiteSpace(str2[i]))
+            for (int i = 0; i < textAfter.Length; i++)
+                if (!char.IsWhiteSpace(textAfter[i]))
                     offset2++;
                 else
                     break;
@@ -222,11 +221,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         public static string GetCurrentLine(this RichTextBox notepad)
         {
             TextPointer point = notepad.CaretPosition;
-            TextPointer point2 = notepad.CaretPosition;
-            string str1 = point.GetTextInRun(LogicalDirection.Backward);
-            string str2 = point.GetTextInRun(LogicalDirection.Forward);
-            string str3 = str1 + str2;
-            return str3;
+            return point.GetTextInRun(LogicalDirection.Backward) + point.GetTextInRun(LogicalDirection.Forward);
         }
         /// <summary>
         /// Returns the currently typed word in the rich text area.
@@ -237,19 +232,19 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         {
             TextPointer point = notepad.CaretPosition;
             TextPointer point2 = notepad.CaretPosition;
-            string str1 = point.GetTextInRun(LogicalDirection.Backward);
-            string str2 = point.GetTextInRun(LogicalDirection.Forward);
+            string textBefore = point.GetTextInRun(LogicalDirection.Backward);
+            string textAfter = point.GetTextInRun(LogicalDirection.Forward);
 
             int offset = 0, offset2 = 0;
 
-            for (int i = str1.Length - 1; i >= 0; i--)
-                if (!char.IsWhiteSpace(str1[i]))
+            for (int i = textBefore.Length - 1; i >= 0; i--)
+                if (!char.IsWhiteSpace(textBefore[i]))
                     offset++;
                 else
                     break;
 
-            for (int i = 0; i < str2.Length; i++)
-                if (!char.IsWhiteSpace(str2[i]))
+            for (int i = 0; i < textAfter.Length; i++)
+                if (!char.IsWhiteSpace(textAfter[i]))
                     offset2++;
                 else
                     break;

@@ -93,8 +93,8 @@ namespace ZaldaRo.Dorrira
         {
             try
             {
-                var m = $"{System.Environment.NewLine}{DateTime.Now.ToString()} {message}";
-                File.AppendAllText(@".\DorriraStartedLog.txt", m);
+                var line = $"{Environment.NewLine}{DateTime.Now.ToString()} {message}";
+                File.AppendAllText(@".\DorriraStartedLog.txt", line);
             }
             catch
             {

@@ -605,19 +605,19 @@ namespace ZaldaRo.Dorrira.GUI
         }
         private void OnScrollUp(ListView listView1)
         {
-            var ss = GetScrollViewer(listView1) as ScrollViewer;
-            if (ss != null)
+            var scrollViewer = GetScrollViewer(listView1) as ScrollViewer;
+            if (scrollViewer != null)
             {
-                ss.ScrollToVerticalOffset(ss.VerticalOffset - 3);
+                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset - 3);
             }
         }
 
         private void OnScrollDown(ListView listView1)
         {
-            var ss = GetScrollViewer(listView1) as ScrollViewer;
-            if (ss != null)
+            var scrollViewer = GetScrollViewer(listView1) as ScrollViewer;
+            if (scrollViewer != null)
             {
-                ss.ScrollToVerticalOffset(ss.VerticalOffset + 3);
+                scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset + 3);
             }
         }
 

@@ -54,8 +54,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         /// </summary>
         public static string SetString(this ConfigOption option, string key, object value)
         {
-            KeyName kn = option.Settings.Add(key, value);
-            return kn.Text();
+            return option.Settings.Add(key, value).Text();
         }
         /// <summary>
         /// A null value becomes an empty string before ConfigOption.Encode, so null is stored as

@@ -111,9 +111,9 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
             if (Model == null) return;
             try
             {
-                var m = PublishConfig.Publisher.Db.Books.Where(x => x.ID>Model.ID).OrderBy(x => x.ID).FirstOrDefault();
-                if (m == null) return;
-                Model = m;
+                var book = PublishConfig.Publisher.Db.Books.Where(x => x.ID>Model.ID).OrderBy(x => x.ID).FirstOrDefault();
+                if (book == null) return;
+                Model = book;
                 SetModel(Model);
             }
             catch(Exception ex)
@@ -128,9 +128,9 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
             if (Model == null) return;
             try
             {
-                var m = PublishConfig.Publisher.Db.Books.Where(x => x.ID < Model.ID).OrderBy(x => x.ID).LastOrDefault();
-                if (m == null) return;
-                Model = m;
+                var book = PublishConfig.Publisher.Db.Books.Where(x => x.ID < Model.ID).OrderBy(x => x.ID).LastOrDefault();
+                if (book == null) return;
+                Model = book;
                 SetModel(Model);
             }
             catch (Exception ex)
@@ -143,9 +143,9 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         {
             try
             {
-                var m = PublishConfig.Publisher.Db.Books.FirstOrDefault();
-                if (m == null) return;
-                Model = m;
+                var book = PublishConfig.Publisher.Db.Books.FirstOrDefault();
+                if (book == null) return;
+                Model = book;
                 SetModel(Model);
             }
             catch (Exception ex)
@@ -158,9 +158,9 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         {
             try
             {
-                var m = PublishConfig.Publisher.Db.Books.OrderBy(x => x.ID).LastOrDefault();
-                if (m == null) return;
-                Model = m;
+                var book = PublishConfig.Publisher.Db.Books.OrderBy(x => x.ID).LastOrDefault();
+                if (book == null) return;
+                Model = book;
                 SetModel(Model);
             }
             catch (Exception ex)
@@ -174,8 +174,8 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
             try
             {
                 Model = null;
-                BookModel m = new BookModel();
-                SetModel(m);
+                BookModel book = new BookModel();
+                SetModel(book);
                 CheckModel();
             }
             catch (Exception ex)
@@ -188,11 +188,11 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         {
             try
             {
-                var m = GetModel(false);
+                var book = GetModel(false);
                 PublishConfig.Publisher.Db.Entry(Model).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
                 PublishConfig.Publisher.Db.SaveChanges();
                 WriteLine("Model Updated.");
-                Model = m;
+                Model = book;
                 CheckModel();
             }
             catch (Exception ex)
@@ -205,11 +205,11 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
         {
             try
             {
-                var m = GetModel(true);
-                PublishConfig.Publisher.Db.Books.Add(m);
+                var book = GetModel(true);
+                PublishConfig.Publisher.Db.Books.Add(book);
                 PublishConfig.Publisher.Db.SaveChanges();
                 WriteLine("Model Created.");
-                Model = m;
+                Model = book;
                 CheckModel();
             }
             catch (Exception ex)
@@ -224,8 +224,8 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
                 return;
             try
             {
-                List<ChapterModel> l = PublishConfig.Publisher.Db.Chapters.Where(x => x.BookID == Model.ID).ToList();
-                foreach(var c in l)
+                List<ChapterModel> chapters = PublishConfig.Publisher.Db.Chapters.Where(x => x.BookID == Model.ID).ToList();
+                foreach(var c in chapters)
                 {
                     PublishConfig.Publisher.Db.Entry(c).State = Microsoft.EntityFrameworkCore.EntityState.Deleted;
                 }
@@ -233,8 +233,8 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story.Crud
                 PublishConfig.Publisher.Db.Entry(Model).State = Microsoft.EntityFrameworkCore.EntityState.Deleted;
                 PublishConfig.Publisher.Db.SaveChanges();
                 WriteLine("Model Removed.");
-                var m = PublishConfig.Publisher.Db.Books.OrderBy(x => x.ID).LastOrDefault();
-                Model = m;
+                var book = PublishConfig.Publisher.Db.Books.OrderBy(x => x.ID).LastOrDefault();
+                Model = book;
                 SetModel(Model);
                 CheckModel();
             }

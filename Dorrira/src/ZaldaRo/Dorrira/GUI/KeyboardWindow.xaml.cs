@@ -643,24 +643,24 @@ public partial class KeyboardWindow : Window
 
         if (pressedEvent != null)
         {
-            var ks = GetVirtualKeyBoardState();
-            VirtualKeyArgs lp = GetKeyboardStatus(pressedEvent!.Key, KeySourceProvider.OnScreen);
+            var keyboardState = GetVirtualKeyBoardState();
+            VirtualKeyArgs keyArgs = GetKeyboardStatus(pressedEvent!.Key, KeySourceProvider.OnScreen);
 
             // Shift is sent as on when either Shift or Caps is toggled, so Caps on with Shift off
             // sends both Shift and Caps as true. Ctl comes from the Control toggles, and Numlock is
             // always false from the toggles.
-            lp.Shift = ks.ShiftKeyLockOn || ks.CapsLockOn;
-            lp.Ctl = ks.ControlKeyLockOn;
-            lp.Caps = ks.CapsLockOn;
-            lp.Numlock = ks.NumLockOn;
-            lp.Alt = ks.AltKeyLockOn;
-            lp.WindowHandle = TargetWindowHandle;
-            lp.Handled = false;
+            keyArgs.Shift = keyboardState.ShiftKeyLockOn || keyboardState.CapsLockOn;
+            keyArgs.Ctl = keyboardState.ControlKeyLockOn;
+            keyArgs.Caps = keyboardState.CapsLockOn;
+            keyArgs.Numlock = keyboardState.NumLockOn;
+            keyArgs.Alt = keyboardState.AltKeyLockOn;
+            keyArgs.WindowHandle = TargetWindowHandle;
+            keyArgs.Handled = false;
             // Shows the key code and its cast to char; for example, Keys.Q gives 81 and Q.
             txtPressedKeyCode.Text = ((int)pressedEvent.Key).ToString() ?? "";
             txtPressedKeyChar.Text = ((char)pressedEvent.Key).ToString() ?? "";
             // Nothing is sent when there is no current context window.
-            ContextManager.CurrentContextWindow?.EventHub.ConsumeKey(lp, true);
+            ContextManager.CurrentContextWindow?.EventHub.ConsumeKey(keyArgs, true);
         }
     }
 

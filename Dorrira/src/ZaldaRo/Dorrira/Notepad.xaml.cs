@@ -260,7 +260,7 @@ namespace ZaldaRo.Dorrira
         {
             Task.Run(() =>
             {
-                var x = this.Dispatcher.BeginInvoke(DispatcherPriority.Background, new System.Action(() => {
+                this.Dispatcher.BeginInvoke(DispatcherPriority.Background, new System.Action(() => {
                     try
                     {
                         code.Invoke();
@@ -554,7 +554,7 @@ namespace ZaldaRo.Dorrira
                     backEndInitialized = DateTime.Now;
                 }
             }
-            catch (Exception error)
+            catch (Exception)
             {
                 System.Windows.Application.Current.Shutdown();
             }
@@ -571,7 +571,7 @@ namespace ZaldaRo.Dorrira
                     backEndInitialized = DateTime.Now;
                 }
             }
-            catch (Exception error)
+            catch (Exception)
             {
                 System.Windows.Application.Current.Shutdown();
             }
