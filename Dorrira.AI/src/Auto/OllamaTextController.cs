@@ -40,13 +40,13 @@ namespace Dorrira.AI.Auto
 
         public static async Task<List<String>> GetRequestApiModelsAsync()
         {
-            string smurl = Settings.OllamBaseAddress+"/api/tags";
-            List<string> maaas = new List<string>();
+            string url = Settings.OllamBaseAddress+"/api/tags";
+            List<string> models = new List<string>();
             try
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    HttpResponseMessage response = await client.GetAsync(smurl);
+                    HttpResponseMessage response = await client.GetAsync(url);
 
                     if (!response.IsSuccessStatusCode)
                     {
@@ -60,7 +60,7 @@ namespace Dorrira.AI.Auto
                     {
                         JObject model = (JObject)modelToken;
                         string name = (string)model["name"];
-                        maaas.Add(name);
+                        models.Add(name);
                     }
                 }
             }
@@ -68,7 +68,7 @@ namespace Dorrira.AI.Auto
             {
 
             }
-            return maaas;
+            return models;
         }
         public static async Task<string> GetRequestApiVersionAsync()
         {
@@ -78,8 +78,8 @@ namespace Dorrira.AI.Auto
                 using (HttpClient client = new HttpClient())
                 {
 
-                    string smurl = Settings.OllamBaseAddress + "/api/version";  
-                    HttpResponseMessage response = await client.GetAsync(smurl);
+                    string url = Settings.OllamBaseAddress + "/api/version";  
+                    HttpResponseMessage response = await client.GetAsync(url);
 
                     if (!response.IsSuccessStatusCode)
                     {
@@ -276,32 +276,32 @@ namespace Dorrira.AI.Auto
         }
         public async Task<TranslationTranslated> TranslateAsync(string plaintext, string src = "en", string dest = "bn")
         {
-            TranslationRequest ro = new TranslationRequest();
-            ro.plaintext = plaintext;
-            ro.src = src;
-            ro.dest = dest;
+            TranslationRequest request = new TranslationRequest();
+            request.plaintext = plaintext;
+            request.src = src;
+            request.dest = dest;
             ApiClient client = new ApiClient(OllamaModel.Settings.TranslateBaseAddress);
-            return await client.PostAsync<TranslationTranslated>("/translate", ro,5);
+            return await client.PostAsync<TranslationTranslated>("/translate", request,5);
         }
 
         public async Task<TranslationTranslated> GeneratePainText(string plaintext, string src = "en", string dest = "bn")
         {
-            TranslationRequest ro = new TranslationRequest();
-            ro.plaintext = plaintext;
-            ro.src = src;
-            ro.dest = dest;
+            TranslationRequest request = new TranslationRequest();
+            request.plaintext = plaintext;
+            request.src = src;
+            request.dest = dest;
             ApiClient client = new ApiClient(OllamaModel.Settings.TranslateBaseAddress);
-            return await client.PostAsync<TranslationTranslated>("/translate", ro, 5);
+            return await client.PostAsync<TranslationTranslated>("/translate", request, 5);
         }
         public async Task<TranslationTranslated> GenerateTextByPromptTemplateAsync(string plaintext,int tokens)
         {
-            TranslationRequest ro = new TranslationRequest();
-            ro.plaintext = plaintext;
-            ro.src = "en";
-            ro.dest = "en";
-            ro.tokens = tokens;
+            TranslationRequest request = new TranslationRequest();
+            request.plaintext = plaintext;
+            request.src = "en";
+            request.dest = "en";
+            request.tokens = tokens;
             ApiClient client = new ApiClient(OllamaModel.Settings.TranslateBaseAddress);
-            return await client.PostAsync<TranslationTranslated>("/write", ro, 5);
+            return await client.PostAsync<TranslationTranslated>("/write", request, 5);
         }
 
         public async Task<bool> HealthCheckAsync()

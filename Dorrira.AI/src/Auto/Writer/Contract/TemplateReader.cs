@@ -101,7 +101,6 @@ namespace Dorrira.AI.Auto.Writer.Contract
 
         public async Task<OutlineModel> GetBookOutline(string plainTextSummary)
         {
-            string generatedText = "outline";
             OutlineModel book = new OutlineModel();
             book.PlainTextInput = plainTextSummary;
             try
@@ -119,8 +118,7 @@ namespace Dorrira.AI.Auto.Writer.Contract
 
                 AddConsoleLog("Outline generated. Parsing it...");
 
-                generatedText = response;
-                book.GeneratedOutput = generatedText;
+                book.GeneratedOutput = response;
                 book.TransformedPrompt = finalPromptText;
             }
             catch (Exception ex)
@@ -137,21 +135,18 @@ namespace Dorrira.AI.Auto.Writer.Contract
             try
             {
                 string generatedText = jsonEmbededText.Replace("...", "");
-                int poss = generatedText.IndexOf("{");
-                int posl = generatedText.LastIndexOf("}") + 1;
-                int len = generatedText.Length;
+                int start = generatedText.IndexOf("{");
+                int end = generatedText.LastIndexOf("}") + 1;
 
-                string json = generatedText.Substring(poss, (posl - poss));
+                string json = generatedText.Substring(start, (end - start));
 
-                JObject objmodel = JObject.Parse(json);
+                JObject outline = JObject.Parse(json);
 
                 string title = "Unknown Book";
-                if (objmodel["book_title"] != null)
+                if (outline["book_title"] != null)
                 {
-                    title = objmodel["book_title"].ToString();
+                    title = outline["book_title"].ToString();
                 }
-
-                string[] titlesegments = title.Split(':');
                 newbook = new BookModel(title,
                                         Environment.UserName,
                                         "feature")
@@ -165,7 +160,7 @@ namespace Dorrira.AI.Auto.Writer.Contract
                 newbook.BookType = TemplateFile.Name;
                 await Task.Delay(1);
 
-                JToken chaptersegments = objmodel["chapters"];
+                JToken chaptersegments = outline["chapters"];
                 foreach (var chaptersegment in chaptersegments)
                 {
                     string chapter_title = chaptersegment["title"].ToString();

@@ -187,12 +187,11 @@ private StringBuilder outputBuilder = null;
         CurrentProcess.StandardInput.Close();
         await Task.Delay(5);
         State = 2;
-        StreamReader sr = CurrentProcess.StandardOutput;
-        string tempString = sr.ReadToEnd();
+        string output = CurrentProcess.StandardOutput.ReadToEnd();
 
         CurrentProcess.WaitForExit();
         State = 3;
 
-        return tempString;
+        return output;
     }
 }

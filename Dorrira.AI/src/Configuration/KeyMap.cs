@@ -69,22 +69,22 @@ namespace Dorrira.AI.Configuration
         }
         public string GetString(string key)
         {
-            var r = items.Where(x => x.Name == key).FirstOrDefault();
-            return r==null?"":r.Value?.ToString();
+            var map = items.Where(x => x.Name == key).FirstOrDefault();
+            return map==null?"":map.Value?.ToString();
         }
 
         public object GetValue(string key)
         {
-            var r = items.Where(x => x.Name == key).FirstOrDefault();
-            return r == null ? null : r.Value;
+            var map = items.Where(x => x.Name == key).FirstOrDefault();
+            return map == null ? null : map.Value;
         }
 
         public KeyMapList Remove(string key)
         {
-            var r = items.Where(x => x.Name == key).FirstOrDefault();
-            if (r != null)
+            var map = items.Where(x => x.Name == key).FirstOrDefault();
+            if (map != null)
             {
-                items.Remove(r);
+                items.Remove(map);
             }
             return this;
         }

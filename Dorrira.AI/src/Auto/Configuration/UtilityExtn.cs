@@ -81,14 +81,13 @@ namespace Dorrira.AI.Auto.Configuration
 
         public static string ReadFileTemplate(this System.Collections.Specialized.NameValueCollection parameters, string fileName)
         {
-            string strReq = File.ReadAllText(fileName);
+            string rendered = File.ReadAllText(fileName);
 
             foreach (string key in parameters.AllKeys)
             {
-                string t_key = "{{" + key + "}}";
-                strReq = strReq.Replace(t_key, parameters[key]);
+                rendered = rendered.Replace("{{" + key + "}}", parameters[key]);
             }
-            return strReq;
+            return rendered;
         }
         public static string RemoveNewLine(this string text)
         {
@@ -124,8 +123,7 @@ namespace Dorrira.AI.Auto.Configuration
         {
             try
             {
-                string t_text = "";
-                var temp = from x in db.Templates
+                var templates = from x in db.Templates
                            where x.Name == fileName
                            select x;
                 if (!string.IsNullOrEmpty(category))
@@ -134,17 +132,14 @@ namespace Dorrira.AI.Auto.Configuration
                     (from x in db.Categories
                      where x.Name == category
                      select x).FirstOrDefault().ID;
-                    temp = from x in temp
+                    templates = from x in templates
                            where x.CategoryID == catid
                            select x;
                 }
 
                 // The first template with a matching Name is returned; if there is none,
                 // FirstOrDefault yields null and the resulting exception is wrapped below.
-                t_text = temp.FirstOrDefault().TemplateText;
-
-
-                return t_text;
+                return templates.FirstOrDefault().TemplateText;
             }
             catch (Exception ex)
             {
@@ -155,40 +150,39 @@ namespace Dorrira.AI.Auto.Configuration
         public static string RenderTemplate(this System.Collections.Specialized.NameValueCollection parameters, string template)
         {
 
-            string strReq = template;
+            string rendered = template;
             foreach (string key in parameters.AllKeys)
             {
-                string t_key = "{{" + key + "}}";
-                strReq = strReq.Replace(t_key, parameters[key]);
+                rendered = rendered.Replace("{{" + key + "}}", parameters[key]);
             }
-            return strReq;
+            return rendered;
         }
 
         public static System.Collections.Specialized.NameValueCollection ParseTemplate(this string template)
         {
             List<EF.Models.TemplateVariable> returnList = new List<EF.Models.TemplateVariable>();
-            string t = template.ToString();
+            string rest = template;
             while (true)
             {
                 // Each pass takes the text after the next "{{" and before the next "}}", then
                 // continues after that "}}"; a "{{" with no closing "}}" ends the scan.
-                int s = t.IndexOf("{{");
-                if (s >= 0)
+                int start = rest.IndexOf("{{");
+                if (start >= 0)
                 {
                     // Start extracting the result
-                    string t1 = t.Substring(s + 2);
-                    int id = t1.IndexOf("}}");
-                    if (id >= 0)
+                    string afterOpen = rest.Substring(start + 2);
+                    int end = afterOpen.IndexOf("}}");
+                    if (end >= 0)
                     {
                         // Nothing is trimmed or checked, so "{{a{{b}}" yields the name "a{{b".
-                        string x1 = t1.Substring(0, id);
-                        System.Diagnostics.Debug.WriteLine(x1);
-                        var newTemp = new EF.Models.TemplateVariable();
-                        newTemp.Text = x1;
-                        newTemp.Name = x1;
-                        newTemp.TemplateID = 0;
-                        returnList.Add(newTemp);
-                        t = t1.Substring(id + 2);
+                        string name = afterOpen.Substring(0, end);
+                        System.Diagnostics.Debug.WriteLine(name);
+                        var variable = new EF.Models.TemplateVariable();
+                        variable.Text = name;
+                        variable.Name = name;
+                        variable.TemplateID = 0;
+                        returnList.Add(variable);
+                        rest = afterOpen.Substring(end + 2);
                     }
                     else
                     {
@@ -198,12 +192,12 @@ namespace Dorrira.AI.Auto.Configuration
                 else
                     break;
             }
-            System.Collections.Specialized.NameValueCollection prms =
+            System.Collections.Specialized.NameValueCollection parameters =
                 new System.Collections.Specialized.NameValueCollection();
             // Each name is added with itself as its value, and repeated placeholders are appended,
             // so "{{x}} {{x}}" maps x to "x,x".
-            returnList.ToList().ForEach(m => prms.Add(m.Name, m.Text));
-            return prms;
+            returnList.ForEach(m => parameters.Add(m.Name, m.Text));
+            return parameters;
         }
     }
 }
