@@ -1181,8 +1181,7 @@ namespace ZaldaRo.Dorrira
         {
             var wordlist = Setup.Instance.WordManager.GetAllWords();
             Microsoft.Win32.SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog();
-            var restult = dialog.ShowDialog();
-            if (restult == true)
+            if (dialog.ShowDialog() == true)
             {
                 var file = dialog.FileName;
                 using (StreamWriter writer = new StreamWriter(file, false, Encoding.Unicode, 200))

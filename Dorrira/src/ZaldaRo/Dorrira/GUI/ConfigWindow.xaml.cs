@@ -236,10 +236,9 @@ namespace ZaldaRo.Dorrira.GUI
                 // The combo text is parsed back to a Keys member and stored as its integer, the
                 // same form LoadKeyboard compares against; "F6" becomes 117. An empty box makes
                 // Enum.Parse throw, and the catch reports it.
-                System.Windows.Forms.Keys current_key = (System.Windows.Forms.Keys)Enum.Parse(typeof(System.Windows.Forms.Keys), this.cmbKey.Text);
-                int current_key_int = (int)(current_key);
+                int toggleKey = (int)(System.Windows.Forms.Keys)Enum.Parse(typeof(System.Windows.Forms.Keys), this.cmbKey.Text);
                 // Unchecked or indeterminate boxes count as false through GetValueOrDefault.
-                this.configOption.Keyboard_SetToggleKey(current_key_int,this.chkModifier.IsChecked.GetValueOrDefault(),this.chkAlt.IsChecked.GetValueOrDefault());
+                this.configOption.Keyboard_SetToggleKey(toggleKey,this.chkModifier.IsChecked.GetValueOrDefault(),this.chkAlt.IsChecked.GetValueOrDefault());
                 // The keyboard save also copies the workspace text from the Word Manager tab.
                 this.configOption.WordManager_SetWorkspace(this.txtWorkspace.Text);
                 // The browse button fills this box with a folder, not a file name.

@@ -295,12 +295,10 @@ namespace ZaldaRo.Dorrira.GUI
             });
             wordList.AddRange(directLetterList);
             var lastTypedLine = EventHub?.GetPreviousLine() ?? "";
-            var lastChar = lastTypedLine.Length > 0 ? lastTypedLine.Last() : '.';
             var direct = lastTypedLine.Split(' ');
             var lastWords = direct.LastOrDefault();
 
             var englishSequence = string.Join("", EventHub.GetTranslatorEnglishSequences());
-            var lastWords2 = lastWords.ToString();
             tabMain.Dispatcher.Invoke(() =>
             {
                 tabMain.SelectedItem = tabKeys;

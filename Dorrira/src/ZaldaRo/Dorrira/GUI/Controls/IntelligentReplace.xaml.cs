@@ -36,11 +36,11 @@ namespace ZaldaRo.Dorrira.GUI.Controls
 				var word = txtWord.Text;
 				var prefix = txtPrefix.Text;
 				var suffix = txtSuffix.Text;
-				var rsize = txtSize.Text;
+				var sizeText = txtSize.Text;
 				var givensize=txtWordSize.Text;
 				var toRhyme=chkRhyming.IsChecked;
-				if (!string.IsNullOrEmpty(rsize))
-					sizes = rsize.Split(",; ".ToArray(), StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+				if (!string.IsNullOrEmpty(sizeText))
+					sizes = sizeText.Split(",; ".ToArray(), StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
 
 				if (toRhyme==false)
 				{

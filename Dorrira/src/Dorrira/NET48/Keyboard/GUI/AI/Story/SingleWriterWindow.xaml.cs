@@ -104,23 +104,23 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
             }
             set
             {
-                var txt = value;
-                if (this.chkUseEnter.IsChecked == false) { txt = value.Replace("\n", " "); }
+                var text = value;
+                if (this.chkUseEnter.IsChecked == false) { text = value.Replace("\n", " "); }
 
-                this.richPoetryText.AddText(txt);
+                this.richPoetryText.AddText(text);
                 this.topTabControl.SelectedIndex = 1;
                 AddLog("Executed model, check output: ");
-                AddLog(txt);
+                AddLog(text);
                 try
                 {
-                    String htmTemplate = $"<htm><head><title>Output</title></head><body><div style='margin:10px; border=1px solid silver'><pre>{System.Net.WebUtility.HtmlEncode(txt)}</pre></div></body></html>";
+                    String htmTemplate = $"<htm><head><title>Output</title></head><body><div style='margin:10px; border=1px solid silver'><pre>{System.Net.WebUtility.HtmlEncode(text)}</pre></div></body></html>";
                     webBrowser.NavigateToString(htmTemplate);
 
                     webBrowser.Navigated += (s, e) => {
                     };
                 }
                 catch { }
-                finally { Clipboard.SetText(txt); }
+                finally { Clipboard.SetText(text); }
             }
         }
 
@@ -457,8 +457,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
                 FindTemplateWindow window = new FindTemplateWindow();
                 window.GivenCategory = category;
                 window.ShowDialog();
-                var pt = window.Model;
-                MessageBox.Show(pt.Name);
+                MessageBox.Show(window.Model.Name);
             }
         }
 
