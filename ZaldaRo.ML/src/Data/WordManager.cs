@@ -632,8 +632,7 @@ namespace ZaldaRo.ML.Data
             // words based on prefix
             var prefixMatches = this.GetAllWords()
                     .Where(x => x.Size <= maxAkshar)
-                   .Where(x => x.Word.StartsWith(word))
-                   .Select(x => x);
+                   .Where(x => x.Word.StartsWith(word));
 
             words1.AddRange(prefixMatches.ToList());
 

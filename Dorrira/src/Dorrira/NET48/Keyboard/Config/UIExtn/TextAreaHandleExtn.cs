@@ -75,7 +75,7 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
                     char currentChar = textBefore[i];
                     bool isPunctuation = false;
                     if (char.IsWhiteSpace(currentChar) ||
-                        "|,.;:-+()%".ToCharArray().ToList().Any(c => c == currentChar))
+                        "|,.;:-+()%".Contains(currentChar))
                     {
                         numOfChars++;
                         isPunctuation = true;
