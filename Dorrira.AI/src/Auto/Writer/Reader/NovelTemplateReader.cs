@@ -18,7 +18,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
             this.TemplateFile = TemplateConstant.Novel;
 
         }
-        private void FeatureTemplateReader_OnEvent(object? sender, DataMessageArgument e)
+        private void NovelTemplateReader_OnEvent(object? sender, DataMessageArgument e)
         {
 
         }
