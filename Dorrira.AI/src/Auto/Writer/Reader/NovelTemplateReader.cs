@@ -88,7 +88,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
                     trycount = 100;
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     RaiseEvent(this, new DataMessageArgument($"GenAI retrying the task : {trycount}") { EventName = "LogAdded" });
                     if (trycount >= 2)

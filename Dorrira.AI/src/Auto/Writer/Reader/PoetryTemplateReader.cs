@@ -67,7 +67,7 @@ namespace Dorrira.AI.Auto.Writer.Reader
                     RaiseEvent(chapter, new DataMessageArgument(textbody) { EventName = "Done" });
                     trycount = 100;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     RaiseEvent(this, new DataMessageArgument(string.Format("GenAI retrying the task : {0}", trycount)) { EventName = "LogAdded" });
                     if (trycount >= 2)

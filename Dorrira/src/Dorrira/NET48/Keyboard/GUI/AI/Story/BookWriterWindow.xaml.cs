@@ -301,7 +301,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
 
                 return output.GeneratedOutput;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -465,7 +465,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
                 AddLog("Executed model, check output.");
                 return text;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 AddLog("Failed to execute model");
             }
@@ -516,7 +516,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
                 PoetryTemplateReader reader = new PoetryTemplateReader(OptionConfig);
                 await StartFeatureTemplate(reader);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 AddConsoleLog("Error in writing the templates.");
             }
@@ -583,7 +583,7 @@ namespace Dorrira.NET48.Keyboard.GUI.AI.Story
                     ShowProgress();
                     FillTree();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                 }
             }
