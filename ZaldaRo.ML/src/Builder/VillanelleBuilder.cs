@@ -90,9 +90,9 @@ namespace ZaldaRo.ML.Builder
                     else
                     {
                         var seednextwords = this.GetNextRhythimicWords();
-                        foreach (var seedword_str in seednextwords)
+                        foreach (var option in seednextwords)
                         {
-                            var seednextword = seedword_str.Word;
+                            var seednextword = option.Word;
                             var nextbuilder = new TextBuilder(this.WordManager);
                             nextbuilder.CharanSettings = this.CharanSettings;
                             nextbuilder.MaxAksharCount = this.CharanSettings[charanIndex];

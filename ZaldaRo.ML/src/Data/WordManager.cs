@@ -552,11 +552,11 @@ namespace ZaldaRo.ML.Data
             if (words1.Count < take)
             {
                 // get ranked lexicons where Akhadamy matches the criteria as prefixes
-                foreach (var snd in likeAkhadamyMatches)
+                foreach (var match in likeAkhadamyMatches)
                 {
                     // get ranked lexicons where Akhadamy words the criteria as prefixes
                     var akhadamyPrefixMatches = AkadamyWordDictionary.Keys
-                        .Where(x => x.StartsWith(snd.Word))
+                        .Where(x => x.StartsWith(match.Word))
                         .OrderBy(x=>x.Length).Take(take)
                                     .Select(x => new LikeWord(x)
                                     {
@@ -572,11 +572,11 @@ namespace ZaldaRo.ML.Data
             {
 
                 // get ranked lexicons where combination matches the criteria as prefixes
-                foreach (var snd in combinations)
+                foreach (var match in combinations)
                 {
                     // get ranked lexicons where Akhadamy words the criteria as prefixes
                     var combinationMatches = AkadamyWordDictionary.Keys
-                        .Where(x => x.StartsWith(snd))
+                        .Where(x => x.StartsWith(match))
                         .OrderBy(x => x.Length).Take(take)
                                     .Select(x => new LikeWord(x)
                                     {
@@ -587,11 +587,11 @@ namespace ZaldaRo.ML.Data
                 }
 
                 // get ranked lexicons where combinationsWithoutIgnore matches the criteria as prefixes
-                foreach (var snd in combinationsWithoutIgnore)
+                foreach (var match in combinationsWithoutIgnore)
                 {
                     // get ranked lexicons where Akhadamy words the criteria as prefixes
                     var combinationsWithoutIgnoreMatches = AkadamyWordDictionary.Keys
-                        .Where(x => x.StartsWith(snd))
+                        .Where(x => x.StartsWith(match))
                         .OrderBy(x => x.Length).Take(take)
                                     .Select(x => new LikeWord(x)
                                     {

@@ -23,14 +23,14 @@ namespace Dorrira.AI.Auto.Configuration
         {
             List<char> list = Path.GetInvalidFileNameChars().ToList();
             list.Add(' ');
-            string str = input;
+            string name = input;
 
-            foreach (char str2 in list)
+            foreach (char invalid in list)
             {
-                str = str.Replace(str2, '_');
+                name = name.Replace(invalid, '_');
             }
 
-            return str.Replace("_", "");
+            return name.Replace("_", "");
         }
 
         public static string GetFileName(this EF.Models.BookModel book,

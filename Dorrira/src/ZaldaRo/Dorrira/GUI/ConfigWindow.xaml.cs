@@ -70,29 +70,29 @@ namespace ZaldaRo.Dorrira.GUI
             // passes to Keyboard_SetToggleKey.
             object[] key_array = this.configOption.Keyboard_GetToggleKeyArray();
             cmbKey.Items.Clear();
-            Array obj = Enum.GetValues(typeof(System.Windows.Forms.Keys));
+            Array keys = Enum.GetValues(typeof(System.Windows.Forms.Keys));
             // This is the selection used when no listed key matches the stored key code.
-            string val = "F6";
-            foreach (var o in obj)
+            string selected = "F6";
+            foreach (var key in keys)
             {
                 // Only key names starting with "F" are offered, which covers the function keys.
                 // Both branches add the name, so the list is the same either way. The branch only
                 // decides the selection: a stored code of 117 equals Keys.F6 and selects "F6".
-                if (o.ToString().StartsWith("F"))
+                if (key.ToString().StartsWith("F"))
                 {
-                    if ((int)o == (int)key_array[0])
+                    if ((int)key == (int)key_array[0])
                     {
-                        val = o.ToString();
-                        this.cmbKey.Items.Add(o.ToString());
+                        selected = key.ToString();
+                        this.cmbKey.Items.Add(key.ToString());
                     }
                     else
                     {
-                        this.cmbKey.Items.Add(o.ToString());
+                        this.cmbKey.Items.Add(key.ToString());
                     }
                 }
 
             }
-            this.cmbKey.SelectedValue = val;
+            this.cmbKey.SelectedValue = selected;
             this.chkModifier.IsChecked = (bool)key_array[1];
             this.chkAlt.IsChecked = (bool)key_array[2];
 
