@@ -163,18 +163,18 @@ namespace Dorrira.AI.Configuration
 
         public KeyMapList AddOrUpdate(string key, object value)
         {
-            KeyMap s;
+            KeyMap map;
             lock (lck)
             {
-                s = items.Where(x => x.Name == key).FirstOrDefault();
-                if (s == null)
+                map = items.Where(x => x.Name == key).FirstOrDefault();
+                if (map == null)
                 {
-                    s = new KeyMap() { Name = key, Value = value };
-                    items.Add(s);
+                    map = new KeyMap() { Name = key, Value = value };
+                    items.Add(map);
                 }
                 else
                 {
-                    s.Value = value;
+                    map.Value = value;
                 }
             }
             return this;

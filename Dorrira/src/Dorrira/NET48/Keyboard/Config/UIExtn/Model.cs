@@ -339,10 +339,10 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
     {
         private string word;
         private string text;
-        private string postion;
+        private string position;
         private string status;
         private string email;
-        private string mob;
+        private string mobile;
         /// <summary>
         /// Created once per model; AddLine appends to this instance, so replacing it through
         /// Document discards the earlier lines.
@@ -430,12 +430,12 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
         }
         public string Mobile
         {
-            get { return this.mob; }
+            get { return this.mobile; }
             set
             {
-                if (this.mob != value)
+                if (this.mobile != value)
                 {
-                    this.mob = value;
+                    this.mobile = value;
                     this.OnPropertyChanged("Mobile");
                 }
             }
@@ -465,16 +465,16 @@ namespace Dorrira.NET48.Keyboard.Config.UIExtn
             }
         }
         /// <summary>
-        /// Backed by the postion field and raised as "Position".
+        /// Backed by the position field and raised as "Position".
         /// </summary>
         public string Position
         {
-            get { return this.postion; }
+            get { return this.position; }
             set
             {
-                if (this.postion != value)
+                if (this.position != value)
                 {
-                    this.postion = value;
+                    this.position = value;
                     this.OnPropertyChanged("Position");
                 }
             }
