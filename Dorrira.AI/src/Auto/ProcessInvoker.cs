@@ -146,11 +146,14 @@ private StringBuilder outputBuilder = null;
 
     private void ProcessOutputHandler(Object sendingProcess, DataReceivedEventArgs outLine)
     {
-        outputBuilder.Append(outLine.Data);
-
-        if (RunTaskInProgress != null)
+        lock (outputBuilder)
         {
-            RunTaskInProgress(outputBuilder, outLine);
+            outputBuilder.Append(outLine.Data);
+
+            if (RunTaskInProgress != null)
+            {
+                RunTaskInProgress(outputBuilder, outLine);
+            }
         }
     }
     public string GetLog() {   
