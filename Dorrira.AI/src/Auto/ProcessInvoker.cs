@@ -146,14 +146,11 @@ private StringBuilder outputBuilder = null;
 
     private void ProcessOutputHandler(Object sendingProcess, DataReceivedEventArgs outLine)
     {
-        lock (outputBuilder)
-        {
-            outputBuilder.Append(outLine.Data);
+        lock (outputBuilder) outputBuilder.Append(outLine.Data);
 
-            if (RunTaskInProgress != null)
-            {
-                RunTaskInProgress(outputBuilder, outLine);
-            }
+        if (RunTaskInProgress != null)
+        {
+            RunTaskInProgress(outputBuilder, outLine);
         }
     }
     public string GetLog() {   
