@@ -451,9 +451,9 @@ namespace ZaldaRo.ML.Builder
         {
             int left = CanItTakeMore(givenline);
 
-            if (left == 0 || (left > 0 && left < this.overshoot))
+            if (left == 0 || (left > 0 && left <= this.overshoot))
                 return true;
-            if (left < 0 && left > (-this.overshoot))
+            if (left < 0 && left >= (-this.overshoot))
                 return true;
 
             return false;
